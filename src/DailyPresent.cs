@@ -1,0 +1,58 @@
+using UnityEngine;
+using System;
+
+public static class DailyPresent {
+	const string BOOT_SERVER_TIME = "BootServerTime";
+	const string DAILY_PRESENT_SLOT = "DailyPresent";
+	const string DAILY_PRESENT_FIRST = "DailyPresentFirst";
+
+	static bool sIsDailyPresentSlot = false;
+	static bool	sIsDairyPresentEnable = false;
+
+	public static void LoadDailyPresentStatus () {
+		sIsDailyPresentSlot = PlayerPrefs.GetInt (DAILY_PRESENT_SLOT, (int)1) == 1;
+
+		var time = Native.GetApplicationBootTime ();
+		if (time == DateTime.MinValue) {
+			if (Native.IsNativeTimeReceived ()) {
+				sIsDairyPresentEnable = true;
+			} else {
+				sIsDairyPresentEnable = false;
+			}
+		} else {
+			var serverTime = PlayerPrefs.GetString (BOOT_SERVER_TIME, string.Empty);
+			if (serverTime.Equals (string.Empty)) {
+				sIsDairyPresentEnable = true;
+				PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString ());
+				PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
+				sIsDailyPresentSlot = true;
+			} else {
+				var bootDate = DateTime.Parse (serverTime);
+				if (time.Day > bootDate.Day ||
+				    time.Month > bootDate.Month ||
+					time.Year > bootDate.Year) {
+					sIsDairyPresentEnable = true;
+					PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString ());
+					PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
+					sIsDailyPresentSlot = true;
+				}
+			}
+		}
+
+		PlayerPrefs.Save ();
+	}
+
+	public static bool GetDailyPresentFlag () {
+		return sIsDailyPresentSlot;
+	}
+
+	public static bool GetIsDairyPresentEnable () {
+		return sIsDairyPresentEnable;
+	}
+
+	public static void SetDailyPresentFlag (bool flag) {
+		sIsDailyPresentSlot = flag;
+		PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, sIsDailyPresentSlot ? (int)1 : (int)0);
+		PlayerPrefs.Save ();
+	}
+}

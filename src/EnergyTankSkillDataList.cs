@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Singleton table of energy tank skill rows, looked up by level.
+/// </summary>
+public class EnergyTankSkillDataList : EL_Singleton<EnergyTankSkillDataList> {
+	private Hashtable idArrayPosHash;
+	public EnergyTankSkillData[] dataArray;
+
+
+    protected override void Initialize() 
+	{
+		initIdArrayPosHash();
+        
+    }
+
+
+#region Data Container Methods
+	public void initIdArrayPosHash()
+	{
+		if(idArrayPosHash==null)
+		{
+			idArrayPosHash = new Hashtable();
+		    	
+			for( int i=0; i < dataArray.Length; i++ )
+			{
+			    // Keyed by level; a duplicate level makes Hashtable.Add throw.
+			    idArrayPosHash.Add(dataArray[i].level, i);
+			}
+		}
+	}
+	
+	public Hashtable getIdArrayPosHash()
+	{
+		return idArrayPosHash;
+	}
+
+    public EnergyTankSkillData getData( int id )
+	{
+		// An unknown level throws when the null entry is unboxed.
+		int arrayPos = (int)idArrayPosHash[id];
+		return dataArray[arrayPos];
+	}
+	#endregion	
+	
+}

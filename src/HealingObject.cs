@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class HealingObject : ItemAbstractObject {
+
+
+    public float calculateHealingValue()
+    {
+        // healItemStrength is a percentage of max stamina. Example: 30 with a max of 200 gives 60.
+        float healingPercentage = (float)GameData.currentNaviData.healItemStrength / 100 * GameData.currentStaminaMax;
+
+
+        return healingPercentage;
+    }
+}

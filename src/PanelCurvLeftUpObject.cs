@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PanelCurvLeftUpObject : PanelAbstractObject {
+
+	public RouteObject[] routeObjects;
+	
+	protected override void setupRouteObjects() {
+		// Only slots 0 and 1 are used; the array needs at least two entries.
+		routeObjectHashtable.Add(RouteObject.ROUTETYPE_LEFTUP, routeObjects[CHARACTERENTERING_FROM_UP]);
+		routeObjectHashtable.Add(RouteObject.ROUTETYPE_UPLEFT, routeObjects[CHARACTERENTERING_FROM_DOWN]);
+	}
+}
