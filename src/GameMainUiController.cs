@@ -225,7 +225,7 @@ public class GameMainUiController : EX2D_GUIController
 		// Item and pause buttons work only in the default mode, outside the tutorial, and before
 		// game over.
 		if(!ControllerEnabled) return;
-		if (GameManager.GetCurrentMode() != GameManager.Mode.DEFAULT)
+		if (GameManager.GetCurrentMode() != GameManager.Mode.Game)
 			return;
 
 		if (TutorialManager.IsTutorial())
@@ -393,7 +393,7 @@ public class GameMainUiController : EX2D_GUIController
 	/// </summary>
 	protected override void OnUpdateSub()
 	{
-		if(GameManager.GetCurrentMode() != GameManager.Mode.DEFAULT)
+		if(GameManager.GetCurrentMode() != GameManager.Mode.Game)
 			return;
 		
 		UpdateHealthBar();

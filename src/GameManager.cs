@@ -101,16 +101,16 @@ public class GameManager : EL_Singleton<GameManager>
 
 	public void saveStatesOnStageClear() {
 		CapsulController.GetInstance().saveCapsulsItemAfterStageClear();
-		StageCollectionState.GetInstance().saveCollectionState(GameData.currentStageData.id, SmallStageData.StageState.Destroyed);
+		StageCollectionState.GetInstance().saveCollectionState(GameData.currentStageData.id, StageCollectionState.IS_FINISHED);
 		StageCollectionState.GetInstance().openNextStageOf(GameData.currentStageData.id);
 		
 		if (GameData.currentStageData.isLastOfStageStructure)
 		{
 			// The character is only rewarded once; the collected counter goes up only on the first
 			// transition from NotCollected.
-			if (CharacterCollectionState.GetInstance().loadCollectionState(GameData.currentCharacterData.id) == (int)CharacterData.CharacterState.NotCollected)
+			if (CharacterCollectionState.GetInstance().loadCollectionState(GameData.currentCharacterData.id) == CollectionStateConstant.COLLECTIONSTATE_NONE)
 			{
-			    CharacterCollectionState.GetInstance().saveCollectionState(GameData.currentCharacterData.id, CharacterData.CharacterState.Collected);
+			    CharacterCollectionState.GetInstance().saveCollectionState(GameData.currentCharacterData.id, CollectionStateConstant.COLLECTIONSTATE_GET);
 			    CharacterCollectionState.GetInstance().incrementCollectedCharacterNum();
 			}
 		}
@@ -141,7 +141,7 @@ public class GameManager : EL_Singleton<GameManager>
 	{
 		if (GameData.currentStageData.isLastOfStageStructure)
 		{
-			if (CharacterCollectionState.GetInstance().loadCollectionState(GameData.currentCharacterData.id) == (int)CharacterData.CharacterState.NotCollected)
+			if (CharacterCollectionState.GetInstance().loadCollectionState(GameData.currentCharacterData.id) == CollectionStateConstant.COLLECTIONSTATE_NONE)
 			{
                 GameData.displayShuttleAnimation = true;
 			}

@@ -53,7 +53,7 @@ public class InputManager : EL_Singleton<InputManager>
     }
 
 	void Update() {
-        if (GameManager.GetCurrentMode() != GameManager.Mode.NORMAL)
+        if (GameManager.GetCurrentMode() != GameManager.Mode.Game)
         {
             return;
         }

@@ -106,8 +106,8 @@ public class PauseEventController : EL_Singleton<PauseEventController> {
 	/// currentCharacterWrapper without a null check, so a character must be loaded first.
 	/// </summary>
 	public bool enableCharacterAnimation() {
-		if (GameData.currentCharacterWrapper.getCharacterAnimationState() == CharacterWrapper.ANIMATION_STATE.TUMBLING
-		    || GameData.currentCharacterWrapper.getCharacterAnimationState() == CharacterWrapper.ANIMATION_STATE.OVERTURNING
+		if (GameData.currentCharacterWrapper.getCharacterAnimationState() == CharacterWrapper.CHARANIMSTATE_DOWN
+		    || GameData.currentCharacterWrapper.getCharacterAnimationState() == CharacterWrapper.CHARANIMSTATE_FALL
 		    || isPause){
 			return false;
 		}else {

@@ -449,7 +449,7 @@ public class TutorialManager : EL_Singleton<TutorialManager>
             // After the goal message closes, the character is put back on the panel at (0, 0) in
             // its waiting animation.
             MazeInitiator.GetInstance().getCrntPanelByXY(0, 0).GetComponent<PanelAbstractObject>().setCharacterOnPanel(GameData.currentCharacterWrapper.gameObject,
-                                                                                                                      Motion.AnimationKind.WAIT);
+                                                                                                                      PanelAbstractObject.CHARACTERENTERING_FROM_LEFT);
             break;
 
             case Lesson.L32_MovePanel:

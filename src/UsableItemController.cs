@@ -153,8 +153,8 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         // Works only when an enemy is present, not already flipping or flipped, and at least one
         // destroy item is left.
         if (GameData.currentEnemyCharacterWrapper != null &&
-            GameData.currentEnemyCharacterWrapper.status != EnemyStatus.Flipping &&
-            GameData.currentEnemyCharacterWrapper.status != EnemyStatus.Flipped && GameData.usableDestroyerNum > 0)
+            GameData.currentEnemyCharacterWrapper.status != EnemyCharacterWrapper.ENEMYSTATUS_DISAPPEAR &&
+            GameData.currentEnemyCharacterWrapper.status != EnemyCharacterWrapper.ENEMYSTATUS_DOWN && GameData.usableDestroyerNum > 0)
         {
             // The count drops and is saved before the enemy goes down.
             GameData.usableDestroyerNum--;

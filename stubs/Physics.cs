@@ -1,0 +1,176 @@
+// Stand-in for Unity's camera and physics queries: Camera rays, Physics.Raycast against the active
+// colliders' boxes (nearest first, by layer mask), LayerMask names, Rigidbody and Collision values.
+// No physics engine: collisions are delivered by whoever plays the engine's part.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Vector3 origin;
+		public Vector3 direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public float distance;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+	}
+
+	[Serializable]
+	public struct LayerMask
+	{
+		public int value;
+
+		private static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		private static readonly Dictionary<string, int> userLayers = new Dictionary<string, int>();
+
+		/// <summary>Unity's built-in layer numbers; any other name gets a stable user layer from 8 up.</summary>
+		public static int NameToLayer(string layerName)
+		{
+			int i = Array.IndexOf(builtIn, layerName);
+			if (i >= 0 && layerName != string.Empty) return i;
+			int layer;
+			if (!userLayers.TryGetValue(layerName, out layer))
+			{
+				layer = 8 + userLayers.Count;
+				userLayers[layerName] = layer;
+			}
+			return layer;
+		}
+
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+	}
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+
+		/// <summary>The first camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in Engine.All<Camera>()) if (c.gameObject.tag == "MainCamera") return c;
+				return null;
+			}
+		}
+
+		public static Camera mainCamera { get { return main; } }
+
+		public Ray ScreenPointToRay(Vector3 screen)
+		{
+			float w = Screen.width, h = Screen.height;
+			float nx = (screen.x - w / 2f) / (h / 2f);
+			float ny = (screen.y - h / 2f) / (h / 2f);
+			Quaternion r = transform.rotation;
+			if (orthographic)
+				return new Ray(transform.position + r * new Vector3(nx * orthographicSize, ny * orthographicSize, 0f), r * Vector3.forward);
+			float t = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+			return new Ray(transform.position, r * new Vector3(nx * t, ny * t, 1f));
+		}
+
+		/// <summary>The screen point that sees a world point (z: its depth).</summary>
+		public Vector3 WorldToScreenPoint(Vector3 world)
+		{
+			Vector3 p = Quaternion.Inverse(transform.rotation) * (world - transform.position);
+			float w = Screen.width, h = Screen.height;
+			float scale = orthographic ? orthographicSize : p.z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+			return new Vector3(w / 2f + p.x / scale * (h / 2f), h / 2f + p.y / scale * (h / 2f), p.z);
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+
+		internal virtual bool intersect(Ray ray, out float distance) { distance = 0f; return false; }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		/// <summary>The ray met in the box's own space, then measured in the world.</summary>
+		internal override bool intersect(Ray ray, out float distance)
+		{
+			distance = 0f;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float lo = center[i] - size[i] / 2f, hi = center[i] + size[i] / 2f;
+				if (Math.Abs(d[i]) < 1e-9f)
+				{
+					if (o[i] < lo || o[i] > hi) return false;
+					continue;
+				}
+				float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+			}
+			if (tmax < Math.Max(tmin, 0f)) return false;
+			distance = Math.Max(tmin, 0f);
+			return true;
+		}
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
+		{
+			hit = new RaycastHit();
+			float best = float.PositiveInfinity;
+			foreach (Collider c in Engine.All<Collider>())
+			{
+				if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				float t;
+				if (c.intersect(ray, out t) && t <= distance && t < best)
+				{
+					best = t;
+					hit = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+				}
+			}
+			return hit.collider != null;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, ~(1 << 2)); }
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public bool useGravity = true;
+		public bool freezeRotation;
+		public RigidbodyConstraints constraints;
+	}
+
+	/// <summary>What a collision hands to OnCollisionEnter: the other object.</summary>
+	public class Collision
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+
+		public Collision(Collider other) { collider = other; }
+	}
+}
