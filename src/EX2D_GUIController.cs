@@ -123,6 +123,8 @@ public class EX2D_GUIController : MonoBehaviour
 	                if(button != null && button.name == mBeginInputButton){
 	                    // invoking button callback.
 	                    button.InvokeCallBack();
+	                    // Forgotten once fired, so the idle frames after the release do not fire it again.
+	                    mBeginInputButton = string.Empty;
 	                }
 				}
 			}

@@ -141,6 +141,7 @@ namespace UnityEngine
 			if (isPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type) && !isDestroyed)
 			{
 				Component added = AddComponent(type);
+				Placeholders.OnCreated(added);
 				Placeholders.Fill(added);
 				return added;
 			}

@@ -10,6 +10,13 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
+		/// <summary>Called on each new placeholder component before it is filled (the host loads
+		/// its inspector values there).</summary>
+		public static Action<Component> OnCreated = delegate { };
+
+		/// <summary>Fields that the scene leaves empty on purpose (the host's data says so).</summary>
+		public static Func<Component, FieldInfo, bool> LeftEmpty = (c, f) => false;
+
 		/// <summary>How deep placeholders are filled inside placeholders.</summary>
 		public static int MaxDepth = 2;
 
@@ -44,8 +51,9 @@ namespace UnityEngine
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 				{
-					if (!Serialized(f)) continue;
+					if (!Serialized(f) || LeftEmpty(c, f)) continue;
 					object value = f.GetValue(c);
+					if (value == null) value = serializedDefault(f.FieldType, c, f);
 					if (typeof(Object).IsAssignableFrom(f.FieldType))
 					{
 						if ((Object)value == null) f.SetValue(c, make(c, f.FieldType, f.Name, depth));
@@ -59,6 +67,19 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>What Unity's serializer holds where a script left null: an empty string, an
+		/// empty array, a new instance of a serializable class.</summary>
+		private static object serializedDefault(Type type, Component c, FieldInfo f)
+		{
+			object value = null;
+			if (type == typeof(string)) value = string.Empty;
+			else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+			else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+				value = Activator.CreateInstance(type);
+			if (value != null) f.SetValue(c, value);
+			return value;
+		}
+
 		private static Object make(Component owner, Type type, string name, int depth)
 		{
 			if (type == typeof(Object)) return null;
@@ -68,13 +89,16 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract && type != typeof(Component)) return null;
-				GameObject go = owner.gameObject.order < 0 ? Engine.CreateAsset(name) : new GameObject(name);
+				// A prefab reference (named so) is an asset of its own, not an object of the scene.
+				bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+				GameObject go = prefab || owner.gameObject.order < 0 ? Engine.CreateAsset(name) : new GameObject(name);
 				go.isPlaceholder = true;
 				go.layer = owner.gameObject.layer;
-				go.transform.setParentLocal(owner.transform);
+				if (!prefab) go.transform.setParentLocal(owner.transform);
 				if (type == typeof(GameObject)) return go;
 				if (type == typeof(Transform) || type == typeof(Component)) return go.transform;
 				Component added = go.AddComponent(type);
+				OnCreated(added);
 				fill(added, depth + 1);
 				return added;
 			}

@@ -1,0 +1,72 @@
+// The start: builds the scene, runs frames at a fixed step and reads commands from standard input,
+// one a line: tap <Screen> <Button>, key <KeyCode>, wait <seconds>, state, quit.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string dataDir = findData();
+		if (dataDir == null)
+		{
+			Console.Error.WriteLine("data/ not found");
+			return 1;
+		}
+		bool quit = false;
+		Engine.Reset();
+		PlayerPrefs.Load(Path.Combine(Directory.GetCurrentDirectory(), "game.prefs"));
+		AndroidJavaClass.OnQuit = () => quit = true;
+		Scene.Build(dataDir);
+		Engine.Step(Scene.FrameTime);
+
+		string line;
+		while (!quit && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			Console.WriteLine("> " + line.Trim());
+			switch (words[0])
+			{
+				case "tap":
+					if (words.Length < 3 || !Scene.Tap(words[1], words[2])) Console.WriteLine("no such screen");
+					break;
+				case "key":
+					KeyCode key;
+					if (words.Length < 2 || !Enum.TryParse(words[1], out key)) { Console.WriteLine("no such key"); break; }
+					Input.FeedKey(key);
+					Engine.Step(Scene.FrameTime);
+					break;
+				case "wait":
+					float seconds;
+					if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Console.WriteLine("wait <seconds>"); break; }
+					Scene.Wait(seconds);
+					break;
+				case "state":
+					Console.WriteLine(Scene.State());
+					break;
+				case "quit":
+					quit = true;
+					break;
+				default:
+					Console.WriteLine("commands: tap <Screen> <Button>, key <KeyCode>, wait <seconds>, state, quit");
+					break;
+			}
+		}
+		// The engine writes the saved values when the program ends.
+		PlayerPrefs.Save();
+		if (quit) Console.WriteLine("quit");
+		return 0;
+	}
+
+	private static string findData()
+	{
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "data")) && File.Exists(Path.Combine(d.FullName, "Game.sln")))
+					return Path.Combine(d.FullName, "data");
+		return null;
+	}
+}

@@ -1,0 +1,254 @@
+// The start's part of the engine: builds the scene that the game's scripts expect, one object per
+// scene script, loads their inspector values from data/, wires GUIManager, registers the prefabs
+// whose scripts the code uses and fills the rest with placeholders.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+
+public static class Scene
+{
+	public const float FrameTime = 1f / 30f;
+
+	/// <summary>Prefabs that Resources loads, by path, with the scripts that they carry.</summary>
+	private static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>
+	{
+		{ "Prefabs/GUI/Menu/PersonaFader", new[] { typeof(PersonaFader) } },
+		{ "Prefabs/GUI/Menu/CloudFader", new[] { typeof(CloudFader) } },
+		{ "Prefabs/Objects/Characters/NaviCharacter", new[] { typeof(NaviCharacterWrapper) } },
+		{ "Prefabs/Objects/Items/Capsul", new[] { typeof(CapsulObject), typeof(Rigidbody), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_Cros", new[] { typeof(PanelCrossObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_Hori", new[] { typeof(PanelHoriObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_LeftDown", new[] { typeof(PanelLeftDownObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_LeftUp", new[] { typeof(PanelLeftUpObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_Vert", new[] { typeof(PanelVertObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_Wall", new[] { typeof(PanelWallObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_CurvLeftUp", new[] { typeof(PanelCurvLeftUpObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_CurvLeftDown", new[] { typeof(PanelCurvLeftDownObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_CurvRightUp", new[] { typeof(PanelCurvRightUpObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Panels/Panel_CurvRightDown", new[] { typeof(PanelCurvRightDownObject), typeof(BoxCollider) } },
+	};
+
+	/// <summary>Data rows and saved states first, the manager that opens the first screen last.</summary>
+	private static int rank(Type t)
+	{
+		if (t == typeof(GameManager)) return 5;
+		if (t == typeof(GUIManager) || t == typeof(DynamicTextureLoader)) return 2;
+		if (typeof(EX2D_GUIController).IsAssignableFrom(t)) return 3;
+		if (t.Name.EndsWith("List") || t.Name.EndsWith("States") || t.Name.EndsWith("State") || t == typeof(GameString) || t == typeof(GameSaveController) || t == typeof(SoundPool)) return 1;
+		return 4;
+	}
+
+	/// <summary>The scripts the scene holds: every singleton, menu, popup and the shop.</summary>
+	public static List<Type> ScriptTypes()
+	{
+		return typeof(GameManager).Assembly.GetTypes()
+			.Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericType && t.Namespace == null)
+			.Where(t => isSingleton(t) || t == typeof(ItemShop) || t == typeof(GameUI_Result) || t == typeof(GameMainUiController)
+				|| (typeof(EX2D_GUIController).IsAssignableFrom(t) && (t.Name.StartsWith("Menu_") || t.Name.StartsWith("Popup_")) && t != typeof(Menu_Template)))
+			.OrderBy(rank).ThenBy(t => t.Name, StringComparer.Ordinal).ToList();
+	}
+
+	private static bool isSingleton(Type t)
+	{
+		for (Type b = t.BaseType; b != null; b = b.BaseType)
+			if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(EL_Singleton<>)) return true;
+		return false;
+	}
+
+	/// <summary>Builds the scene from the data folder and wakes it.</summary>
+	public static void Build(string dataDir)
+	{
+		dataDirectory = dataDir;
+		Engine.BeginScene();
+		int guiLayer = LayerMask.NameToLayer("GUI");
+		GameObject cameraObject = new GameObject("Main Camera", typeof(Camera));
+		cameraObject.tag = "MainCamera";
+
+		Placeholders.OnCreated = c => load(c, dataDir);
+		Placeholders.LeftEmpty = (c, f) => leftEmpty.Contains(c.GetType().Name + "." + f.Name);
+		foreach (KeyValuePair<string, Type[]> p in prefabs)
+			Resources.Register(p.Key, prefab(p.Key, p.Value));
+
+		Dictionary<Type, Component> scripts = new Dictionary<Type, Component>();
+		int screenIndex = 0;
+		foreach (Type t in ScriptTypes())
+		{
+			GameObject go = new GameObject(t.Name);
+			if (typeof(EX2D_GUIController).IsAssignableFrom(t))
+			{
+				// Each screen stands apart from the others, so that one screen's camera sees only
+				// its own buttons.
+				GameObject anchor = new GameObject(t.Name + "Anchor");
+				anchor.transform.position = new Vector3(2000f * ++screenIndex, 0f, 0f);
+				go.transform.parent = anchor.transform;
+				go.layer = guiLayer;
+			}
+			scripts[t] = go.AddComponent(t);
+		}
+
+		foreach (Component c in scripts.Values) load(c, dataDir);
+
+		GUIManager gui = (GUIManager)scripts[typeof(GUIManager)];
+		gui.MenuList = scripts.Keys.Where(t => t.Name.StartsWith("Menu_") && t != typeof(Menu_Common) && t != typeof(Menu_Title)).Select(t => scripts[t].gameObject).ToArray();
+		gui.PopupList = scripts.Keys.Where(t => t.Name.StartsWith("Popup_") || t == typeof(GameUI_Result)).Select(t => scripts[t].gameObject).ToArray();
+		gui.CommonMenu = scripts[typeof(Menu_Common)].gameObject;
+		gui.GameMain = scripts[typeof(GameMainUiController)].gameObject;
+		gui.TitleMenu = scripts[typeof(Menu_Title)].gameObject;
+		((GameManager)scripts[typeof(GameManager)]).naviObject = (GameObject)Resources.Load("Prefabs/Objects/Characters/NaviCharacter");
+
+		// Each sound of the table is a prefab that plays its clip once, or in a loop.
+		SoundPool sounds = (SoundPool)scripts[typeof(SoundPool)];
+		foreach (SoundPool.SoundKeyValuePair[] table in new[] { sounds.Sounds, sounds.BGMs, sounds.LoopSEs })
+			foreach (SoundPool.SoundKeyValuePair sound in table ?? new SoundPool.SoundKeyValuePair[0])
+			{
+				sound.Object = prefab("Prefabs/Sounds/" + sound.ID, typeof(AudioSource), typeof(OneShotSE));
+				sound.Object.GetComponent<AudioSource>().loop = table != sounds.Sounds;
+				Resources.Register("Prefabs/Sounds/" + sound.ID, sound.Object);
+			}
+
+		foreach (Component c in scripts.Values) Placeholders.Fill(c);
+		// The opening prefab's camera flight: one clip of the opening's whole length.
+		OpeningController opening = ((Menu_Opening)scripts[typeof(Menu_Opening)]).openingPrefab;
+		opening.openingCamera.gameObject.GetComponent<Animation>().AddClip(new AnimationClip { name = opening.animClipName, length = OpeningController.TOTAL_LENGTH }, opening.animClipName);
+		foreach (EX2D_GUIController screen in Engine.All<EX2D_GUIController>()) screen.GUILayerMask = 1 << guiLayer;
+		foreach (Component c in Engine.All<Component>().Where(c => c.gameObject.isPlaceholder).ToList())
+			c.gameObject.layer = c.gameObject.transform.root.gameObject.layer;
+		Engine.EndScene();
+	}
+
+	/// <summary>A prefab carrying the scripts, with their inspector values and placeholders.</summary>
+	private static GameObject prefab(string path, params Type[] types)
+	{
+		GameObject asset = Engine.CreateAsset(path.Substring(path.LastIndexOf('/') + 1), types);
+		foreach (Type t in types)
+		{
+			Component c = asset.GetComponent(t);
+			load(c, dataDirectory);
+			Placeholders.Fill(c);
+		}
+		return asset;
+	}
+
+	private static string dataDirectory;
+
+	/// <summary>The inspector values of a script, from data/&lt;Type&gt;.json when there is one.</summary>
+	private static void load(Component c, string dataDir)
+	{
+		string path = Path.Combine(dataDir, c.GetType().Name + ".json");
+		if (!File.Exists(path)) return;
+		string json = File.ReadAllText(path);
+		JsonConvert.PopulateObject(json, c, new JsonSerializerSettings { ContractResolver = new InspectorFields() });
+		foreach (Newtonsoft.Json.Linq.JProperty p in Newtonsoft.Json.Linq.JObject.Parse(json).Properties())
+			if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null) leftEmpty.Add(c.GetType().Name + "." + p.Name);
+	}
+
+	/// <summary>Type.field of the references that the data leaves empty (null in its file).</summary>
+	private static readonly HashSet<string> leftEmpty = new HashSet<string>();
+
+	/// <summary>What the inspector holds: public and SerializeField fields, no properties.</summary>
+	private class InspectorFields : DefaultContractResolver
+	{
+		protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+		{
+			if (!typeof(Component).IsAssignableFrom(objectType)) return base.GetSerializableMembers(objectType);
+			List<MemberInfo> members = new List<MemberInfo>();
+			for (Type t = objectType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+					if (Placeholders.Serialized(f)) members.Add(f);
+			return members;
+		}
+
+		protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+		{
+			JsonProperty p = base.CreateProperty(member, memberSerialization);
+			p.Readable = true;
+			p.Writable = true;
+			return p;
+		}
+	}
+
+	/// <summary>The scene object of a script, by its name.</summary>
+	public static GameObject Find(string name)
+	{
+		return Engine.Objects().FirstOrDefault(go => go.name == name && go.transform.parent != null && go.transform.parent.name == name + "Anchor")
+			?? Engine.Objects().FirstOrDefault(go => go.name == name);
+	}
+
+	private static int taps;
+
+	/// <summary>
+	/// Presses and releases a screen's button through the touch path: the mouse goes down and up
+	/// where the screen's camera sees the button. A button that the scene lacks is made as the
+	/// scene wires its buttons: named so, calling the screen's OnButtonPressed.
+	/// </summary>
+	public static bool Tap(string screenName, string buttonName)
+	{
+		GameObject screen = Find(screenName);
+		if (screen == null) return false;
+		EX2D_GUIController controller = screen.GetComponent<EX2D_GUIController>();
+		Transform found = findChild(screen.transform, buttonName);
+		GameObject button = found != null ? found.gameObject : null;
+		if (button == null)
+		{
+			button = new GameObject(buttonName);
+			button.isPlaceholder = true;
+			button.transform.parent = screen.transform;
+			button.active = screen.active;
+		}
+		button.layer = LayerMask.NameToLayer("GUI");
+		EX2D_Button eb = button.GetComponent<EX2D_Button>() ?? button.AddComponent<EX2D_Button>();
+		if (eb.CallBackClass == null)
+		{
+			eb.CallBackClass = screen;
+			eb.MethodToInvoke = "OnButtonPressed";
+		}
+		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>();
+		Camera cam = controller.GUICamera;
+		// The newest tapped button stands nearest to the camera.
+		button.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
+		Vector3 at = cam.WorldToScreenPoint(button.transform.position);
+		Input.FeedMouseDown(at);
+		Engine.Step(FrameTime);
+		Input.FeedMouseUp(at);
+		Engine.Step(FrameTime);
+		return true;
+	}
+
+	private static Transform findChild(Transform t, string name)
+	{
+		foreach (Transform child in t.children_())
+		{
+			if (child.name == name) return child;
+			Transform deeper = findChild(child, name);
+			if (deeper != null) return deeper;
+		}
+		return null;
+	}
+
+	private static IEnumerable<Transform> children_(this Transform t)
+	{
+		for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
+	}
+
+	/// <summary>Runs frames for some seconds of game time.</summary>
+	public static void Wait(float seconds)
+	{
+		Engine.Run(seconds, FrameTime);
+	}
+
+	/// <summary>The open screens and the saved values.</summary>
+	public static string State()
+	{
+		IEnumerable<string> open = Engine.All<EX2D_GUIController>()
+			.Where(s => s.transform.parent != null && s.transform.parent.name == s.name + "Anchor")
+			.Where(s => s.GetState() == EX2D_GUIController.State.Opened || s.GetState() == EX2D_GUIController.State.Opening)
+			.Select(s => s.name + (s.GetState() == EX2D_GUIController.State.Opening ? " (opening)" : string.Empty));
+		IEnumerable<string> saved = PlayerPrefs.All().OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + "=" + kv.Value);
+		return "open: " + string.Join(", ", open) + "\nsaved: " + string.Join(" ", saved);
+	}
+}

@@ -1,0 +1,43 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>A fresh engine, empty saves and the scene built as the host builds it.</summary>
+public static class Game
+{
+	public static string DataDir
+	{
+		get
+		{
+			for (DirectoryInfo d = new DirectoryInfo(System.AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return Path.Combine(d.FullName, "data");
+			return "data";
+		}
+	}
+
+	public static void Start()
+	{
+		Engine.Reset();
+		Scene.Build(DataDir);
+		Engine.Step(Scene.FrameTime);
+	}
+
+	/// <summary>Starts again on the saves of the run before.</summary>
+	public static void Restart()
+	{
+		System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, object>> saved = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, object>>(PlayerPrefs.All());
+		Engine.Reset();
+		foreach (var kv in saved)
+		{
+			if (kv.Value is int) PlayerPrefs.SetInt(kv.Key, (int)kv.Value);
+			else if (kv.Value is float) PlayerPrefs.SetFloat(kv.Key, (float)kv.Value);
+			else PlayerPrefs.SetString(kv.Key, (string)kv.Value);
+		}
+		Scene.Build(DataDir);
+		Engine.Step(Scene.FrameTime);
+	}
+
+	public static T Screen<T>() where T : Component
+	{
+		return Scene.Find(typeof(T).Name).GetComponent<T>();
+	}
+}
