@@ -21,17 +21,69 @@ public static class Scene
 		{ "Prefabs/GUI/Menu/CloudFader", new[] { typeof(CloudFader) } },
 		{ "Prefabs/Objects/Characters/NaviCharacter", new[] { typeof(NaviCharacterWrapper) } },
 		{ "Prefabs/Objects/Items/Capsul", new[] { typeof(CapsulObject), typeof(Rigidbody), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_Cros", new[] { typeof(PanelCrossObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_Hori", new[] { typeof(PanelHoriObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_LeftDown", new[] { typeof(PanelLeftDownObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_LeftUp", new[] { typeof(PanelLeftUpObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_Vert", new[] { typeof(PanelVertObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_Wall", new[] { typeof(PanelWallObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_CurvLeftUp", new[] { typeof(PanelCurvLeftUpObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_CurvLeftDown", new[] { typeof(PanelCurvLeftDownObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_CurvRightUp", new[] { typeof(PanelCurvRightUpObject), typeof(BoxCollider) } },
-		{ "Prefabs/Objects/Panels/Panel_CurvRightDown", new[] { typeof(PanelCurvRightDownObject), typeof(BoxCollider) } },
+		{ "Prefabs/Objects/Backgrounds/StartGate", new[] { typeof(StartGateWrapper) } },
+		{ "Prefabs/Objects/Backgrounds/GoalGate", new[] { typeof(GoalGateWrapper) } },
 	};
+
+	/// <summary>The panel prefabs in the order of their types, from 1.</summary>
+	private static readonly KeyValuePair<string, Type>[] panelTypes =
+	{
+		new KeyValuePair<string, Type>("Panel_Cros", typeof(PanelCrossObject)),
+		new KeyValuePair<string, Type>("Panel_Hori", typeof(PanelHoriObject)),
+		new KeyValuePair<string, Type>("Panel_LeftDown", typeof(PanelLeftDownObject)),
+		new KeyValuePair<string, Type>("Panel_LeftUp", typeof(PanelLeftUpObject)),
+		new KeyValuePair<string, Type>("Panel_Vert", typeof(PanelVertObject)),
+		new KeyValuePair<string, Type>("Panel_Wall", typeof(PanelWallObject)),
+		new KeyValuePair<string, Type>("Panel_CurvLeftUp", typeof(PanelCurvLeftUpObject)),
+		new KeyValuePair<string, Type>("Panel_CurvLeftDown", typeof(PanelCurvLeftDownObject)),
+		new KeyValuePair<string, Type>("Panel_CurvRightUp", typeof(PanelCurvRightUpObject)),
+		new KeyValuePair<string, Type>("Panel_CurvRightDown", typeof(PanelCurvRightDownObject)),
+	};
+
+	/// <summary>
+	/// A panel prefab: a one-unit tile with a collider and four route slots. Each route that the
+	/// panel's own table uses walks from the middle of the side it is named after first to the
+	/// middle of the other (RouteObject.ROUTETYPE_UPDOWN: from the upper side, +z, to the lower).
+	/// </summary>
+	private static GameObject panel(Type type, int panelType)
+	{
+		GameObject asset = Engine.CreateAsset(panelType.ToString(), type, typeof(BoxCollider));
+		PanelAbstractObject p = (PanelAbstractObject)asset.GetComponent(type);
+		p.type = panelType;
+		RouteObject[] routes = new RouteObject[4];
+		for (int k = 0; k < routes.Length; k++)
+		{
+			GameObject r = Engine.CreateAsset("Route" + k, typeof(RouteObject), typeof(CharacterMoveOnPanel));
+			r.transform.parent = asset.transform;
+			routes[k] = r.GetComponent<RouteObject>();
+			routes[k].panel = p;
+		}
+		type.GetField("routeObjects").SetValue(p, routes);
+		Placeholders.Fill(p);
+		MethodInfo setup = type.GetMethod("setupRouteObjects", BindingFlags.NonPublic | BindingFlags.Instance);
+		FieldInfo table = typeof(PanelAbstractObject).GetField("routeObjectHashtable", BindingFlags.NonPublic | BindingFlags.Instance);
+		table.SetValue(p, new System.Collections.Hashtable());
+		setup.Invoke(p, null);
+		foreach (System.Collections.DictionaryEntry e in (System.Collections.Hashtable)table.GetValue(p))
+		{
+			RouteObject route = (RouteObject)e.Value;
+			route.type = (int)e.Key;
+			string name = typeof(RouteObject).GetFields().First(f => f.IsLiteral && (int)f.GetRawConstantValue() == route.type).Name.Substring("ROUTETYPE_".Length);
+			string from = new[] { "UP", "DOWN", "LEFT", "RIGHT" }.First(side => name.StartsWith(side));
+			route.startEnd = new[] { point(route, from), point(route, name.Substring(from.Length)) };
+		}
+		table.SetValue(p, null);
+		return asset;
+	}
+
+	private static Transform point(RouteObject route, string side)
+	{
+		GameObject go = Engine.CreateAsset(side);
+		go.transform.parent = route.transform;
+		go.transform.localPosition = side == "UP" ? new Vector3(0f, 0.05f, 0.5f) : side == "DOWN" ? new Vector3(0f, 0.05f, -0.5f)
+			: side == "LEFT" ? new Vector3(-0.5f, 0.05f, 0f) : new Vector3(0.5f, 0.05f, 0f);
+		return go.transform;
+	}
 
 	/// <summary>Data rows and saved states first, the manager that opens the first screen last.</summary>
 	private static int rank(Type t)
@@ -69,7 +121,18 @@ public static class Scene
 		GameObject cameraObject = new GameObject("Main Camera", typeof(Camera));
 		cameraObject.tag = "MainCamera";
 
-		Placeholders.OnCreated = c => load(c, dataDir);
+		Placeholders.OnCreated = c =>
+		{
+			load(c, dataDir);
+			// A model's animation player plays its own clips and tells the object above it.
+			AnimationController a = c as AnimationController;
+			if (a != null)
+			{
+				a.animationObject = a.gameObject;
+				a.animationEndedMethodObject = a.transform.parent != null ? a.transform.parent.gameObject : a.gameObject;
+			}
+		};
+		for (int i = 0; i < panelTypes.Length; i++) Resources.Register("Prefabs/Objects/Panels/" + panelTypes[i].Key, panel(panelTypes[i].Value, i + 1));
 		Placeholders.LeftEmpty = (c, f) => leftEmpty.Contains(c.GetType().Name + "." + f.Name);
 		foreach (KeyValuePair<string, Type[]> p in prefabs)
 			Resources.Register(p.Key, prefab(p.Key, p.Value));
@@ -99,7 +162,13 @@ public static class Scene
 		gui.CommonMenu = scripts[typeof(Menu_Common)].gameObject;
 		gui.GameMain = scripts[typeof(GameMainUiController)].gameObject;
 		gui.TitleMenu = scripts[typeof(Menu_Title)].gameObject;
-		((GameManager)scripts[typeof(GameManager)]).naviObject = (GameObject)Resources.Load("Prefabs/Objects/Characters/NaviCharacter");
+		// The navi prefab, with the items it tosses.
+		GameObject navi = (GameObject)Resources.Load("Prefabs/Objects/Characters/NaviCharacter");
+		((GameManager)scripts[typeof(GameManager)]).naviObject = navi;
+		navi.GetComponent<NaviCharacterWrapper>().items = new[] { prefab("Healing", typeof(HealingObject), typeof(Rigidbody), typeof(BoxCollider)) };
+		navi.GetComponent<NaviCharacterWrapper>().destroyEnemyItem = prefab("Destroyer", typeof(DestroyerObject), typeof(Rigidbody), typeof(BoxCollider));
+		// The scene object of MainCharacterController also turns the character on its panels.
+		scripts[typeof(MainCharacterController)].gameObject.AddComponent<CharacterRotateOnPanel>();
 
 		// Each sound of the table is a prefab that plays its clip once, or in a loop.
 		SoundPool sounds = (SoundPool)scripts[typeof(SoundPool)];
@@ -112,9 +181,11 @@ public static class Scene
 			}
 
 		foreach (Component c in scripts.Values) Placeholders.Fill(c);
-		// The opening prefab's camera flight: one clip of the opening's whole length.
+		// The clips that the code looks up by name: the opening's camera flight, of the opening's
+		// whole length, and the goal door's.
 		OpeningController opening = ((Menu_Opening)scripts[typeof(Menu_Opening)]).openingPrefab;
-		opening.openingCamera.gameObject.GetComponent<Animation>().AddClip(new AnimationClip { name = opening.animClipName, length = OpeningController.TOTAL_LENGTH }, opening.animClipName);
+		clip(opening.openingCamera.gameObject, opening.animClipName, OpeningController.TOTAL_LENGTH);
+		clip(((GameObject)Resources.Load("Prefabs/Objects/Backgrounds/GoalGate")).GetComponent<GoalGateWrapper>().model, "goaldoor_open", 1f);
 		foreach (EX2D_GUIController screen in Engine.All<EX2D_GUIController>()) screen.GUILayerMask = 1 << guiLayer;
 		foreach (Component c in Engine.All<Component>().Where(c => c.gameObject.isPlaceholder).ToList())
 			c.gameObject.layer = c.gameObject.transform.root.gameObject.layer;
@@ -135,6 +206,11 @@ public static class Scene
 	}
 
 	private static string dataDirectory;
+
+	private static void clip(GameObject holder, string name, float length)
+	{
+		holder.GetComponent<Animation>().AddClip(new AnimationClip { name = name, length = length }, name);
+	}
 
 	/// <summary>The inspector values of a script, from data/&lt;Type&gt;.json when there is one.</summary>
 	private static void load(Component c, string dataDir)

@@ -160,8 +160,8 @@ public class GameManager : EL_Singleton<GameManager>
 	{
 	    if (TutorialManager.IsTutorial())
 	    {
-			// Tutorial runs move at half the base speed.
-			GameData.currentCharacterData.speed = GameData.currentCharacterData.speedOriginal / 2.0f;
+			// Tutorial runs move at half the base speed: speed is the time a route takes.
+			GameData.currentCharacterData.speed = GameData.currentCharacterData.speedOriginal * 2.0f;
 	    }
 	    else
 	    {

@@ -182,8 +182,8 @@ public class MainCharacterController : EL_Singleton<MainCharacterController> {
 	public void resetSpeed(){
 		if(TutorialManager.IsTutorial()){
 			// The tutorial walks at half speed, which means double the travel time, because speed
-			// is divided as a time.
-			GameData.currentCharacterData.speed = GameData.currentCharacterData.speedOriginal / 2f;
+			// is a time.
+			GameData.currentCharacterData.speed = GameData.currentCharacterData.speedOriginal * 2f;
 		
 		}else{
 			GameData.currentCharacterData.speed = GameData.currentCharacterData.speedOriginal;

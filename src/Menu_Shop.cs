@@ -181,6 +181,6 @@ public class Menu_Shop : EX2D_GUIController
 	
 	void OnDailyPresentIconPressed()
 	{
-		GUIManager.OpenPopup ( "Popup_DailyPresent", "Default" );
+		GUIManager.OpenPopup ( "Popup_DailyBonus", "Default" );
 	}
 }

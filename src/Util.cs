@@ -33,8 +33,8 @@ public static class Util
 	}
 	
 	/// <summary>
-	/// Weighted pick that returns an index into data. With {1,3}, a roll of 0 or 1 gives 0 and a
-	/// roll of 2 to 4 gives 1. An empty array returns -1.
+	/// Weighted pick that returns an index into data. With {1,3}, a roll of 0 gives 0 and a roll
+	/// of 1 to 3 gives 1, so a weight of 0 never wins. An empty array returns -1.
 	/// </summary>
 	public static int dice(int[] data)
 	{
@@ -49,7 +49,7 @@ public static class Util
 		for(int i=0;i<data.Length;i++) 
 		{
 			sum +=data[i];
-			if(sum>=tmp)
+			if(sum>tmp)
 			{
 				gate = i;
 				break;
