@@ -118,7 +118,7 @@ public class InputManager : EL_Singleton<InputManager>
 
             if (aTouch.phase == TouchPhase.Began)
             {
-                if (Physics.Raycast(ray, out rayHit, 1000f, ~LayerMask.NameToLayer(LAYERMASK_TOUCHINGOBJECTS)))
+                if (Physics.Raycast(ray, out rayHit, 1000f, ~(1 << LayerMask.NameToLayer(LAYERMASK_TOUCHINGOBJECTS))))
                 {
                     // Drag deltas are measured from this ray origin, not from the hit point.
                     touchBeginRayPoint = ray.origin;

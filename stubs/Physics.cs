@@ -53,6 +53,7 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
+		public float nearClipPlane = 0.3f;
 
 		/// <summary>The first camera tagged MainCamera.</summary>
 		public static Camera main
@@ -74,8 +75,10 @@ namespace UnityEngine
 			Quaternion r = transform.rotation;
 			if (orthographic)
 				return new Ray(transform.position + r * new Vector3(nx * orthographicSize, ny * orthographicSize, 0f), r * Vector3.forward);
+			// The ray starts on the near clip plane, as in Unity.
 			float t = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-			return new Ray(transform.position, r * new Vector3(nx * t, ny * t, 1f));
+			Vector3 d = r * new Vector3(nx * t, ny * t, 1f);
+			return new Ray(transform.position + d * nearClipPlane, d);
 		}
 
 		/// <summary>The screen point that sees a world point (z: its depth).</summary>

@@ -36,6 +36,33 @@ public static class Game
 		Engine.Step(Scene.FrameTime);
 	}
 
+	/// <summary>Starts a stage as the stage list does, with both tutorials already finished,
+	/// and runs its intro.</summary>
+	public static void Play(string structId, string stageId)
+	{
+		PlayerPrefs.SetInt("TutorialFinished", 1);
+		PlayerPrefs.SetInt("Tutorial2Finished", 1);
+		Restart();
+		GameManager.SetCurrentMode(GameManager.Mode.Game);
+		GameManager.GetInstance().loadInitialStage(structId, stageId);
+		Scene.Wait(6);
+	}
+
+	/// <summary>Drags with the mouse, as the main camera sees it, from one world point to another.</summary>
+	public static void Drag(Vector3 from, Vector3 to)
+	{
+		Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
+		Input.FeedMouseDown(a);
+		Engine.Step(Scene.FrameTime);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.mousePosition = Vector3.Lerp(a, b, i / 10f);
+			Engine.Step(Scene.FrameTime);
+		}
+		Input.FeedMouseUp(b);
+		Scene.Wait(0.5f);
+	}
+
 	public static T Screen<T>() where T : Component
 	{
 		return Scene.Find(typeof(T).Name).GetComponent<T>();

@@ -1,0 +1,81 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The in-stage classes that the jobs 8-14 rest on: the wallet, the effects, the fall.</summary>
+public class StageEffectsTests
+{
+	[Fact]
+	public void CapsuleRewardsAddToThePointsAndStockWithinTheirBounds()
+	{
+		Game.Start();
+		UsableItemStates wallet = UsableItemStates.GetInstance();
+		wallet.savePoint(500);
+		GameData.pointNum = 0;
+		PlayerPrefs.SetInt(GameSaveController.USABLEITEM_HEALING, 99);
+		GameData.currentStageData = StageDataList.GetInstance().getData("Stage001");
+		GameData.recievedCapsulIdList = new ArrayList { "Item03", "Item00", "Item01" };
+
+		CapsulController.GetInstance().saveCapsulsItemAfterStageClear();
+
+		Assert.Equal(500 + GameData.currentStageData.givenPoint, wallet.loadPoint());
+		Assert.Equal(99, PlayerPrefs.GetInt(GameSaveController.USABLEITEM_HEALING));
+		Assert.Equal(1, PlayerPrefs.GetInt(GameSaveController.USABLEITEM_DESTROY));
+		wallet.saveEnergyCan(0);
+		wallet.decrementEnergyCan();
+		Assert.Equal(0, wallet.loadEnergyCan());
+	}
+
+	[Fact]
+	public void TheSmokeMakesTheEnemyAppear()
+	{
+		Game.Play("Struct001", "Stage005");
+		Scene.Wait(1);
+		EnemyCharacterWrapper enemy = GameData.currentEnemyCharacterWrapper;
+		Assert.False(enemy.gameObject.active);
+		Scene.Wait(3);
+		Assert.True(enemy.gameObject.active);
+		Assert.Equal(EnemyCharacterWrapper.ENEMYSTATUS_APPEAR, enemy.status);
+	}
+
+	[Fact]
+	public void AnEmptySlotEndsInGameOverAndBlocksPanelsMeanwhile()
+	{
+		Game.Play("Struct000", "Stage000");
+		FallEventController.GetInstance().startFallEvent();
+		Assert.True(FallEventController.GetInstance().getIsFalling());
+		Assert.True(GameData.isGameOver);
+
+		Scene.Wait(3);
+		Assert.False(FallEventController.GetInstance().getIsFalling());
+		Menu_GameOver gameOver = Game.Screen<Menu_GameOver>();
+		Assert.Equal(EX2D_GUIController.State.Opened, gameOver.GetState());
+		GameObject logo = gameOver.gameOverLogo;
+		Assert.NotNull(logo);
+		gameOver.Close("None");
+		Engine.Step(Scene.FrameTime);
+		Assert.True(logo == null);
+	}
+
+	[Fact]
+	public void TheGoalDoorBlocksPauseWhileItOpens()
+	{
+		Game.Play("Struct000", "Stage000");
+		GameMainUiController ui = Game.Screen<GameMainUiController>();
+		EffectController.GetInstance().startGoalDoorOpen();
+		ui.OnButtonPressed(Button("ButtonBack"));
+		Scene.Wait(0.5f);
+		Assert.NotEqual(EX2D_GUIController.State.Opened, Game.Screen<Menu_Pause>().GetState());
+
+		Scene.Wait(2);
+		Assert.False(EffectController.GetInstance().openGoalDoor);
+		ui.OnButtonPressed(Button("ButtonBack"));
+		Scene.Wait(1);
+		Assert.Equal(EX2D_GUIController.State.Opened, Game.Screen<Menu_Pause>().GetState());
+	}
+
+	public static EX2D_Button Button(string name)
+	{
+		return new GameObject(name).AddComponent<EX2D_Button>();
+	}
+}
