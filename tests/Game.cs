@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>A fresh engine, empty saves and the scene built as the host builds it.</summary>
@@ -14,8 +16,33 @@ public static class Game
 		}
 	}
 
+	/// <summary>The game keeps much of its state in statics; a new start of the program has them
+	/// as they were first set, and so does each test.</summary>
+	private static readonly Dictionary<FieldInfo, object> firstStatics = new Dictionary<FieldInfo, object>();
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void RememberStatics()
+	{
+		foreach (System.Type t in typeof(GameManager).Assembly.GetTypes())
+		{
+			if (t.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsLiteral || f.IsInitOnly) continue;
+				object v = f.GetValue(null);
+				if (v == null || v is string || v.GetType().IsValueType) firstStatics[f] = v;
+			}
+		}
+	}
+
+	private static void resetStatics()
+	{
+		foreach (KeyValuePair<FieldInfo, object> kv in firstStatics) kv.Key.SetValue(null, kv.Value);
+	}
+
 	public static void Start()
 	{
+		resetStatics();
 		Engine.Reset();
 		Scene.Build(DataDir);
 		Engine.Step(Scene.FrameTime);
@@ -25,6 +52,7 @@ public static class Game
 	public static void Restart()
 	{
 		System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, object>> saved = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, object>>(PlayerPrefs.All());
+		resetStatics();
 		Engine.Reset();
 		foreach (var kv in saved)
 		{
