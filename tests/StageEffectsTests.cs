@@ -42,7 +42,10 @@ public class StageEffectsTests
 	public void AnEmptySlotEndsInGameOverAndBlocksPanelsMeanwhile()
 	{
 		Game.Play("Struct000", "Stage000");
-		FallEventController.GetInstance().startFallEvent();
+		// The character ends a route towards the right while the slot there is empty.
+		PanelAbstractObject first = MazeInitiator.GetInstance().getCrntPanelByXY(0, 0).GetComponent<PanelAbstractObject>();
+		MazeInitiator.GetInstance().updateCrntPanel(1, 0, null);
+		first.detectNextPanel(RouteObject.ROUTETYPE_LEFTRIGHT);
 		Assert.True(FallEventController.GetInstance().getIsFalling());
 		Assert.True(GameData.isGameOver);
 
