@@ -295,6 +295,29 @@ public static class Scene
 		return true;
 	}
 
+	/// <summary>Drags across a screen's object (a swipe detector) by dx pixels, through the touch path.</summary>
+	public static void Swipe(string screenName, string detectorName, float dx)
+	{
+		GameObject screen = Find(screenName);
+		Camera cam = screen.GetComponent<EX2D_GUIController>().GUICamera;
+		Transform found = findChild(screen.transform, detectorName);
+		GameObject detector = found != null ? found.gameObject : new GameObject(detectorName);
+		detector.transform.parent = screen.transform;
+		detector.layer = LayerMask.NameToLayer("GUI");
+		if (detector.GetComponent<BoxCollider>() == null) detector.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
+		detector.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
+		Vector3 at = cam.WorldToScreenPoint(detector.transform.position);
+		Input.FeedMouseDown(at);
+		Engine.Step(FrameTime);
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.mousePosition = at + new Vector3(dx * i / 5f, 0f, 0f);
+			Engine.Step(FrameTime);
+		}
+		Input.FeedMouseUp(Input.mousePosition);
+		Engine.Step(FrameTime);
+	}
+
 	private static Transform findChild(Transform t, string name)
 	{
 		foreach (Transform child in t.children_())

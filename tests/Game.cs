@@ -64,6 +64,34 @@ public static class Game
 		Engine.Step(Scene.FrameTime);
 	}
 
+	/// <summary>A later start of a player who has played the tutorials: the opening skipped with
+	/// a tap, the title open.</summary>
+	public static void StartPlayed()
+	{
+		Start();
+		PlayerPrefs.SetInt("TutorialFinished", 1);
+		PlayerPrefs.SetInt("Tutorial2Finished", 1);
+		PlayerPrefs.SetInt("OPENING_PLAYED_ONCE", 1);
+		Restart();
+		Scene.Wait(1);
+		Scene.Tap("Menu_Opening", "RayGuard");
+		Scene.Wait(4);
+	}
+
+	/// <summary>From the title into the world menu.</summary>
+	public static Menu_Common ToWorldMenu()
+	{
+		StartPlayed();
+		Scene.Tap("Menu_Title", "ButtonPlay");
+		Scene.Wait(4);
+		return Screen<Menu_Common>();
+	}
+
+	public static EX2D_GUIController.State State<T>() where T : EX2D_GUIController
+	{
+		return Screen<T>().GetState();
+	}
+
 	/// <summary>Starts a stage as the stage list does, with both tutorials already finished,
 	/// and runs its intro.</summary>
 	public static void Play(string structId, string stageId)
