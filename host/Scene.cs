@@ -295,8 +295,9 @@ public static class Scene
 		return true;
 	}
 
-	/// <summary>Drags across a screen's object (a swipe detector) by dx pixels, through the touch path.</summary>
-	public static void Swipe(string screenName, string detectorName, float dx)
+	/// <summary>Drags across a screen's object (a swipe detector) by dx, dy pixels in eight frames,
+	/// through the touch path.</summary>
+	public static void Swipe(string screenName, string detectorName, float dx, float dy)
 	{
 		GameObject screen = Find(screenName);
 		Camera cam = screen.GetComponent<EX2D_GUIController>().GUICamera;
@@ -309,9 +310,9 @@ public static class Scene
 		Vector3 at = cam.WorldToScreenPoint(detector.transform.position);
 		Input.FeedMouseDown(at);
 		Engine.Step(FrameTime);
-		for (int i = 1; i <= 5; i++)
+		for (int i = 1; i <= 8; i++)
 		{
-			Input.mousePosition = at + new Vector3(dx * i / 5f, 0f, 0f);
+			Input.mousePosition = at + new Vector3(dx * i / 8f, dy * i / 8f, 0f);
 			Engine.Step(FrameTime);
 		}
 		Input.FeedMouseUp(Input.mousePosition);

@@ -64,11 +64,10 @@ public static class Game
 		Engine.Step(Scene.FrameTime);
 	}
 
-	/// <summary>A later start of a player who has played the tutorials: the opening skipped with
-	/// a tap, the title open.</summary>
+	/// <summary>A later start, on the saves so far, of a player who has played the tutorials: the
+	/// opening skipped with a tap, the title open.</summary>
 	public static void StartPlayed()
 	{
-		Start();
 		PlayerPrefs.SetInt("TutorialFinished", 1);
 		PlayerPrefs.SetInt("Tutorial2Finished", 1);
 		PlayerPrefs.SetInt("OPENING_PLAYED_ONCE", 1);

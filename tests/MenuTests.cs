@@ -8,6 +8,7 @@ public class MenuTests
 	[Fact]
 	public void TitlePlayFadesIntoTheWorldMenuMoreGamesOpensTheSiteBackQuits()
 	{
+		Game.Start();
 		Game.StartPlayed();
 		Scene.Tap("Menu_Title", "ButtonMoreGames");
 		Assert.Contains("AppHelper.goRoundTripSite", AndroidJavaClass.Calls);
@@ -27,6 +28,7 @@ public class MenuTests
 	[Fact]
 	public void HelpTurnsItsSevenPagesByArrowsAndSwipeAndGoesBack()
 	{
+		Game.Start();
 		Game.StartPlayed();
 		Scene.Tap("Menu_Title", "ButtonHelp");
 		Scene.Wait(2);
@@ -37,7 +39,7 @@ public class MenuTests
 		Assert.Equal("7/7", help.PageNumber.text);
 		Scene.Tap("Menu_Help", "ButtonRight");
 		Scene.Wait(1);
-		Scene.Swipe("Menu_Help", "HelpSwipeDetector", -100f);
+		Scene.Swipe("Menu_Help", "HelpSwipeDetector", -100f, 0f);
 		Scene.Wait(1);
 		Assert.Equal("2/7", help.PageNumber.text);
 
@@ -50,6 +52,7 @@ public class MenuTests
 	[Fact]
 	public void OptionsSwitchSoundMusicAndHandAndKeepThem()
 	{
+		Game.Start();
 		Game.StartPlayed();
 		Scene.Tap("Menu_Title", "ButtonOption");
 		Scene.Wait(2);
@@ -71,6 +74,7 @@ public class MenuTests
 	[Fact]
 	public void TheWorldDialTurnsAndALockedWorldDoesNotOpen()
 	{
+		Game.Start();
 		Menu_Common world = Game.ToWorldMenu();
 		Scene.Tap("Menu_Common", "ArrowRight");
 		Scene.Wait(2);

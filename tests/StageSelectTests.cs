@@ -1,0 +1,84 @@
+using UnityEngine;
+using Xunit;
+using Opened = EX2D_GUIController.State;
+
+/// <summary>Jobs 6-8: the stage ring, the stage list and the energy that starting a stage costs.</summary>
+public class StageSelectTests
+{
+	private static readonly System.Reflection.FieldInfo contentId =
+		typeof(RingController).GetField("currentContentID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+	/// <summary>From the world menu into the first world's ring, its first structure in front.</summary>
+	private static RingController toRing()
+	{
+		Game.ToWorldMenu();
+		Scene.Tap("Menu_Common", "SwipeDetector");
+		Scene.Wait(8);
+		RingController ring = Game.Screen<Menu_StageSelect>().ringController;
+		// Six pixels of drag turn the ring a degree; 14 structures stand 360/14 degrees apart.
+		float turn = (int)contentId.GetValue(ring) * 360f / 14f * 6f;
+		Scene.Swipe("ringController", "SwipeDetector", 0f, -turn);
+		Scene.Wait(1);
+		return ring;
+	}
+
+	[Fact]
+	public void TheRingTurnsByDragAndShowsWhatIsLocked()
+	{
+		Game.Start();
+		RingController ring = toRing();
+		Assert.Equal(0, (int)contentId.GetValue(ring));
+		Assert.NotEqual("????", ring.animalNameLabel.text);
+		Scene.Swipe("ringController", "SwipeDetector", 0f, 360f / 14f * 6f);
+		Scene.Wait(1);
+		Assert.Equal(1, (int)contentId.GetValue(ring));
+		Assert.Equal("????", ring.animalNameLabel.text);
+	}
+
+	[Fact]
+	public void AnUnlockedStageStartsPayingItsEnergyAndAShortTankOffersTheCans()
+	{
+		Game.Start();
+		toRing();
+		Scene.Tap("ringController", "ButtonStage");
+		Scene.Wait(2);
+		Popup_StageSelect list = Game.Screen<Popup_StageSelect>();
+		Assert.True(list.stageElems[0].startButton.ButtonEnable);
+		Assert.False(list.stageElems[1].startButton.ButtonEnable);
+		Scene.Tap("Popup_StageSelect", "startButton");
+		Scene.Wait(8);
+		Assert.Equal("Stage000", GameData.currentStageData.id);
+		Assert.Equal(4, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+		Assert.Equal(Opened.Opened, Game.State<GameMainUiController>());
+
+		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(0);
+		UsableItemStates.GetInstance().saveEnergyCan(1);
+		toRing();
+		Scene.Tap("ringController", "ButtonStage");
+		Scene.Wait(2);
+		Scene.Tap("Popup_StageSelect", "startButton");
+		Scene.Wait(1);
+		Assert.Equal(Opened.Opened, Game.State<Popup_Continue>());
+		Scene.Tap("Popup_Continue", "ButtonUseCanYes");
+		Scene.Wait(1);
+		Assert.Equal(0, UsableItemStates.GetInstance().loadEnergyCan());
+		Assert.Equal(5, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+	}
+
+	[Fact]
+	public void TheTankRefillsAUnitEveryThreeMinutesAndACanFillsItFromTheWorldMenu()
+	{
+		Game.Start();
+		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(1);
+		CoinState.SetCoinUpDate(System.DateTime.Now.AddMinutes(-7).ToString());
+		Game.Restart();
+		Assert.Equal(3, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+
+		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(1);
+		UsableItemStates.GetInstance().saveEnergyCan(2);
+		Game.ToWorldMenu();
+		Scene.Tap("Menu_Common", "EnergyCanIcon");
+		Assert.Equal(EnergyTankStates.GetInstance().loadEnergyTankMax(), EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+		Assert.Equal(1, UsableItemStates.GetInstance().loadEnergyCan());
+	}
+}
