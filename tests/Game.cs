@@ -91,16 +91,24 @@ public static class Game
 		return Screen<T>().GetState();
 	}
 
-	/// <summary>Starts a stage as the stage list does, with both tutorials already finished,
-	/// and runs its intro.</summary>
+	/// <summary>Starts a stage as the stage list does, on a later start with both tutorials
+	/// finished, and runs its intro.</summary>
 	public static void Play(string structId, string stageId)
 	{
-		PlayerPrefs.SetInt("TutorialFinished", 1);
-		PlayerPrefs.SetInt("Tutorial2Finished", 1);
-		Restart();
+		StartPlayed();
+		GUIManager.CloseTitleMenu();
 		GameManager.SetCurrentMode(GameManager.Mode.Game);
 		GameManager.GetInstance().loadInitialStage(structId, stageId);
 		Scene.Wait(6);
+	}
+
+	/// <summary>Ends the stage: the character leaves the goal panel to the right.</summary>
+	public static void ReachGoal()
+	{
+		PanelAbstractObject p = MazeInitiator.GetInstance().getCrntPanelByXY(0, 0).GetComponent<PanelAbstractObject>();
+		p.xPos = MazeLogicInterface.MAX_X - 1;
+		p.yPos = MazeLogicInterface.MAX_Y - 1;
+		p.detectNextPanel(RouteObject.ROUTETYPE_LEFTRIGHT);
 	}
 
 	/// <summary>Drags with the mouse, as the main camera sees it, from one world point to another.</summary>
