@@ -102,9 +102,11 @@ public static class Game
 		Scene.Wait(6);
 	}
 
-	/// <summary>Ends the stage: the character leaves the goal panel to the right.</summary>
+	/// <summary>Ends the stage: with every key in hand, the character leaves the goal panel to the
+	/// right.</summary>
 	public static void ReachGoal()
 	{
+		GameData.collectedKeyNum = GameData.currentStageData.enemyNum;
 		PanelAbstractObject p = MazeInitiator.GetInstance().getCrntPanelByXY(0, 0).GetComponent<PanelAbstractObject>();
 		p.xPos = MazeLogicInterface.MAX_X - 1;
 		p.yPos = MazeLogicInterface.MAX_Y - 1;
