@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: the enemy lessons of Stage005.</summary>
+/// <summary>Job 20: the guided first play, the enemy lessons of Stage005, the drag-panel help.</summary>
 public class TutorialTests
 {
 	/// <summary>The panel next to the empty slot of a 3x3 maze, in the slot's row or column.</summary>
@@ -59,5 +59,48 @@ public class TutorialTests
 		Assert.False(TutorialManagerPhase2.IsTutorial());
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial2Finished"));
 		Assert.Equal(TutorialManagerPhase2.Lesson2.Fin, TutorialManagerPhase2.GetCurrentLesson());
+	}
+
+	[Fact]
+	public void TheFirstPlayIsGuidedFromTheWorldMenuIntoTheFirstStage()
+	{
+		Game.Start();
+		Scene.Wait(40);
+		Scene.Tap("Menu_Title", "ButtonPlay");
+		Scene.Wait(4);
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L11_MainStart));
+		// Only the lesson's own button moves it on.
+		Scene.Tap("Menu_Common", "ButtonShop");
+		Scene.Wait(2);
+		Assert.NotEqual(EX2D_GUIController.State.Opened, Game.State<Menu_Shop>());
+		Scene.Tap("Menu_Common", "SwipeDetector");
+		Scene.Wait(8);
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L21_RingSelect));
+		Scene.Tap("ringController", "ButtonStage");
+		Scene.Wait(2);
+		Scene.Tap("Popup_StageSelect", "startButton");
+		Scene.Wait(10);
+		Assert.Equal("Stage000", GameData.currentStageData.id);
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L31_MessGoal));
+		Assert.True(InputManager.GetInstance().isInputLocked);
+		TutorialManager.GetInstance().OnWindowPressed(StageEffectsTests.Button("TapGuard"));
+		Scene.Wait(1);
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L32_MovePanel));
+	}
+
+	[Fact]
+	public void Stage002ShowsTheDragHelpAndHoldsThePanelsUntilItIsClosed()
+	{
+		Game.Start();
+		Game.Play("Struct000", "Stage002");
+		Scene.Wait(2);
+		Popup_DragPanel help = Game.Screen<Popup_DragPanel>();
+		Assert.Equal(EX2D_GUIController.State.Opened, help.GetState());
+		Assert.False(help.checkEnableInput());
+		Scene.Wait(2);
+		Scene.Tap("Popup_DragPanel", "RayGuard");
+		Scene.Wait(1);
+		Assert.True(help.checkEnableInput());
+		Assert.NotEqual(EX2D_GUIController.State.Opened, help.GetState());
 	}
 }
