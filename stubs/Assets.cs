@@ -145,8 +145,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class Material : Object
@@ -154,9 +152,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = Vector2.one;
 		public Color color = Color.white;
-
-		public Material() { }
-		public Material(Material source) { mainTexture = source.mainTexture; mainTextureScale = source.mainTextureScale; color = source.color; }
 	}
 
 	public class Renderer : Component
@@ -164,16 +159,12 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = new Material[] { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
 	}
-
-	public class MeshRenderer : Renderer { }
 
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		public Color color = Color.gray;
 	}
 
 	/// <summary>Assets by path: what is registered for the path, else a blank placeholder of the

@@ -42,8 +42,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t) { Engine.DeferDestroy(obj, t); }
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static Object Instantiate(Object original)
 		{
 			return Engine.Clone(original, null, null);
@@ -52,11 +50,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Engine.Clone(original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.Clone(original, null, null);
 		}
 
 		/// <summary>A copy of an asset that is not a GameObject: its fields copied.</summary>
@@ -102,8 +95,6 @@ namespace UnityEngine
 			get { return activeSelf; }
 			set { Engine.SetActive(this, value); }
 		}
-
-		public void SetActive(bool value) { active = value; }
 
 		public void SetActiveRecursively(bool state)
 		{
@@ -247,7 +238,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static float unscaledDelta = 1f / 30f;
 		public static float deltaTime { get { return unscaledDelta * timeScale; } }
 		public static float time;
-		public static int frameCount;
 	}
 
 	public static class Screen
@@ -26,7 +25,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, Escape, Return, Space, Backspace }
+	public enum KeyCode { None, Escape }
 
 	public struct Touch
 	{
@@ -91,7 +90,6 @@ namespace UnityEngine
 		public static Action<string> sink = Console.WriteLine;
 
 		public static void Log(object message) { sink(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { sink("Warning: " + message); }
 		public static void LogError(object message) { sink("Error: " + message); }
 	}
 
@@ -111,8 +109,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 
 		public static IEnumerable<KeyValuePair<string, object>> All() { return values; }

@@ -45,12 +45,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public Transform Find(string childName)
-		{
-			foreach (Transform c in children) if (c.name == childName) return c;
-			return null;
-		}
-
 		public Vector3 lossyScale
 		{
 			get
@@ -86,7 +80,8 @@ namespace UnityEngine
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
+
+		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -99,12 +94,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(div(local.x, s.x), div(local.y, s.y), div(local.z, s.z));
 		}
-
-		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Translate(Vector3 v) { position = position + rotation * v; }
 
 		public void LookAt(Vector3 worldPosition)
 		{
