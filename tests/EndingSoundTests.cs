@@ -12,8 +12,7 @@ public class EndingSoundTests
 		UsableItemStates.GetInstance().saveEnergyCan(1);
 		Game.Play("Struct000", "Stage000");
 		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(0);
-		GameData.currentCharacterData.stamina = 1;
-		Scene.Wait(5);
+		Game.RunOutOfStamina();
 		Scene.Tap("Menu_GameOver", "ButtonYes");
 		Scene.Wait(1);
 		Assert.Equal(Opened.Opened, Game.State<Popup_Continue>());
@@ -33,10 +32,7 @@ public class EndingSoundTests
 		Game.Play("Struct039", "Stage199");
 		Game.ReachGoal();
 		Scene.Wait(12);
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(4);
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(5);
+		Game.LeaveResult();
 		Assert.Equal(Opened.Opened, Game.State<Menu_Ending>());
 		// A first showing cannot be skipped at once.
 		Scene.Tap("Menu_Ending", "RayGuard");

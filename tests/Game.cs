@@ -113,6 +113,22 @@ public static class Game
 		p.detectNextPanel(RouteObject.ROUTETYPE_LEFTRIGHT);
 	}
 
+	/// <summary>Skips the result's tally with a tap, then taps again to leave it.</summary>
+	public static void LeaveResult()
+	{
+		Scene.Tap("GameUI_Result", "RayGuard");
+		Scene.Wait(4);
+		Scene.Tap("GameUI_Result", "RayGuard");
+		Scene.Wait(5);
+	}
+
+	/// <summary>Lets the character's stamina run out, into the game-over screen.</summary>
+	public static void RunOutOfStamina()
+	{
+		GameData.currentCharacterData.stamina = 1;
+		Scene.Wait(5);
+	}
+
 	/// <summary>Drags with the mouse, as the main camera sees it, from one world point to another.</summary>
 	public static void Drag(Vector3 from, Vector3 to)
 	{

@@ -71,8 +71,7 @@ public class PlayTests
 	{
 		Game.Start();
 		Game.Play("Struct000", "Stage000");
-		GameData.currentCharacterData.stamina = 1;
-		Scene.Wait(5);
+		Game.RunOutOfStamina();
 		Assert.Equal(Opened.Opened, Game.State<Menu_GameOver>());
 		int energy = EnergyTankStates.GetInstance().loadCurrentEnergyTankStates();
 		Scene.Tap("Menu_GameOver", "ButtonYes");
@@ -95,10 +94,7 @@ public class PlayTests
 		Assert.True(UsableItemStates.GetInstance().loadPoint() > 0);
 		Assert.Equal(Opened.Opened, Game.State<GameUI_Result>());
 
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(4);
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(2);
+		Game.LeaveResult();
 		Assert.Equal(Opened.Opened, Game.State<Menu_NextStage>());
 		Scene.Tap("Menu_NextStage", "ButtonNext");
 		Scene.Wait(8);
