@@ -132,13 +132,12 @@ public class EffectController : EL_Singleton<EffectController>
 
 	//Items===================
 	/// <summary>
-	/// The item vanishes with a puff; the caller removes it from ItemController.
+	/// The item vanishes with a puff, its shadow with it.
 	/// </summary>
 	public void destroyItem(GameObject item)
 	{
 		play("ItemVanish", item.transform.position, SHORTEFFECT_TIME);
-		item.GetComponent<ItemAbstractObject>().setShadow(null);
-		Destroy(item);
+		item.SendMessage("destroyItem");
 	}
 
 	/// <summary>
