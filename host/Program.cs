@@ -31,7 +31,7 @@ public static class Program
 			switch (words[0])
 			{
 				case "tap":
-					if (words.Length < 3 || !Scene.Tap(words[1], words[2])) Console.WriteLine("no such screen");
+					if (words.Length < 3 || !Scene.Tap(words[1], words[2])) Console.WriteLine("no such screen or button");
 					break;
 				case "key":
 					KeyCode key;

@@ -181,6 +181,9 @@ public static class Scene
 			}
 
 		foreach (Component c in scripts.Values) Placeholders.Fill(c);
+		// The tutorials' guards take the taps on their message windows.
+		wireGuard(((TutorialManager)scripts[typeof(TutorialManager)]).guard, scripts[typeof(TutorialManager)].gameObject);
+		wireGuard(((TutorialManagerPhase2)scripts[typeof(TutorialManagerPhase2)]).guard, scripts[typeof(TutorialManagerPhase2)].gameObject);
 		// The clips that the code looks up by name: the opening's camera flight, of the opening's
 		// whole length, and the goal door's.
 		OpeningController opening = ((Menu_Opening)scripts[typeof(Menu_Opening)]).openingPrefab;
@@ -206,6 +209,13 @@ public static class Scene
 	}
 
 	private static string dataDirectory;
+
+	private static void wireGuard(EX2D_Button guard, GameObject tutorial)
+	{
+		guard.name = "TapGuard";
+		guard.CallBackClass = tutorial;
+		guard.MethodToInvoke = "OnWindowPressed";
+	}
 
 	private static void clip(GameObject holder, string name, float length)
 	{
@@ -269,6 +279,14 @@ public static class Scene
 		EX2D_GUIController controller = screen.GetComponent<EX2D_GUIController>();
 		Transform found = findChild(screen.transform, buttonName);
 		GameObject button = found != null ? found.gameObject : null;
+		if (controller == null)
+		{
+			// A button of an object that is not a screen (a tutorial's guard) is pressed directly.
+			if (button == null || button.GetComponent<EX2D_Button>() == null || !button.activeInHierarchy) return false;
+			button.GetComponent<EX2D_Button>().InvokeCallBack();
+			Engine.Step(FrameTime);
+			return true;
+		}
 		if (button == null)
 		{
 			button = new GameObject(buttonName);

@@ -45,7 +45,7 @@ public class TutorialTests
 		Game.Drag(before, before + towards);
 		Assert.Equal(before, panel.transform.position);
 
-		lessons.OnWindowPressed(StageEffectsTests.Button("TapGuard"));
+		Scene.Tap("TutorialManagerPhase2", "TapGuard");
 		Assert.False(lessons.messageWindow.gameObject.active);
 		Game.Drag(before, before + towards);
 		Assert.Equal(before + towards, panel.transform.position);
@@ -55,7 +55,7 @@ public class TutorialTests
 		key.SendMessage("OnCollisionEnter", new Collision(panel.collider));
 		Scene.Wait(0.5f);
 		Assert.True(lessons.messageWindow.gameObject.active);
-		lessons.OnWindowPressed(StageEffectsTests.Button("TapGuard"));
+		Scene.Tap("TutorialManagerPhase2", "TapGuard");
 		Assert.False(TutorialManagerPhase2.IsTutorial());
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial2Finished"));
 		Assert.Equal(TutorialManagerPhase2.Lesson2.Fin, TutorialManagerPhase2.GetCurrentLesson());
@@ -83,7 +83,7 @@ public class TutorialTests
 		Assert.Equal("Stage000", GameData.currentStageData.id);
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L31_MessGoal));
 		Assert.True(InputManager.GetInstance().isInputLocked);
-		TutorialManager.GetInstance().OnWindowPressed(StageEffectsTests.Button("TapGuard"));
+		Scene.Tap("TutorialManager", "TapGuard");
 		Scene.Wait(1);
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L32_MovePanel));
 	}
