@@ -274,6 +274,22 @@ public static class Scene
 	/// </summary>
 	public static bool Tap(string screenName, string buttonName)
 	{
+		if (!Press(screenName, buttonName)) return false;
+		Release();
+		return true;
+	}
+
+	/// <summary>Releases the mouse where it was pressed.</summary>
+	public static void Release()
+	{
+		if (!Input.GetMouseButton(0)) return;
+		Input.FeedMouseUp(Input.mousePosition);
+		Engine.Step(FrameTime);
+	}
+
+	/// <summary>The first half of a tap: the mouse goes down on the button and stays down.</summary>
+	public static bool Press(string screenName, string buttonName)
+	{
 		GameObject screen = Find(screenName);
 		if (screen == null) return false;
 		EX2D_GUIController controller = screen.GetComponent<EX2D_GUIController>();
@@ -307,8 +323,6 @@ public static class Scene
 		button.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
 		Vector3 at = cam.WorldToScreenPoint(button.transform.position);
 		Input.FeedMouseDown(at);
-		Engine.Step(FrameTime);
-		Input.FeedMouseUp(at);
 		Engine.Step(FrameTime);
 		return true;
 	}

@@ -113,4 +113,25 @@ public class PlayTests
 		Assert.Equal(1, CharacterCollectionState.GetInstance().loadCollectedCharacterNum());
 		Assert.Equal(StageCollectionState.IS_OPEN, PlayerPrefs.GetInt("STGCOLLECTION_Stage005"));
 	}
+
+	[Fact]
+	public void TheDashRunsWhileHeldAndATiredCharacterSweats()
+	{
+		Game.Start();
+		Game.Play("Struct000", "Stage000");
+		Scene.Wait(1);
+		float walk = GameData.currentCharacterData.speed;
+		Scene.Press("GameMainUiController", "DashButton");
+		Assert.True(GameData.isRunning);
+		Assert.True(GameData.currentCharacterData.speed < walk);
+		Scene.Release();
+		Assert.False(GameData.isRunning);
+		Assert.Equal(walk, GameData.currentCharacterData.speed);
+
+		GameObject sweat = System.Linq.Enumerable.First(Engine.Objects(), o => o.name == "Sweat");
+		Assert.False(sweat.active);
+		GameData.currentCharacterData.stamina = GameData.currentCharacterData.staminaOriginal / 10;
+		Scene.Wait(0.5f);
+		Assert.True(sweat.active);
+	}
 }
