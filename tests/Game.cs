@@ -44,6 +44,8 @@ public static class Game
 	{
 		resetStatics();
 		Engine.Reset();
+		// The same random mazes and enemy places on every run.
+		UnityEngine.Random.seed = 7;
 		Scene.Build(DataDir);
 		Engine.Step(Scene.FrameTime);
 	}

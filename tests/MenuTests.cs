@@ -54,6 +54,7 @@ public class MenuTests
 	{
 		Game.Start();
 		Game.StartPlayed();
+		Assert.Equal("Options", Game.Screen<Menu_Title>().LabelOption.text);
 		Scene.Tap("Menu_Title", "ButtonOption");
 		Scene.Wait(2);
 		Scene.Tap("Menu_Option", "ButtonSE");
