@@ -112,6 +112,35 @@ public class PlayTests
 		Assert.Equal(CollectionStateConstant.COLLECTIONSTATE_GET, PlayerPrefs.GetInt("CHARCOLLECTION_C000"));
 		Assert.Equal(1, CharacterCollectionState.GetInstance().loadCollectedCharacterNum());
 		Assert.Equal(StageCollectionState.IS_OPEN, PlayerPrefs.GetInt("STGCOLLECTION_Stage005"));
+		// The shuttle takes the animal home, and a tap leads back to the world menu.
+		Scene.Wait(20);
+		Scene.Tap("GameUI_Result", "RayGuard");
+		Scene.Wait(4);
+		Assert.Equal(Opened.Opened, Game.State<Menu_Common>());
+	}
+
+	[Fact]
+	public void AfterAResultTheStageCanBeRetriedForItsEnergyOrLeft()
+	{
+		Game.Start();
+		Game.Play("Struct000", "Stage001");
+		Game.ReachGoal();
+		Scene.Wait(12);
+		Game.LeaveResult();
+		int energy = EnergyTankStates.GetInstance().loadCurrentEnergyTankStates();
+		Scene.Tap("Menu_NextStage", "ButtonRetry");
+		Scene.Wait(8);
+		Assert.Equal("Stage001", GameData.currentStageData.id);
+		Assert.Equal(energy - GameData.currentStageData.requiredEnergy, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+
+		Game.ReachGoal();
+		Scene.Wait(12);
+		Game.LeaveResult();
+		Scene.Tap("Menu_NextStage", "ButtonBack2Title");
+		Scene.Wait(1);
+		Scene.Tap("Popup_Back2Title", "ButtonYes");
+		Scene.Wait(5);
+		Assert.Equal(Opened.Opened, Game.State<Menu_Common>());
 	}
 
 	[Fact]
