@@ -167,6 +167,9 @@ public static class Scene
 		((GameManager)scripts[typeof(GameManager)]).naviObject = navi;
 		navi.GetComponent<NaviCharacterWrapper>().items = new[] { prefab("Healing", typeof(HealingObject), typeof(Rigidbody), typeof(BoxCollider)) };
 		navi.GetComponent<NaviCharacterWrapper>().destroyEnemyItem = prefab("Destroyer", typeof(DestroyerObject), typeof(Rigidbody), typeof(BoxCollider));
+		// The capsule and the four keys.
+		((CapsulController)scripts[typeof(CapsulController)]).capsulPrefab = (GameObject)Resources.Load("Prefabs/Objects/Items/Capsul");
+		((KeyController)scripts[typeof(KeyController)]).keyObjectPrefabs = new GameObject[4].Select((_, i) => prefab("Key" + i, typeof(KeyObject), typeof(Rigidbody), typeof(BoxCollider))).ToArray();
 		// The scene object of MainCharacterController also turns the character on its panels.
 		scripts[typeof(MainCharacterController)].gameObject.AddComponent<CharacterRotateOnPanel>();
 

@@ -53,7 +53,7 @@ public class EnemyItemTests
 	}
 
 	[Fact]
-	public void TheNaviTossesHealingThatRestoresStaminaAndTheDrinkButtonHeals()
+	public void TheNaviTossesHealingThatTheVacuumPullsInAndThatRestoresStaminaAsTheDrinkDoes()
 	{
 		Game.Start();
 		UsableItemController.GetInstance().saveUsableHealingNum(1);
@@ -61,6 +61,13 @@ public class EnemyItemTests
 		Scene.Wait(GameData.currentNaviData.tossInterval + 2);
 		HealingObject healing = System.Linq.Enumerable.FirstOrDefault(Engine.All<HealingObject>());
 		Assert.NotNull(healing);
+		// The vacuum pulls the items on the field to the character.
+		UsableItemController.GetInstance().saveUsableVaccumeNum(1);
+		Scene.Tap("GameMainUiController", "ItemButton0");
+		Vector3 character = GameData.currentCharacterWrapper.transform.position;
+		Scene.Wait(1.5f);
+		Assert.Equal(0, UsableItemController.GetInstance().loadUsableVaccumeNum());
+		Assert.Equal(character, healing.transform.position);
 		GameData.currentCharacterData.stamina = 10;
 		collide(healing.gameObject, GameData.currentCharacterWrapper.gameObject);
 		Assert.True(GameData.currentCharacterData.stamina > 10);
