@@ -116,6 +116,8 @@ public static class Scene
 	public static void Build(string dataDir)
 	{
 		dataDirectory = dataDir;
+		dataFiles.Clear();
+		leftEmpty.Clear();
 		Engine.BeginScene();
 		int guiLayer = LayerMask.NameToLayer("GUI");
 		GameObject cameraObject = new GameObject("Main Camera", typeof(Camera));
@@ -228,13 +230,24 @@ public static class Scene
 	/// <summary>The inspector values of a script, from data/&lt;Type&gt;.json when there is one.</summary>
 	private static void load(Component c, string dataDir)
 	{
-		string path = Path.Combine(dataDir, c.GetType().Name + ".json");
-		if (!File.Exists(path)) return;
-		string json = File.ReadAllText(path);
+		string type = c.GetType().Name;
+		string json;
+		if (!dataFiles.TryGetValue(type, out json))
+		{
+			// Each type's file is read once; a type without one is remembered as null.
+			string path = Path.Combine(dataDir, type + ".json");
+			json = File.Exists(path) ? File.ReadAllText(path) : null;
+			dataFiles[type] = json;
+			if (json != null)
+				foreach (Newtonsoft.Json.Linq.JProperty p in Newtonsoft.Json.Linq.JObject.Parse(json).Properties())
+					if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null) leftEmpty.Add(type + "." + p.Name);
+		}
+		if (json == null) return;
 		JsonConvert.PopulateObject(json, c, new JsonSerializerSettings { ContractResolver = new InspectorFields() });
-		foreach (Newtonsoft.Json.Linq.JProperty p in Newtonsoft.Json.Linq.JObject.Parse(json).Properties())
-			if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null) leftEmpty.Add(c.GetType().Name + "." + p.Name);
 	}
+
+	/// <summary>The data files read so far, by type name; null where a type has none.</summary>
+	private static readonly Dictionary<string, string> dataFiles = new Dictionary<string, string>();
 
 	/// <summary>Type.field of the references that the data leaves empty (null in its file).</summary>
 	private static readonly HashSet<string> leftEmpty = new HashSet<string>();
@@ -313,7 +326,6 @@ public static class Scene
 			button.transform.parent = screen.transform;
 			button.active = screen.active;
 		}
-		button.layer = LayerMask.NameToLayer("GUI");
 		EX2D_Button eb = button.GetComponent<EX2D_Button>() ?? button.AddComponent<EX2D_Button>();
 		if (eb.CallBackClass == null)
 		{
@@ -321,13 +333,22 @@ public static class Scene
 			eb.MethodToInvoke = "OnButtonPressed";
 		}
 		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>();
-		Camera cam = controller.GUICamera;
-		// The newest tapped button stands nearest to the camera.
-		button.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
-		Vector3 at = cam.WorldToScreenPoint(button.transform.position);
+		pressBefore(controller.GUICamera, button);
+		return true;
+	}
+
+	/// <summary>
+	/// Puts a collider of the GUI layer before the camera, nearer than anything pressed before,
+	/// and presses the mouse where the camera sees it. Returns that screen point.
+	/// </summary>
+	private static Vector3 pressBefore(Camera cam, GameObject target)
+	{
+		target.layer = LayerMask.NameToLayer("GUI");
+		target.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
+		Vector3 at = cam.WorldToScreenPoint(target.transform.position);
 		Input.FeedMouseDown(at);
 		Engine.Step(FrameTime);
-		return true;
+		return at;
 	}
 
 	/// <summary>Drags across a screen's object (a swipe detector) by dx, dy pixels in eight frames,
@@ -339,12 +360,8 @@ public static class Scene
 		Transform found = findChild(screen.transform, detectorName);
 		GameObject detector = found != null ? found.gameObject : new GameObject(detectorName);
 		detector.transform.parent = screen.transform;
-		detector.layer = LayerMask.NameToLayer("GUI");
 		if (detector.GetComponent<BoxCollider>() == null) detector.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
-		detector.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
-		Vector3 at = cam.WorldToScreenPoint(detector.transform.position);
-		Input.FeedMouseDown(at);
-		Engine.Step(FrameTime);
+		Vector3 at = pressBefore(cam, detector);
 		for (int i = 1; i <= 8; i++)
 		{
 			Input.mousePosition = at + new Vector3(dx * i / 8f, dy * i / 8f, 0f);
