@@ -1,5 +1,5 @@
 // The start: builds the scene, runs frames at a fixed step and reads commands from standard input,
-// one a line: tap <Screen> <Button>, key <KeyCode>, wait <seconds>, state, quit.
+// one a line: tap, press and release, swipe, drag, key, wait, state, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,22 @@ public static class Program
 				case "tap":
 					if (words.Length < 3 || !Scene.Tap(words[1], words[2])) Console.WriteLine("no such screen or button");
 					break;
+				case "press":
+					if (words.Length < 3 || !Scene.Press(words[1], words[2])) Console.WriteLine("no such screen or button");
+					break;
+				case "release":
+					Scene.Release();
+					break;
+				case "swipe":
+					float dx, dy;
+					if (words.Length < 5 || Scene.Find(words[1]) == null || !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+						|| !float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) { Console.WriteLine("swipe <Screen> <Object> <dx> <dy>"); break; }
+					Scene.Swipe(words[1], words[2], dx, dy);
+					break;
+				case "drag":
+					int x, y;
+					if (words.Length < 4 || !int.TryParse(words[1], out x) || !int.TryParse(words[2], out y) || !Scene.Drag(x, y, words[3])) Console.WriteLine("drag <x> <y> <left|right|up|down>");
+					break;
 				case "key":
 					KeyCode key;
 					if (words.Length < 2 || !Enum.TryParse(words[1], out key)) { Console.WriteLine("no such key"); break; }
@@ -51,7 +67,7 @@ public static class Program
 					quit = true;
 					break;
 				default:
-					Console.WriteLine("commands: tap <Screen> <Button>, key <KeyCode>, wait <seconds>, state, quit");
+					Console.WriteLine("commands: tap <Screen> <Button>, press <Screen> <Button>, release, swipe <Screen> <Object> <dx> <dy>, drag <x> <y> <left|right|up|down>, key <KeyCode>, wait <seconds>, state, quit");
 					break;
 			}
 		}

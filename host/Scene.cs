@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
@@ -48,6 +49,9 @@ public static class Scene
 	private static GameObject panel(Type type, int panelType)
 	{
 		GameObject asset = Engine.CreateAsset(panelType.ToString(), type, typeof(BoxCollider));
+		// A thin tile whose top is the floor that items rest on.
+		asset.GetComponent<BoxCollider>().center = new Vector3(0f, -0.05f, 0f);
+		asset.GetComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
 		PanelAbstractObject p = (PanelAbstractObject)asset.GetComponent(type);
 		p.type = panelType;
 		RouteObject[] routes = new RouteObject[4];
@@ -167,11 +171,11 @@ public static class Scene
 		// The navi prefab, with the items it tosses.
 		GameObject navi = (GameObject)Resources.Load("Prefabs/Objects/Characters/NaviCharacter");
 		((GameManager)scripts[typeof(GameManager)]).naviObject = navi;
-		navi.GetComponent<NaviCharacterWrapper>().items = new[] { prefab("Healing", typeof(HealingObject), typeof(Rigidbody), typeof(BoxCollider)) };
-		navi.GetComponent<NaviCharacterWrapper>().destroyEnemyItem = prefab("Destroyer", typeof(DestroyerObject), typeof(Rigidbody), typeof(BoxCollider));
+		navi.GetComponent<NaviCharacterWrapper>().items = new[] { box(prefab("Healing", typeof(HealingObject), typeof(Rigidbody), typeof(BoxCollider)), ItemSize, ItemSize) };
+		navi.GetComponent<NaviCharacterWrapper>().destroyEnemyItem = box(prefab("Destroyer", typeof(DestroyerObject), typeof(Rigidbody), typeof(BoxCollider)), ItemSize, ItemSize);
 		// The capsule and the four keys.
-		((CapsulController)scripts[typeof(CapsulController)]).capsulPrefab = (GameObject)Resources.Load("Prefabs/Objects/Items/Capsul");
-		((KeyController)scripts[typeof(KeyController)]).keyObjectPrefabs = new GameObject[4].Select((_, i) => prefab("Key" + i, typeof(KeyObject), typeof(Rigidbody), typeof(BoxCollider))).ToArray();
+		((CapsulController)scripts[typeof(CapsulController)]).capsulPrefab = box((GameObject)Resources.Load("Prefabs/Objects/Items/Capsul"), ItemSize, ItemSize);
+		((KeyController)scripts[typeof(KeyController)]).keyObjectPrefabs = new GameObject[4].Select((_, i) => box(prefab("Key" + i, typeof(KeyObject), typeof(Rigidbody), typeof(BoxCollider)), ItemSize, ItemSize)).ToArray();
 		// The scene object of MainCharacterController also turns the character on its panels.
 		scripts[typeof(MainCharacterController)].gameObject.AddComponent<CharacterRotateOnPanel>();
 
@@ -186,6 +190,11 @@ public static class Scene
 			}
 
 		foreach (Component c in scripts.Values) Placeholders.Fill(c);
+		// The character and the enemy stand on their panels; the enemy's body is kinematic until
+		// it has appeared.
+		box(((MainCharacterController)scripts[typeof(MainCharacterController)]).mainCharacterPrefab.gameObject, 0.5f, 1f);
+		GameObject enemy = box(((EnemyController)scripts[typeof(EnemyController)]).enemyCharacterWrapperPrefab.gameObject, ItemSize, 1f);
+		(enemy.GetComponent<Rigidbody>() ?? enemy.AddComponent<Rigidbody>()).isKinematic = true;
 		// The tutorials' guards take the taps on their message windows.
 		wireGuard(((TutorialManager)scripts[typeof(TutorialManager)]).guard, scripts[typeof(TutorialManager)].gameObject);
 		wireGuard(((TutorialManagerPhase2)scripts[typeof(TutorialManagerPhase2)]).guard, scripts[typeof(TutorialManagerPhase2)].gameObject);
@@ -214,6 +223,21 @@ public static class Scene
 	}
 
 	private static string dataDirectory;
+
+	/// <summary>The width of an item's box: one in the middle of a panel meets the character on each
+	/// of the panel's routes, and none on the next panel does.</summary>
+	private const float ItemSize = 0.3f;
+
+	/// <summary>A box collider standing on the object's origin, on the layer of the objects that
+	/// touch, which the panel ray passes through.</summary>
+	private static GameObject box(GameObject go, float width, float height)
+	{
+		BoxCollider c = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+		c.center = new Vector3(0f, height / 2f, 0f);
+		c.size = new Vector3(width, height, width);
+		go.layer = LayerMask.NameToLayer(InputManager.LAYERMASK_TOUCHINGOBJECTS);
+		return go;
+	}
 
 	private static void wireGuard(EX2D_Button guard, GameObject tutorial)
 	{
@@ -321,6 +345,7 @@ public static class Scene
 		}
 		if (button == null)
 		{
+			if (buttonName.Contains("/")) return false;
 			button = new GameObject(buttonName);
 			button.isPlaceholder = true;
 			button.transform.parent = screen.transform;
@@ -371,8 +396,35 @@ public static class Scene
 		Engine.Step(FrameTime);
 	}
 
+	/// <summary>Drags the panel at maze cell (x, y), row 0 on top, one cell left, right, up
+	/// (toward row y-1) or down, as a finger does where the main camera sees it.</summary>
+	public static bool Drag(int x, int y, string direction)
+	{
+		int i = Array.IndexOf(new[] { "left", "right", "up", "down" }, direction);
+		if (i < 0 || Camera.main == null) return false;
+		Vector3 from = new Vector3(x, 0f, -y), to = from + new[] { -Vector3.right, Vector3.right, Vector3.forward, -Vector3.forward }[i];
+		Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
+		Input.FeedMouseDown(a);
+		Engine.Step(FrameTime);
+		for (int k = 1; k <= 10; k++)
+		{
+			Input.mousePosition = Vector3.Lerp(a, b, k / 10f);
+			Engine.Step(FrameTime);
+		}
+		Input.FeedMouseUp(b);
+		Wait(0.5f);
+		return true;
+	}
+
+	/// <summary>A child by name, or by a path of names below t ("stageElems2/startButton").</summary>
 	private static Transform findChild(Transform t, string name)
 	{
+		int slash = name.IndexOf('/');
+		if (slash >= 0)
+		{
+			Transform first = findChild(t, name.Substring(0, slash));
+			return first == null ? null : findChild(first, name.Substring(slash + 1));
+		}
 		foreach (Transform child in t.children_())
 		{
 			if (child.name == name) return child;
@@ -393,14 +445,66 @@ public static class Scene
 		Engine.Run(seconds, FrameTime);
 	}
 
-	/// <summary>The open screens and the saved values.</summary>
+	/// <summary>What a player sees and hears: the open screens with their texts, the tutorials'
+	/// messages, the maze while a stage is played, the sounds playing; then the saved values.</summary>
 	public static string State()
 	{
-		IEnumerable<string> open = Engine.All<EX2D_GUIController>()
+		List<EX2D_GUIController> open = Engine.All<EX2D_GUIController>()
 			.Where(s => s.transform.parent != null && s.transform.parent.name == s.name + "Anchor")
-			.Where(s => s.GetState() == EX2D_GUIController.State.Opened || s.GetState() == EX2D_GUIController.State.Opening)
-			.Select(s => s.name + (s.GetState() == EX2D_GUIController.State.Opening ? " (opening)" : string.Empty));
+			.Where(s => s.GetState() == EX2D_GUIController.State.Opened || s.GetState() == EX2D_GUIController.State.Opening).ToList();
+		StringBuilder b = new StringBuilder("open: " + string.Join(", ", open.Select(s => s.name + (s.GetState() == EX2D_GUIController.State.Opening ? " (opening)" : string.Empty))));
+		foreach (EX2D_GUIController s in open) texts(b, s.name, s.transform);
+		foreach (TutorialMessageWindow w in Engine.All<TutorialMessageWindow>().Where(w => w.gameObject.activeInHierarchy))
+			texts(b, "message", w.transform);
+		if (GameManager.GetCurrentMode() == GameManager.Mode.Game && GameData.currentMazeData != null && GameData.currentCharacterData != null) maze(b);
+		IEnumerable<string> sounds = Engine.All<AudioSource>().Where(a => a.isPlaying && a.gameObject.activeInHierarchy).Select(a => a.name.Replace("(Clone)", string.Empty));
+		b.Append("\nsound: " + string.Join(" ", sounds));
 		IEnumerable<string> saved = PlayerPrefs.All().OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + "=" + kv.Value);
-		return "open: " + string.Join(", ", open) + "\nsaved: " + string.Join(" ", saved);
+		return b.Append("\nsaved: " + string.Join(" ", saved)).ToString();
+	}
+
+	/// <summary>The non-empty texts under an object's active children, on one line.</summary>
+	private static void texts(StringBuilder b, string title, Transform root)
+	{
+		List<string> shown = root.GetComponentsInChildren<exSpriteFont>().Where(f => f.enabled && f.gameObject.activeInHierarchy && !string.IsNullOrEmpty(f.text)).Select(f => f.text).ToList();
+		if (shown.Count > 0) b.Append("\n  " + title + ": " + string.Join(" | ", shown));
+	}
+
+	/// <summary>The maze, row 0 on top: each cell's panel type (. for the empty slot) with what
+	/// stands on it; then stamina, keys and the usable items.</summary>
+	private static void maze(StringBuilder b)
+	{
+		MazeInitiator m = MazeInitiator.GetInstance();
+		Dictionary<int, string> marks = new Dictionary<int, string>();
+		Action<Component, string> mark = (c, letter) =>
+		{
+			if (c == null || !c.gameObject.activeInHierarchy) return;
+			// What stands on a panel is in that panel's cell.
+			PanelAbstractObject on = null;
+			for (Transform t = c.transform.parent; t != null && on == null; t = t.parent) on = t.GetComponent<PanelAbstractObject>();
+			int x = on != null ? on.xPos : (int)Math.Round(c.transform.position.x), y = on != null ? on.yPos : (int)Math.Round(-c.transform.position.z);
+			if (x < 0 || y < 0 || x >= MazeLogicInterface.MAX_X || y >= MazeLogicInterface.MAX_Y) return;
+			string had;
+			marks[y * MazeLogicInterface.MAX_X + x] = (marks.TryGetValue(y * MazeLogicInterface.MAX_X + x, out had) ? had : string.Empty) + letter;
+		};
+		mark(GameData.currentCharacterWrapper, "C");
+		EnemyCharacterWrapper enemy = GameData.currentEnemyCharacterWrapper;
+		if (enemy != null && (enemy.status == EnemyCharacterWrapper.ENEMYSTATUS_APPEAR || enemy.status == EnemyCharacterWrapper.ENEMYSTATUS_IDLE)) mark(enemy, "E");
+		foreach (ItemAbstractObject item in Engine.All<ItemAbstractObject>().Where(i => i.collider == null || i.collider.enabled))
+			mark(item, item is HealingObject ? "H" : item is DestroyerObject ? "D" : item is CapsulObject ? "T" : item is KeyObject ? "K" : "I");
+		b.Append("\nmaze (C character, E enemy, H healing, D enemy-killer, T treasure, K key):");
+		for (int y = 0; y < MazeLogicInterface.MAX_Y; y++)
+		{
+			b.Append("\n ");
+			for (int x = 0; x < MazeLogicInterface.MAX_X; x++)
+			{
+				GameObject p = m.getCrntPanelByXY(x, y);
+				string had;
+				b.Append(" " + ((p == null ? "." : p.GetComponent<PanelAbstractObject>().type.ToString()) + (marks.TryGetValue(y * MazeLogicInterface.MAX_X + x, out had) ? had : string.Empty)).PadRight(5));
+			}
+		}
+		UsableItemController items = UsableItemController.GetInstance();
+		b.Append("\nstamina " + GameData.currentCharacterData.stamina + "/" + GameData.currentStaminaMax + (GameData.isRunning ? " (running)" : string.Empty) + ", keys " + GameData.collectedKeyNum + "/" + GameData.currentStageData.enemyNum
+			+ ", drink " + items.loadUsableHealingNum() + ", spray " + items.loadUsableDestroyNum() + ", vacuum " + items.loadUsableVaccumeNum());
 	}
 }

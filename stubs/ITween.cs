@@ -1,9 +1,11 @@
 // Stand-in for the iTween library: each tween is a component on its target that runs in frames
 // (delay, time, ease, loop, local or world, path, name) and sends its onstart, onupdate and
-// oncomplete messages by name to their targets. Keys are matched without regard to case.
+// oncomplete messages by name to their targets; a tween that starts replaces a running one of its
+// kind on the same object. Keys are matched without regard to case.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -129,8 +131,16 @@ public class iTween : MonoBehaviour
 		return end;
 	}
 
-	private void begin()
+	/// <summary>Starts the tween: it replaces a running one of its kind on the object, and is
+	/// dropped when it is the same as that one.</summary>
+	private bool begin()
 	{
+		foreach (iTween other in GetComponentsInChildren<iTween>(true))
+		{
+			if (other == this || other.gameObject != gameObject || !other.running || other.kind != kind || kind == Kind.Value || other.fromGiven != fromGiven) continue;
+			if (other.args.Count == args.Count && args.Keys.Cast<string>().All(k => other.args.Contains(k) && Equals(other.args[k], args[k]))) { dispose(); return false; }
+			other.dispose();
+		}
 		running = true;
 		if (kind == Kind.Value)
 		{
@@ -150,6 +160,7 @@ public class iTween : MonoBehaviour
 			}
 		}
 		send("onstart", null);
+		return true;
 	}
 
 	/// <summary>The end angle reached the short way round from the start angle.</summary>
@@ -165,8 +176,7 @@ public class iTween : MonoBehaviour
 		if (!running)
 		{
 			delay -= Time.deltaTime;
-			if (delay > 0f) return;
-			begin();
+			if (delay > 0f || !begin()) return;
 		}
 		elapsed += Time.deltaTime;
 		float t = time <= 0f ? 1f : Mathf.Clamp01(elapsed / time);
@@ -212,6 +222,7 @@ public class iTween : MonoBehaviour
 
 	private void dispose()
 	{
+		running = false;
 		isPaused = true;
 		enabled = false;
 		Destroy(this);

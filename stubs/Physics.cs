@@ -1,6 +1,8 @@
-// Stand-in for Unity's camera and physics queries: Camera rays, Physics.Raycast against the active
-// colliders' boxes (nearest first, by layer mask), LayerMask names, Rigidbody and Collision values.
-// No physics engine: collisions are delivered by whoever plays the engine's part.
+// Stand-in for Unity's camera and physics: Camera rays, Physics.Raycast against the active
+// colliders' boxes (nearest first, by layer mask), LayerMask names, and a plain physics step in the
+// frame loop: non-kinematic rigidbodies fall under gravity and rest on the collider they meet, and
+// OnCollisionEnter goes to both objects when two colliders begin to touch. Not Unity's physics
+// engine: no bounce, no friction, no triggers.
 using System;
 using System.Collections.Generic;
 
@@ -100,6 +102,18 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
+		/// <summary>The world box that holds the collider: its lowest and highest corners.</summary>
+		internal void bounds(out Vector3 min, out Vector3 max)
+		{
+			min = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+			max = -min;
+			for (int k = 0; k < 8; k++)
+			{
+				Vector3 p = transform.TransformPoint(center + Vector3.Scale(size / 2f, new Vector3((k & 1) == 0 ? -1f : 1f, (k & 2) == 0 ? -1f : 1f, (k & 4) == 0 ? -1f : 1f)));
+				for (int i = 0; i < 3; i++) { min[i] = Math.Min(min[i], p[i]); max[i] = Math.Max(max[i], p[i]); }
+			}
+		}
+
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
@@ -149,6 +163,98 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, ~(1 << 2)); }
+
+		private const float gravity = -9.81f;
+		private const float touching = 0.001f;
+
+		/// <summary>The pairs of colliders in contact, so that a contact is reported once.</summary>
+		private static readonly HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		internal static void Reset() { contacts.Clear(); }
+
+		private class Box
+		{
+			public BoxCollider collider;
+			public Rigidbody body;
+			public Vector3 min, max;
+		}
+
+		/// <summary>One step: the falling bodies move, then the contacts that began are reported to
+		/// both objects.</summary>
+		internal static void Step(float dt)
+		{
+			List<Box> boxes = new List<Box>();
+			foreach (BoxCollider c in Engine.All<BoxCollider>())
+			{
+				if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+				// Asked without GetComponent, which would give a placeholder one.
+				Box b = new Box { collider = c, body = (Rigidbody)c.gameObject.components.Find(k => k is Rigidbody && !k.isDestroyed) };
+				if (b.body != null && b.body.isKinematic) b.body = null;
+				c.bounds(out b.min, out b.max);
+				boxes.Add(b);
+			}
+			if (!boxes.Exists(b => b.body != null)) { contacts.Clear(); return; }
+			foreach (Box b in boxes)
+				if (b.body != null && b.body.useGravity && (b.body.constraints & RigidbodyConstraints.FreezePositionY) == 0) fall(b, boxes, dt);
+
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			List<KeyValuePair<Collider, Collider>> begun = new List<KeyValuePair<Collider, Collider>>();
+			foreach (Box a in boxes)
+			{
+				if (a.body == null) continue;
+				foreach (Box b in boxes)
+				{
+					if (a == b || (b.body != null && boxes.IndexOf(b) < boxes.IndexOf(a)) || !overlap(a.min, a.max, b.min, b.max, touching)) continue;
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a.collider, b.collider);
+					now.Add(pair);
+					if (!contacts.Contains(pair)) begun.Add(pair);
+				}
+			}
+			contacts.Clear();
+			contacts.UnionWith(now);
+			foreach (KeyValuePair<Collider, Collider> pair in begun)
+			{
+				if (pair.Key.isDestroyed || pair.Value.isDestroyed) continue;
+				pair.Key.gameObject.SendMessage("OnCollisionEnter", new Collision(pair.Value), SendMessageOptions.DontRequireReceiver);
+				if (pair.Value.isDestroyed || pair.Key.isDestroyed) continue;
+				pair.Value.gameObject.SendMessage("OnCollisionEnter", new Collision(pair.Key), SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		/// <summary>Falls for a step, stopping on the highest collider below that it would enter.</summary>
+		private static void fall(Box b, List<Box> boxes, float dt)
+		{
+			b.body.fallSpeed += gravity * dt;
+			float dy = b.body.fallSpeed * dt;
+			foreach (Box o in boxes)
+			{
+				if (o == b || under(o.collider.transform, b.collider.transform) || o.max.y > b.min.y + touching) continue;
+				if (!overlap(b.min, b.max, o.min, o.max, -touching, true)) continue;
+				if (o.max.y - b.min.y >= dy)
+				{
+					dy = o.max.y - b.min.y;
+					b.body.fallSpeed = 0f;
+				}
+			}
+			b.collider.transform.position += new Vector3(0f, dy, 0f);
+			b.min.y += dy;
+			b.max.y += dy;
+		}
+
+		private static bool under(Transform t, Transform root)
+		{
+			for (; t != null; t = t.parent) if (t == root) return true;
+			return false;
+		}
+
+		/// <summary>Whether two boxes meet, within a margin; or, across only, whether they stand
+		/// over each other.</summary>
+		private static bool overlap(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax, float margin, bool across = false)
+		{
+			for (int i = 0; i < 3; i++)
+				if ((!across || i != 1) && (aMin[i] > bMax[i] + margin || bMin[i] > aMax[i] + margin)) return false;
+			return true;
+		}
 	}
 
 	[Flags]
@@ -165,6 +271,7 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool freezeRotation;
 		public RigidbodyConstraints constraints;
+		internal float fallSpeed;
 	}
 
 	/// <summary>What a collision hands to OnCollisionEnter: the other object.</summary>

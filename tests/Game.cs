@@ -94,10 +94,11 @@ public static class Game
 	}
 
 	/// <summary>Starts a stage as the stage list does, on a later start with both tutorials
-	/// finished, and runs its intro.</summary>
-	public static void Play(string structId, string stageId)
+	/// finished, and runs its intro; a seed other than 0 sets the random maze and enemy places.</summary>
+	public static void Play(string structId, string stageId, int seed = 0)
 	{
 		StartPlayed();
+		if (seed != 0) UnityEngine.Random.seed = seed;
 		GUIManager.CloseTitleMenu();
 		GameManager.SetCurrentMode(GameManager.Mode.Game);
 		GameManager.GetInstance().loadInitialStage(structId, stageId);
@@ -115,13 +116,15 @@ public static class Game
 		p.detectNextPanel(RouteObject.ROUTETYPE_LEFTRIGHT);
 	}
 
-	/// <summary>Skips the result's tally with a tap, then taps again to leave it.</summary>
+	/// <summary>Taps through the result (its tally, a capsule's prize) until a menu follows.</summary>
 	public static void LeaveResult()
 	{
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(4);
-		Scene.Tap("GameUI_Result", "RayGuard");
-		Scene.Wait(5);
+		for (int i = 0; i < 4 && !System.Linq.Enumerable.Any(Engine.All<EX2D_GUIController>(), s => s.name.StartsWith("Menu_") && s.GetState() == EX2D_GUIController.State.Opened); i++)
+		{
+			Scene.Tap("GameUI_Result", "RayGuard");
+			Scene.Wait(4);
+		}
+		Scene.Wait(1);
 	}
 
 	/// <summary>Lets the character's stamina run out, into the game-over screen.</summary>
@@ -129,21 +132,6 @@ public static class Game
 	{
 		GameData.currentCharacterData.stamina = 1;
 		Scene.Wait(5);
-	}
-
-	/// <summary>Drags with the mouse, as the main camera sees it, from one world point to another.</summary>
-	public static void Drag(Vector3 from, Vector3 to)
-	{
-		Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
-		Input.FeedMouseDown(a);
-		Engine.Step(Scene.FrameTime);
-		for (int i = 1; i <= 10; i++)
-		{
-			Input.mousePosition = Vector3.Lerp(a, b, i / 10f);
-			Engine.Step(Scene.FrameTime);
-		}
-		Input.FeedMouseUp(b);
-		Scene.Wait(0.5f);
 	}
 
 	public static T Screen<T>() where T : Component

@@ -19,10 +19,10 @@ public class PlayTests
 			}
 		int stamina = GameData.currentCharacterData.stamina;
 		Vector3 walked = GameData.currentCharacterWrapper.transform.position;
-		GameObject panel = MazeInitiator.GetInstance().getCrntPanelByXY(2, 1);
-		Game.Drag(panel.transform.position, panel.transform.position - Vector3.forward);
-		Assert.Same(panel, MazeInitiator.GetInstance().getCrntPanelByXY(2, 2));
-		Assert.Null(MazeInitiator.GetInstance().getCrntPanelByXY(2, 1));
+		GameObject panel = MazeInitiator.GetInstance().getCrntPanelByXY(2, 0);
+		Scene.Drag(2, 0, "down");
+		Assert.Same(panel, MazeInitiator.GetInstance().getCrntPanelByXY(2, 1));
+		Assert.Null(MazeInitiator.GetInstance().getCrntPanelByXY(2, 0));
 		Assert.True(GameData.currentCharacterData.stamina < stamina);
 		Assert.NotEqual(walked, GameData.currentCharacterWrapper.transform.position);
 

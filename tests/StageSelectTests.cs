@@ -51,18 +51,24 @@ public class StageSelectTests
 		Assert.Equal(4, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
 		Assert.Equal(Opened.Opened, Game.State<GameMainUiController>());
 
+		// The second stage, once open, starts from its own button.
+		StageCollectionState.GetInstance().saveCollectionState("Stage001", StageCollectionState.IS_OPEN);
 		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(0);
 		UsableItemStates.GetInstance().saveEnergyCan(1);
 		toRing();
 		Scene.Tap("ringController", "ButtonStage");
 		Scene.Wait(2);
-		Scene.Tap("Popup_StageSelect", "startButton");
+		Scene.Tap("Popup_StageSelect", "stageElems1/startButton");
 		Scene.Wait(1);
 		Assert.Equal(Opened.Opened, Game.State<Popup_Continue>());
 		Scene.Tap("Popup_Continue", "ButtonUseCanYes");
 		Scene.Wait(1);
 		Assert.Equal(0, UsableItemStates.GetInstance().loadEnergyCan());
 		Assert.Equal(5, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+		Scene.Wait(2);
+		Scene.Tap("Popup_StageSelect", "stageElems1/startButton");
+		Scene.Wait(8);
+		Assert.Equal("Stage001", GameData.currentStageData.id);
 	}
 
 	[Fact]

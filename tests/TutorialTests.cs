@@ -4,8 +4,8 @@ using Xunit;
 /// <summary>Job 20: the guided first play, the enemy lessons of Stage005, the drag-panel help.</summary>
 public class TutorialTests
 {
-	/// <summary>The panel next to the empty slot of a 3x3 maze, in the slot's row or column.</summary>
-	private static GameObject movablePanel(out Vector3 towards)
+	/// <summary>The cell of a panel next to an empty slot of a 3x3 maze, and the way to it.</summary>
+	private static int[] movablePanel(out string towards)
 	{
 		MazeInitiator maze = MazeInitiator.GetInstance();
 		for (int y = 0; y < 3; y++)
@@ -13,16 +13,18 @@ public class TutorialTests
 			{
 				if (maze.getCrntPanelByXY(x, y) != null) continue;
 				int[][] near = { new[] { x - 1, y }, new[] { x + 1, y }, new[] { x, y - 1 }, new[] { x, y + 1 } };
-				foreach (int[] n in near)
+				string[] ways = { "right", "left", "down", "up" };
+				for (int k = 0; k < near.Length; k++)
 				{
+					int[] n = near[k];
 					if (n[0] < 0 || n[1] < 0 || n[0] > 2 || n[1] > 2) continue;
 					GameObject p = maze.getCrntPanelByXY(n[0], n[1]);
 					if (p == null || p.GetComponent<PanelAbstractObject>().type == PanelAbstractObject.PANELTYPE_WALL || p.GetComponent<PanelAbstractObject>().hasCharacter) continue;
-					towards = new Vector3(x - n[0], 0, n[1] - y);
-					return p;
+					towards = ways[k];
+					return n;
 				}
 			}
-		towards = Vector3.zero;
+		towards = null;
 		return null;
 	}
 
@@ -30,6 +32,7 @@ public class TutorialTests
 	public void TheEnemyLessonsBlockPanelsUntilTappedAndFinishWhenTheKeyLands()
 	{
 		Game.Start();
+		UsableItemStates.GetInstance().incrementDestroyer();
 		PlayerPrefs.SetInt("TutorialFinished", 1);
 		Game.Restart();
 		GameManager.SetCurrentMode(GameManager.Mode.Game);
@@ -39,22 +42,23 @@ public class TutorialTests
 		Assert.True(TutorialManagerPhase2.IsCurrent(TutorialManagerPhase2.Lesson2.L91_AppearEnemy));
 		Assert.True(lessons.messageWindow.gameObject.active);
 
-		Vector3 towards;
-		GameObject panel = movablePanel(out towards);
+		string towards;
+		int[] cell = movablePanel(out towards);
+		GameObject panel = MazeInitiator.GetInstance().getCrntPanelByXY(cell[0], cell[1]);
 		Vector3 before = panel.transform.position;
-		Game.Drag(before, before + towards);
+		Scene.Drag(cell[0], cell[1], towards);
 		Assert.Equal(before, panel.transform.position);
 
 		Scene.Tap("TutorialManagerPhase2", "TapGuard");
 		Assert.False(lessons.messageWindow.gameObject.active);
-		Game.Drag(before, before + towards);
-		Assert.Equal(before + towards, panel.transform.position);
+		Scene.Drag(cell[0], cell[1], towards);
+		Assert.NotEqual(before, panel.transform.position);
 
-		// The defeated enemy's key lands on a panel, as the physics engine would report it.
-		GameObject key = GameData.currentEnemyCharacterWrapper.keyObject;
-		key.SendMessage("OnCollisionEnter", new Collision(panel.collider));
-		Scene.Wait(0.5f);
+		// The spray defeats the enemy, and its key lands on a panel.
+		Scene.Tap("GameMainUiController", "ItemButton2");
+		Scene.Wait(1);
 		Assert.True(lessons.messageWindow.gameObject.active);
+		Assert.True(TutorialManagerPhase2.IsCurrent(TutorialManagerPhase2.Lesson2.L92_DefeatEnemy));
 		Scene.Tap("TutorialManagerPhase2", "TapGuard");
 		Assert.False(TutorialManagerPhase2.IsTutorial());
 		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial2Finished"));
@@ -78,14 +82,33 @@ public class TutorialTests
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L21_RingSelect));
 		Scene.Tap("ringController", "ButtonStage");
 		Scene.Wait(2);
-		Scene.Tap("Popup_StageSelect", "startButton");
+		Scene.Tap("Popup_StageSelect", "stageElems0/startButton");
 		Scene.Wait(10);
 		Assert.Equal("Stage000", GameData.currentStageData.id);
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L31_MessGoal));
 		Assert.True(InputManager.GetInstance().isInputLocked);
 		Scene.Tap("TutorialManager", "TapGuard");
-		Scene.Wait(1);
+		Scene.Wait(8);
+		// Only panel 2 moves, and the lesson ends when it stands in the bottom row.
+		Scene.Drag(0, 1, "right");
+		Assert.NotNull(MazeInitiator.GetInstance().getCrntPanelByXY(0, 1));
+		Scene.Drag(2, 0, "down");
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L32_MovePanel));
+		Scene.Drag(2, 1, "down");
+		Scene.Wait(1);
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L33_MessStamina));
+		Assert.Equal(GameString.GetString("TUTORIAL_MSG2"), TutorialManager.GetInstance().messageWindow.messageLabel.text);
+
+		// The character walks on over the navi's drink and the capsule, each lesson's message
+		// dismissed, and the stage is cleared.
+		for (int i = 0; i < 30; i++)
+		{
+			if (TutorialManager.GetInstance().messageWindow.gameObject.active) Scene.Tap("TutorialManager", "TapGuard");
+			Scene.Wait(1);
+		}
+		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L41_BackToMenu));
+		Assert.Equal(1, GameData.recievedCapsulIdList.Count);
+		Assert.Equal(StageCollectionState.IS_FINISHED, PlayerPrefs.GetInt("STGCOLLECTION_Stage000"));
 	}
 
 	[Fact]
