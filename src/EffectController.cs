@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The in-stage effects. Each effect is an object shown where it plays and removed when it ends;
@@ -17,6 +18,11 @@ public class EffectController : EL_Singleton<EffectController>
 	/// True while the goal door's effect plays.
 	/// </summary>
 	public bool openGoalDoor = false;
+
+	/// <summary>
+	/// The items' shadows, by item, so that an item that vanishes takes its shadow with it.
+	/// </summary>
+	private Hashtable itemShadows = new Hashtable();
 
 	protected override void Initialize()
 	{
@@ -112,6 +118,7 @@ public class EffectController : EL_Singleton<EffectController>
 	{
 		GameObject shadow = play("ItemShadow", item.transform.position, 0f);
 		item.GetComponent<ItemAbstractObject>().setShadow(shadow);
+		itemShadows[item] = shadow;
 	}
 
 	public void generateShadowOnCharacter()
@@ -132,12 +139,14 @@ public class EffectController : EL_Singleton<EffectController>
 
 	//Items===================
 	/// <summary>
-	/// The item vanishes with a puff, its shadow with it.
+	/// The item vanishes with a puff, its shadow with it; the caller removes it from ItemController.
 	/// </summary>
 	public void destroyItem(GameObject item)
 	{
 		play("ItemVanish", item.transform.position, SHORTEFFECT_TIME);
-		item.SendMessage("destroyItem");
+		Destroy((GameObject)itemShadows[item]);
+		itemShadows.Remove(item);
+		Destroy(item);
 	}
 
 	/// <summary>

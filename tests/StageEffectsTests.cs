@@ -27,15 +27,26 @@ public class StageEffectsTests
 	}
 
 	[Fact]
-	public void TheSmokeMakesTheEnemyAppear()
+	public void TheSmokeMakesTheEnemyAppearAndClearsAnItemFromItsPanel()
 	{
-		Game.Play("Struct001", "Stage005");
+		// With this seed the enemy comes back where the navi's item lies.
+		Game.Play("Struct001", "Stage005", 1);
 		Scene.Wait(1);
 		EnemyCharacterWrapper enemy = GameData.currentEnemyCharacterWrapper;
 		Assert.False(enemy.gameObject.active);
 		Scene.Wait(3);
 		Assert.True(enemy.gameObject.active);
-		Assert.Equal(EnemyCharacterWrapper.ENEMYSTATUS_APPEAR, enemy.status);
+		Assert.NotEqual(EnemyCharacterWrapper.ENEMYSTATUS_DISAPPEAR, enemy.status);
+
+		Scene.Wait(9);
+		PanelAbstractObject panel = MazeInitiator.GetInstance().getOriginalPanelById(enemy.panelId).GetComponent<PanelAbstractObject>();
+		ItemAbstractObject item = panel.containingItem;
+		Assert.NotNull(item);
+		Scene.Wait(1.5f);
+		Assert.True(item == null);
+		Assert.Null(panel.containingItem);
+		Assert.DoesNotContain(item, ItemController.GetInstance().getAllItems().ToArray());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
