@@ -454,6 +454,9 @@ public static class Scene
 			.Where(s => s.GetState() == EX2D_GUIController.State.Opened || s.GetState() == EX2D_GUIController.State.Opening).ToList();
 		StringBuilder b = new StringBuilder("open: " + string.Join(", ", open.Select(s => s.name + (s.GetState() == EX2D_GUIController.State.Opening ? " (opening)" : string.Empty))));
 		foreach (EX2D_GUIController s in open) texts(b, s.name, s.transform);
+		TutorialManager tutorial = Engine.All<TutorialManager>().FirstOrDefault();
+		if (TutorialManager.IsTutorial() && tutorial != null)
+			b.Append("\ntutorial: " + TutorialManager.GetCurrentLesson() + (tutorial.guideCursor.activeInHierarchy ? ", the finger shows" : string.Empty) + (tutorial.guideArrow.activeInHierarchy ? ", the arrow shows" : string.Empty));
 		foreach (TutorialMessageWindow w in Engine.All<TutorialMessageWindow>().Where(w => w.gameObject.activeInHierarchy))
 			texts(b, "message", w.transform);
 		if (GameManager.GetCurrentMode() == GameManager.Mode.Game && GameData.currentMazeData != null && GameData.currentCharacterData != null) maze(b);
