@@ -190,21 +190,24 @@ namespace UnityEngine
 				// Asked without GetComponent, which would give a placeholder one.
 				Box b = new Box { collider = c, body = (Rigidbody)c.gameObject.components.Find(k => k is Rigidbody && !k.isDestroyed) };
 				if (b.body != null && b.body.isKinematic) b.body = null;
-				c.bounds(out b.min, out b.max);
 				boxes.Add(b);
 			}
 			if (!boxes.Exists(b => b.body != null)) { contacts.Clear(); return; }
+			foreach (Box b in boxes) b.collider.bounds(out b.min, out b.max);
 			foreach (Box b in boxes)
 				if (b.body != null && b.body.useGravity && (b.body.constraints & RigidbodyConstraints.FreezePositionY) == 0) fall(b, boxes, dt);
 
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			List<KeyValuePair<Collider, Collider>> begun = new List<KeyValuePair<Collider, Collider>>();
-			foreach (Box a in boxes)
+			for (int i = 0; i < boxes.Count; i++)
 			{
+				Box a = boxes[i];
 				if (a.body == null) continue;
-				foreach (Box b in boxes)
+				for (int j = 0; j < boxes.Count; j++)
 				{
-					if (a == b || (b.body != null && boxes.IndexOf(b) < boxes.IndexOf(a)) || !overlap(a.min, a.max, b.min, b.max, touching)) continue;
+					Box b = boxes[j];
+					// A pair of two bodies is taken once, from the earlier one.
+					if (i == j || (b.body != null && j < i) || !overlap(a.min, a.max, b.min, b.max, touching)) continue;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a.collider, b.collider);
 					now.Add(pair);
 					if (!contacts.Contains(pair)) begun.Add(pair);
