@@ -41,9 +41,9 @@ public static class Program
 					break;
 				case "swipe":
 					float dx, dy;
-					if (words.Length < 5 || Scene.Find(words[1]) == null || Scene.Find(words[1]).GetComponent<EX2D_GUIController>() == null || !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
-						|| !float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) { Console.WriteLine("swipe <Screen> <Object> <dx> <dy>"); break; }
-					Scene.Swipe(words[1], words[2], dx, dy);
+					if (words.Length < 5 || !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+						|| !float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out dy) || !Scene.Swipe(words[1], words[2], dx, dy))
+						Console.WriteLine("swipe <Screen> <Object> <dx> <dy>");
 					break;
 				case "drag":
 					int x, y;

@@ -377,23 +377,31 @@ public static class Scene
 	}
 
 	/// <summary>Drags across a screen's object (a swipe detector) by dx, dy pixels in eight frames,
-	/// through the touch path.</summary>
-	public static void Swipe(string screenName, string detectorName, float dx, float dy)
+	/// through the touch path. False when there is no such screen.</summary>
+	public static bool Swipe(string screenName, string detectorName, float dx, float dy)
 	{
 		GameObject screen = Find(screenName);
-		Camera cam = screen.GetComponent<EX2D_GUIController>().GUICamera;
+		EX2D_GUIController controller = screen != null ? screen.GetComponent<EX2D_GUIController>() : null;
+		if (controller == null) return false;
 		Transform found = findChild(screen.transform, detectorName);
 		GameObject detector = found != null ? found.gameObject : new GameObject(detectorName);
 		detector.transform.parent = screen.transform;
 		if (detector.GetComponent<BoxCollider>() == null) detector.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
-		Vector3 at = pressBefore(cam, detector);
-		for (int i = 1; i <= 8; i++)
+		Vector3 at = pressBefore(controller.GUICamera, detector);
+		stroke(at, at + new Vector3(dx, dy, 0f), 8);
+		Engine.Step(FrameTime);
+		return true;
+	}
+
+	/// <summary>Moves the pressed mouse from a to b over some frames and releases it there.</summary>
+	private static void stroke(Vector3 a, Vector3 b, int frames)
+	{
+		for (int k = 1; k <= frames; k++)
 		{
-			Input.mousePosition = at + new Vector3(dx * i / 8f, dy * i / 8f, 0f);
+			Input.mousePosition = Vector3.Lerp(a, b, k / (float)frames);
 			Engine.Step(FrameTime);
 		}
-		Input.FeedMouseUp(Input.mousePosition);
-		Engine.Step(FrameTime);
+		Input.FeedMouseUp(b);
 	}
 
 	/// <summary>Drags the panel at maze cell (x, y), row 0 on top, one cell left, right, up
@@ -406,12 +414,7 @@ public static class Scene
 		Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
 		Input.FeedMouseDown(a);
 		Engine.Step(FrameTime);
-		for (int k = 1; k <= 10; k++)
-		{
-			Input.mousePosition = Vector3.Lerp(a, b, k / 10f);
-			Engine.Step(FrameTime);
-		}
-		Input.FeedMouseUp(b);
+		stroke(a, b, 10);
 		Wait(0.5f);
 		return true;
 	}
