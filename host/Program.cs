@@ -1,5 +1,5 @@
 // The start: builds the scene, runs frames at a fixed step and reads commands from standard input,
-// one a line: tap, press and release, swipe, drag, key, wait, state, quit.
+// one a line: tap, press and release, swipe, drag, key, background and foreground, wait, state, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -60,6 +60,10 @@ public static class Program
 					if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Console.WriteLine("wait <seconds>"); break; }
 					Scene.Wait(seconds);
 					break;
+				case "background":
+				case "foreground":
+					Scene.Background(words[0] == "background");
+					break;
 				case "state":
 					Console.WriteLine(Scene.State());
 					break;
@@ -67,7 +71,7 @@ public static class Program
 					quit = true;
 					break;
 				default:
-					Console.WriteLine("commands: tap <Screen> <Button>, press <Screen> <Button>, release, swipe <Screen> <Object> <dx> <dy>, drag <x> <y> <left|right|up|down>, key <KeyCode>, wait <seconds>, state, quit");
+					Console.WriteLine("commands: tap <Screen> <Button>, press <Screen> <Button>, release, swipe <Screen> <Object> <dx> <dy>, drag <x> <y> <left|right|up|down>, key <KeyCode>, background, foreground, wait <seconds>, state, quit");
 					break;
 			}
 		}

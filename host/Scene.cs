@@ -120,6 +120,7 @@ public static class Scene
 	public static void Build(string dataDir)
 	{
 		dataDirectory = dataDir;
+		deviceCallsShown = 0;
 		dataFiles.Clear();
 		leftEmpty.Clear();
 		Engine.BeginScene();
@@ -189,6 +190,10 @@ public static class Scene
 				Resources.Register("Prefabs/Sounds/" + sound.ID, sound.Object);
 			}
 
+		// The maze's panels stand in the panel container, and the stage list's ring is the one ring.
+		((MazeInitiator)scripts[typeof(MazeInitiator)]).panelContainerObject = scripts[typeof(PanelContainerController)].gameObject;
+		Placeholders.Fill(scripts[typeof(Menu_StageSelect)]);
+		((Popup_Continue)scripts[typeof(Popup_Continue)]).disablingRingController = ((Menu_StageSelect)scripts[typeof(Menu_StageSelect)]).ringController;
 		foreach (Component c in scripts.Values) Placeholders.Fill(c);
 		// The character and the enemy stand on their panels; the enemy's body is kinematic until
 		// it has appeared.
@@ -314,21 +319,28 @@ public static class Scene
 	/// </summary>
 	public static bool Tap(string screenName, string buttonName)
 	{
-		if (!Press(screenName, buttonName)) return false;
+		if (!press(screenName, buttonName, false)) return false;
 		Release();
 		return true;
 	}
 
-	/// <summary>Releases the mouse where it was pressed.</summary>
+	/// <summary>Lifts the finger, or releases the mouse, where it was pressed.</summary>
 	public static void Release()
 	{
-		if (!Input.GetMouseButton(0)) return;
-		Input.FeedMouseUp(Input.mousePosition);
+		if (Input.touchCount > 0) Input.FeedTouch(Input.GetTouch(0).position, TouchPhase.Ended);
+		else if (Input.GetMouseButton(0)) Input.FeedMouseUp(Input.mousePosition);
+		else return;
 		Engine.Step(FrameTime);
 	}
 
-	/// <summary>The first half of a tap: the mouse goes down on the button and stays down.</summary>
+	/// <summary>A finger goes down on the button and stays down, as the game runs, until Release.</summary>
 	public static bool Press(string screenName, string buttonName)
+	{
+		return press(screenName, buttonName, true);
+	}
+
+	/// <summary>The first half of a tap: the mouse, or a finger, goes down on the button.</summary>
+	private static bool press(string screenName, string buttonName, bool finger)
 	{
 		GameObject screen = Find(screenName);
 		if (screen == null) return false;
@@ -358,20 +370,21 @@ public static class Scene
 			eb.MethodToInvoke = "OnButtonPressed";
 		}
 		if (button.GetComponent<BoxCollider>() == null) button.AddComponent<BoxCollider>();
-		pressBefore(controller.GUICamera, button);
+		pressBefore(controller.GUICamera, button, finger);
 		return true;
 	}
 
 	/// <summary>
 	/// Puts a collider of the GUI layer before the camera, nearer than anything pressed before,
-	/// and presses the mouse where the camera sees it. Returns that screen point.
+	/// and presses the mouse, or a finger, where the camera sees it. Returns that screen point.
 	/// </summary>
-	private static Vector3 pressBefore(Camera cam, GameObject target)
+	private static Vector3 pressBefore(Camera cam, GameObject target, bool finger = false)
 	{
 		target.layer = LayerMask.NameToLayer("GUI");
 		target.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
 		Vector3 at = cam.WorldToScreenPoint(target.transform.position);
-		Input.FeedMouseDown(at);
+		if (finger) Input.FeedTouch(at, TouchPhase.Began);
+		else Input.FeedMouseDown(at);
 		Engine.Step(FrameTime);
 		return at;
 	}
@@ -442,6 +455,14 @@ public static class Scene
 		for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
 	}
 
+	/// <summary>The app leaves for the background (true) or comes back: its Java side tells the
+	/// GameManager so.</summary>
+	public static void Background(bool away)
+	{
+		Find("GameManager").SendMessage("SoundPause", away ? "true" : "false");
+		Engine.Step(FrameTime);
+	}
+
 	/// <summary>Runs frames for some seconds of game time.</summary>
 	public static void Wait(float seconds)
 	{
@@ -449,7 +470,8 @@ public static class Scene
 	}
 
 	/// <summary>What a player sees and hears: the open screens with their texts, the tutorials'
-	/// messages, the maze while a stage is played, the sounds playing; then the saved values.</summary>
+	/// messages, the maze while a stage is played, the sounds playing, what the device was asked
+	/// since the state before; then the saved values.</summary>
 	public static string State()
 	{
 		List<EX2D_GUIController> open = Engine.All<EX2D_GUIController>()
@@ -465,9 +487,14 @@ public static class Scene
 		if (GameManager.GetCurrentMode() == GameManager.Mode.Game && GameData.currentMazeData != null && GameData.currentCharacterData != null) maze(b);
 		IEnumerable<string> sounds = Engine.All<AudioSource>().Where(a => a.isPlaying && a.gameObject.activeInHierarchy).Select(a => a.name.Replace("(Clone)", string.Empty));
 		b.Append("\nsound: " + string.Join(" ", sounds));
+		b.Append("\ndevice: " + string.Join(", ", AndroidJavaClass.Calls.Skip(deviceCallsShown)));
+		deviceCallsShown = AndroidJavaClass.Calls.Count;
 		IEnumerable<string> saved = PlayerPrefs.All().OrderBy(kv => kv.Key, StringComparer.Ordinal).Select(kv => kv.Key + "=" + kv.Value);
 		return b.Append("\nsaved: " + string.Join(" ", saved)).ToString();
 	}
+
+	/// <summary>How many of the device's calls an earlier state has shown.</summary>
+	private static int deviceCallsShown;
 
 	/// <summary>The non-empty texts under an object's active children, on one line.</summary>
 	private static void texts(StringBuilder b, string title, Transform root)

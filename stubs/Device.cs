@@ -13,7 +13,8 @@ namespace UnityEngine
 		private static string screenLockMode = "true";
 		private static bool approveNext;
 
-		/// <summary>Pages tracked through AnalyticsHelper, and every other call made.</summary>
+		/// <summary>Pages tracked through AnalyticsHelper, and every other call made, with the
+		/// store's answer to a purchase.</summary>
 		public static readonly List<string> Calls = new List<string>();
 
 		/// <summary>What the host does when the app asks to quit.</summary>
@@ -31,7 +32,8 @@ namespace UnityEngine
 
 		public void CallStatic(string method, params object[] args)
 		{
-			Calls.Add(helper + "." + method + (args.Length > 0 ? " " + string.Join(",", args) : string.Empty));
+			Calls.Add(helper + "." + method + (args.Length > 0 ? " " + string.Join(",", args) : string.Empty)
+				+ (method == "requestMarket" ? (approveNext ? ": paid" : ": unpaid, nothing granted") : string.Empty));
 			if (method == "setScreenLockMode") screenLockMode = (string)args[0];
 			else if (method == "quit") OnQuit();
 			else if (method == "requestMarket" && approveNext)

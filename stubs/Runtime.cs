@@ -35,7 +35,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>Input as fed from outside (the host's commands or a test), with Unity's
-	/// down/up-for-one-frame meaning: what is fed before a frame holds for that frame.</summary>
+	/// down/up-for-one-frame meaning: what is fed before a frame holds for that frame. A touch
+	/// that has not ended stays down, Stationary, in the frames after.</summary>
 	public static class Input
 	{
 		internal static readonly List<Touch> touches = new List<Touch>();
@@ -61,15 +62,16 @@ namespace UnityEngine
 		/// <summary>Feeds a release of the mouse button at a screen point for the next frame.</summary>
 		public static void FeedMouseUp(Vector3 at) { mousePosition = at; buttonsUp.Add(0); buttonsHeld.Remove(0); }
 
-		/// <summary>Feeds one touch for the next frame.</summary>
-		public static void FeedTouch(Vector2 at, TouchPhase phase) { touches.Add(new Touch { position = at, phase = phase }); }
+		/// <summary>Feeds the finger's touch for the next frame.</summary>
+		public static void FeedTouch(Vector2 at, TouchPhase phase) { touches.Clear(); touches.Add(new Touch { position = at, phase = phase }); }
 
 		/// <summary>Feeds a key press and release for the next frame.</summary>
 		public static void FeedKey(KeyCode key) { keysDown.Add(key); keysUp.Add(key); }
 
 		internal static void EndFrame()
 		{
-			touches.Clear();
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { position = touches[i].position, phase = TouchPhase.Stationary };
 			buttonsDown.Clear();
 			buttonsUp.Clear();
 			keysDown.Clear();
@@ -79,6 +81,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			EndFrame();
+			touches.Clear();
 			buttonsHeld.Clear();
 			mousePosition = Vector3.zero;
 		}

@@ -56,11 +56,10 @@ public class EndingSoundTests
 		Engine.Step(Scene.FrameTime);
 		Assert.True(loop.isPlaying);
 
-		GameManager.GetInstance().SendMessage("SoundPause", "true");
-		Engine.Step(Scene.FrameTime);
+		Scene.Background(true);
 		Assert.Equal("", SoundPool.GetCurrentBGMID());
 		Assert.False(loop.isPlaying);
-		GameManager.GetInstance().SendMessage("SoundPause", "false");
+		Scene.Background(false);
 		Assert.Equal("BGM00", SoundPool.GetCurrentBGMID());
 		Assert.True(loop.isPlaying);
 

@@ -79,6 +79,11 @@ public class PlayTests
 		Assert.Equal(energy - GameData.currentStageData.requiredEnergy, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
 		Assert.Equal(Opened.Closed, Game.State<Menu_GameOver>());
 		Assert.False(GameData.isGameOver);
+		// The retry's maze alone: its panels slide, and one capsule lies on it.
+		GameObject panel = MazeInitiator.GetInstance().getCrntPanelByXY(2, 0);
+		Scene.Drag(2, 0, "down");
+		Assert.Same(panel, MazeInitiator.GetInstance().getCrntPanelByXY(2, 1));
+		Assert.Single(Engine.All<CapsulObject>());
 	}
 
 	[Fact]
@@ -151,6 +156,7 @@ public class PlayTests
 		Scene.Wait(1);
 		float walk = GameData.currentCharacterData.speed;
 		Scene.Press("GameMainUiController", "DashButton");
+		Scene.Wait(0.5f);
 		Assert.True(GameData.isRunning);
 		Assert.True(GameData.currentCharacterData.speed < walk);
 		Scene.Release();

@@ -61,6 +61,8 @@ public class StageSelectTests
 		Scene.Tap("Popup_StageSelect", "stageElems1/startButton");
 		Scene.Wait(1);
 		Assert.Equal(Opened.Opened, Game.State<Popup_Continue>());
+		// The popup holds the stage list's ring, not a ring of its own.
+		Assert.Single(Engine.All<RingController>());
 		Scene.Tap("Popup_Continue", "ButtonUseCanYes");
 		Scene.Wait(1);
 		Assert.Equal(0, UsableItemStates.GetInstance().loadEnergyCan());
