@@ -143,6 +143,15 @@ public static class Scene
 		Placeholders.LeftEmpty = (c, f) => leftEmpty.Contains(c.GetType().Name + "." + f.Name);
 		foreach (KeyValuePair<string, Type[]> p in prefabs)
 			Resources.Register(p.Key, prefab(p.Key, p.Value));
+		// The help's pages, each with its title and lines: one entry a page in data/Help.json.
+		Newtonsoft.Json.Linq.JArray pages = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(Path.Combine(dataDir, "Help.json")));
+		for (int i = 0; i < pages.Count; i++)
+		{
+			Help_ScrollElement page = Engine.CreateAsset("Help" + i, typeof(Help_ScrollElement)).GetComponent<Help_ScrollElement>();
+			JsonConvert.PopulateObject(pages[i].ToString(), page, inspectorValues);
+			Placeholders.Fill(page);
+			Resources.Register("Prefabs/Help/Help" + i, page.gameObject);
+		}
 
 		Dictionary<Type, Component> scripts = new Dictionary<Type, Component>();
 		int screenIndex = 0;
@@ -195,6 +204,14 @@ public static class Scene
 		Placeholders.Fill(scripts[typeof(Menu_StageSelect)]);
 		((Popup_Continue)scripts[typeof(Popup_Continue)]).disablingRingController = ((Menu_StageSelect)scripts[typeof(Menu_StageSelect)]).ringController;
 		foreach (Component c in scripts.Values) Placeholders.Fill(c);
+		// The labels stand inside the play screen's two hints and the continue popup's two windows.
+		GameMainUiController play = (GameMainUiController)scripts[typeof(GameMainUiController)];
+		play.healPopupText.transform.parent = play.healPopupObject.transform;
+		play.dashHelpText.transform.parent = play.dashHelpDialog.transform;
+		Popup_Continue popupContinue = (Popup_Continue)scripts[typeof(Popup_Continue)];
+		popupContinue.notEnoughEnergyText.transform.parent = popupContinue.notEnoughtEnergyTankWindow.transform;
+		popupContinue.notEnoughEnergyBottleText.transform.parent = popupContinue.notEnoughEnergyCanWindow.transform;
+		popupContinue.buyEnergyBottleText.transform.parent = popupContinue.notEnoughEnergyCanWindow.transform;
 		// The character and the enemy stand on their panels; the enemy's body is kinematic until
 		// it has appeared.
 		box(((MainCharacterController)scripts[typeof(MainCharacterController)]).mainCharacterPrefab.gameObject, 0.5f, 1f);
@@ -272,8 +289,10 @@ public static class Scene
 					if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null) leftEmpty.Add(type + "." + p.Name);
 		}
 		if (json == null) return;
-		JsonConvert.PopulateObject(json, c, new JsonSerializerSettings { ContractResolver = new InspectorFields() });
+		JsonConvert.PopulateObject(json, c, inspectorValues);
 	}
+
+	private static readonly JsonSerializerSettings inspectorValues = new JsonSerializerSettings { ContractResolver = new InspectorFields() };
 
 	/// <summary>The data files read so far, by type name; null where a type has none.</summary>
 	private static readonly Dictionary<string, string> dataFiles = new Dictionary<string, string>();
@@ -418,12 +437,13 @@ public static class Scene
 	}
 
 	/// <summary>Drags the panel at maze cell (x, y), row 0 on top, one cell left, right, up
-	/// (toward row y-1) or down, as a finger does where the main camera sees it.</summary>
+	/// (toward row y-1) or down, as a finger does where the main camera sees it: the finger goes on
+	/// for two cells' length, as one drags until the panel snaps over, which ends the drag.</summary>
 	public static bool Drag(int x, int y, string direction)
 	{
 		int i = Array.IndexOf(new[] { "left", "right", "up", "down" }, direction);
 		if (i < 0 || Camera.main == null) return false;
-		Vector3 from = new Vector3(x, 0f, -y), to = from + new[] { -Vector3.right, Vector3.right, Vector3.forward, -Vector3.forward }[i];
+		Vector3 from = new Vector3(x, 0f, -y), to = from + 2f * new[] { -Vector3.right, Vector3.right, Vector3.forward, -Vector3.forward }[i];
 		Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
 		Input.FeedMouseDown(a);
 		Engine.Step(FrameTime);

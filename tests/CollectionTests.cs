@@ -51,6 +51,7 @@ public class CollectionTests
 		Popup_AnimalInfo info = Game.Screen<Popup_AnimalInfo>();
 		Assert.Equal(Opened.Opened, info.GetState());
 		Assert.Equal("5", info.furnitureCountLabel.text);
+		Assert.Equal("Animal 1's room", info.Title0.text);
 		Assert.Equal(Opened.Opened, Game.State<Popup_CompleteBonus>());
 		Scene.Tap("Popup_CompleteBonus", "ButtonYes");
 		Scene.Wait(2);

@@ -36,8 +36,9 @@ public class EndingSoundTests
 		Assert.Equal(Opened.Opened, Game.State<Menu_Ending>());
 		// A first showing cannot be skipped at once.
 		Scene.Tap("Menu_Ending", "RayGuard");
-		Scene.Wait(2);
+		Scene.Wait(8);
 		Assert.Equal(Opened.Opened, Game.State<Menu_Ending>());
+		Assert.Contains("Menu_Ending: You did it! Every animal is home.", Scene.State());
 		Scene.Wait(60);
 		Scene.Tap("Menu_Ending", "RayGuard");
 		Scene.Wait(6);

@@ -34,6 +34,7 @@ public class MenuTests
 		Scene.Wait(2);
 		Menu_Help help = Game.Screen<Menu_Help>();
 		Assert.Equal("1/7", help.PageNumber.text);
+		Assert.Contains("How to play | The animal walks on by itself along the panels' paths.", Scene.State());
 		Scene.Tap("Menu_Help", "ButtonLeft");
 		Scene.Wait(1);
 		Assert.Equal("7/7", help.PageNumber.text);

@@ -30,6 +30,11 @@ public class PlayTests
 		Game.Play("Struct000", "Stage002");
 		Assert.Null(MazeInitiator.GetInstance().getCrntPanelByXY(2, 2));
 		Assert.Equal(8, MazeInitiator.GetInstance().getActivePanelList().Count + countWalls());
+
+		// In a five-by-five maze, a drag down slides a panel into the empty corner.
+		Game.Play("Struct039", "Stage199");
+		Scene.Drag(4, 3, "down");
+		Assert.Null(MazeInitiator.GetInstance().getCrntPanelByXY(4, 3));
 	}
 
 	private static int countWalls()
@@ -73,6 +78,7 @@ public class PlayTests
 		Game.Play("Struct000", "Stage000");
 		Game.RunOutOfStamina();
 		Assert.Equal(Opened.Opened, Game.State<Menu_GameOver>());
+		Assert.Contains("Tip: walking uses stamina, and the game is over when it runs out. | Retry this stage? It uses energy.", Scene.State());
 		int energy = EnergyTankStates.GetInstance().loadCurrentEnergyTankStates();
 		Scene.Tap("Menu_GameOver", "ButtonYes");
 		Scene.Wait(8);

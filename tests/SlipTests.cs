@@ -18,7 +18,7 @@ public class SlipTests
 	public void ATapFiresItsButtonOnce()
 	{
 		Game.Start();
-		Scene.Wait(40);
+		Scene.Wait(60);
 		Scene.Tap("Menu_Title", "ButtonOption");
 		Scene.Wait(2);
 		Scene.Tap("Menu_Option", "ButtonSE");

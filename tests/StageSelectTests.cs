@@ -48,6 +48,7 @@ public class StageSelectTests
 		Scene.Tap("Popup_StageSelect", "startButton");
 		Scene.Wait(8);
 		Assert.Equal("Stage000", GameData.currentStageData.id);
+		Assert.Equal("BGM02", SoundPool.GetCurrentBGMID());
 		Assert.Equal(4, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
 		Assert.Equal(Opened.Opened, Game.State<GameMainUiController>());
 

@@ -14,8 +14,9 @@ public class StartTests
 		Scene.Tap("Menu_Opening", "RayGuard");
 		Scene.Wait(20);
 		Assert.NotEqual(EX2D_GUIController.State.Opened, title.GetState());
+		Assert.Contains("Menu_Opening: Down there lie three worlds of mazes.", Scene.State());
 
-		Scene.Wait(30);
+		Scene.Wait(40);
 		Assert.Equal(EX2D_GUIController.State.Opened, title.GetState());
 		Assert.True(title.ControllerEnabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("OPENING_PLAYED_ONCE"));

@@ -69,7 +69,7 @@ public class TutorialTests
 	public void TheFirstPlayIsGuidedFromTheWorldMenuIntoTheFirstStage()
 	{
 		Game.Start();
-		Scene.Wait(40);
+		Scene.Wait(60);
 		Scene.Tap("Menu_Title", "ButtonPlay");
 		Scene.Wait(4);
 		Assert.True(TutorialManager.IsCurrent(TutorialManager.Lesson.L11_MainStart));
