@@ -110,6 +110,8 @@ public class CapsulController : EL_Singleton<CapsulController>
                 // A capsule destroyed earlier is recreated from the prefab, and its id is restored
                 // from capsulInfoList.
                 capsulObject = Instantiate(capsulPrefab) as GameObject;
+                capsulObjectList[i] = capsulObject;
+                EL_Singleton<ItemController>.GetInstance().addItem(capsulObject.GetComponent<ItemAbstractObject>());
             }
 
             PanelAbstractObject panel = EL_Singleton<ItemController>.GetInstance().getRandomPanel();

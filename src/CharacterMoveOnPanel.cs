@@ -151,6 +151,7 @@ public class CharacterMoveOnPanel : MonoBehaviour {
 	/// </summary>
 	public void updateTime(float time) {
 		this.time = time;
+		deltaTime = time;
 		if(animationType == ANIMATIONTYPE_MUTIPLE) {
 			//the total time is split evenly over the segments between the points
 			deltaTime = time / (posList.Length - 1);

@@ -145,6 +145,7 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 		if(animationType == ANIMATIONTYPE_MUTIPLE) {
 			//the total time is split evenly over the segments between the points
 			deltaTime = time / (posList.Length - 1);
+			this.time = deltaTime;
 		}
 	}
 }

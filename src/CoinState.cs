@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class CoinState : EL_Singleton<CoinState>
 {
@@ -24,10 +25,10 @@ public class CoinState : EL_Singleton<CoinState>
 		
 		string  COINUPDATE = GetCoinUpDate();
 		if(COINUPDATE != null && COINUPDATE != string.Empty){ 
-			lastUpdatedDate = DateTime.Parse(COINUPDATE);
+			lastUpdatedDate = DateTime.Parse(COINUPDATE, CultureInfo.InvariantCulture);
 		}else{
 			lastUpdatedDate = DateTime.Now;
-			SetCoinUpDate(lastUpdatedDate.ToString());
+			SetCoinUpDate(lastUpdatedDate.ToString(CultureInfo.InvariantCulture));
 			PlayerPrefs.Save ();
 		}
 	}
@@ -66,8 +67,9 @@ public class CoinState : EL_Singleton<CoinState>
 					EnergyTankStates.GetInstance().saveCurrentEnergyTankState(nextCoinState);
 				}
 				
-				SetCoinUpDate(now.ToString());
-				lastUpdatedDate = now;
+				// The part of a span not yet granted carries over to the next unit.
+				lastUpdatedDate = lastUpdatedDate.AddMilliseconds(diff * coinUpSpanms);
+				SetCoinUpDate(lastUpdatedDate.ToString(CultureInfo.InvariantCulture));
 				
 				PlayerPrefs.Save ();
 				SetCoinUpdated(true);
@@ -113,7 +115,7 @@ public class CoinState : EL_Singleton<CoinState>
 	public static void RebaseRecordTime()
 	{
 		DateTime now = DateTime.Now;
-		SetCoinUpDate(now.ToString());
+		SetCoinUpDate(now.ToString(CultureInfo.InvariantCulture));
 		lastUpdatedDate = now;
 		
 		PlayerPrefs.Save();

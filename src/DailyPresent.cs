@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public static class DailyPresent {
 	const string BOOT_SERVER_TIME = "BootServerTime";
@@ -23,16 +24,16 @@ public static class DailyPresent {
 			var serverTime = PlayerPrefs.GetString (BOOT_SERVER_TIME, string.Empty);
 			if (serverTime.Equals (string.Empty)) {
 				sIsDairyPresentEnable = true;
-				PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString ());
+				PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString (CultureInfo.InvariantCulture));
 				PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
 				sIsDailyPresentSlot = true;
 			} else {
-				var bootDate = DateTime.Parse (serverTime);
+				var bootDate = DateTime.Parse (serverTime, CultureInfo.InvariantCulture);
 				if (time.Day > bootDate.Day ||
 				    time.Month > bootDate.Month ||
 					time.Year > bootDate.Year) {
 					sIsDairyPresentEnable = true;
-					PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString ());
+					PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString (CultureInfo.InvariantCulture));
 					PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
 					sIsDailyPresentSlot = true;
 				}

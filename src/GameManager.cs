@@ -75,9 +75,9 @@ public class GameManager : EL_Singleton<GameManager>
 
 	private void loadCharacterDataResources(string charId)
 	{
-		initCharacterStatus();
         MainCharacterController.GetInstance().loadCharacter(charId);
 		GameData.currentCharacterData = CharacterDataList.GetInstance().getData(charId);
+		initCharacterStatus();
     }
 
 	public void loadNaviDataResources(int level)

@@ -101,9 +101,9 @@ public class SkillItemStates : EL_Singleton<SkillItemStates>
 	
 	public NaviData loadNextNaviSkillValue ()
 	{
-		int naviLevel = loadNaviSkillLevel ();
-		// Not clamped: at the maximum level, level + 1 has no row and the lookup throws.
-		return EL_Singleton<NaviDataList>.GetInstance().getData (naviLevel+1);
+		// Clamped, so at the maximum level the next value is the current level's row.
+		int naviLevel = Mathf.Clamp (loadNaviSkillLevel ()+1, 0, NAVISKILL_MAX);
+		return EL_Singleton<NaviDataList>.GetInstance().getData (naviLevel);
 	}	
 	//Navi Skill===================
 
@@ -137,9 +137,9 @@ public class SkillItemStates : EL_Singleton<SkillItemStates>
 	
 	public StaminaSkillData loadNextStaminaSkillValue ()
 	{
-		int staminaLevel = loadStaminaSkillLevel ();
-		// Not clamped: at the maximum level, level + 1 has no row and the lookup throws.
-		return EL_Singleton<StaminaSkillDataList>.GetInstance().getData (staminaLevel+1);
+		// Clamped, so at the maximum level the next value is the current level's row.
+		int staminaLevel = Mathf.Clamp (loadStaminaSkillLevel ()+1, 0, STAMINASKILL_MAX);
+		return EL_Singleton<StaminaSkillDataList>.GetInstance().getData (staminaLevel);
 	}	
 	//Stamina Skill===================
 
@@ -173,9 +173,9 @@ public class SkillItemStates : EL_Singleton<SkillItemStates>
 	
 	public DashSkillData loadNextDashSkillValue ()
 	{
-		int dashLevel = loadDashSkillLevel ();
-		// Not clamped: at the maximum level, level + 1 has no row and the lookup throws.
-		return EL_Singleton<DashSkillDataList>.GetInstance().getData (dashLevel+1);
+		// Clamped, so at the maximum level the next value is the current level's row.
+		int dashLevel = Mathf.Clamp (loadDashSkillLevel ()+1, 0, DASHSKILL_MAX);
+		return EL_Singleton<DashSkillDataList>.GetInstance().getData (dashLevel);
 	}	
 	//Dash Skill===================
 	

@@ -31,6 +31,15 @@ public class CollectionTests
 		Scene.Wait(1);
 		Assert.Equal(500, UsableItemStates.GetInstance().loadPoint());
 		Assert.Equal(2, SkillItemStates.GetInstance().loadNaviSkillLevel());
+
+		// At the top level, the next value is the top level's own.
+		SkillItemStates s = SkillItemStates.GetInstance();
+		s.saveNaviSkillLevel(SkillItemStates.NAVISKILL_MAX);
+		s.saveStaminaSkillLevel(SkillItemStates.STAMINASKILL_MAX);
+		s.saveDashSkillLevel(SkillItemStates.DASHSKILL_MAX);
+		Assert.Same(s.loadCurrentNaviSkillValue(), s.loadNextNaviSkillValue());
+		Assert.Same(s.loadCurrentStaminaSkillValue(), s.loadNextStaminaSkillValue());
+		Assert.Same(s.loadCurrentDashSkillValue(), s.loadNextDashSkillValue());
 	}
 
 	[Fact]

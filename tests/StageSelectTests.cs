@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using Opened = EX2D_GUIController.State;
@@ -79,7 +80,7 @@ public class StageSelectTests
 	{
 		Game.Start();
 		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(1);
-		CoinState.SetCoinUpDate(System.DateTime.Now.AddMinutes(-7).ToString());
+		CoinState.SetCoinUpDate(System.DateTime.Now.AddMinutes(-7).ToString(CultureInfo.InvariantCulture));
 		Game.Restart();
 		Assert.Equal(3, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
 
@@ -89,5 +90,23 @@ public class StageSelectTests
 		Scene.Tap("Menu_Common", "EnergyCanIcon");
 		Assert.Equal(EnergyTankStates.GetInstance().loadEnergyTankMax(), EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
 		Assert.Equal(1, UsableItemStates.GetInstance().loadEnergyCan());
+
+		// The time of the last unit, saved while the phone spoke one language, is read when it
+		// speaks another: nothing is granted for the time that has not passed.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+			Game.Start();
+			EnergyTankStates.GetInstance().saveCurrentEnergyTankState(1);
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Game.Restart();
+			Scene.Wait(1);
+			Assert.Equal(1, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
