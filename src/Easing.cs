@@ -59,7 +59,7 @@ public static class Easing
 		{
 			t /= d;
 			t--;
-			return - c * t * (t - 2) + b;
+			return - c * (t * t - 1) + b;
 		}
 		
 		public static float EaseInOut (float t, float b, float c, float d)
@@ -70,7 +70,7 @@ public static class Easing
 				return c / 2 * t * t + b;
 			}
 			t--;
-			return c / 2 * (t * (t - 2) - 1) + b;
+			return - c / 2 * (t * (t - 2) - 1) + b;
 		}
 	}
 	

@@ -7,11 +7,11 @@ public class ItemGetWrapper : MonoBehaviour {
 
 	public void Start () {
 		// Three full turns while the label grows from zero, both over 1 second.
-		iTween.RotateTo(getLabel, iTween.Hash("rotation", new Vector3(0f, 0f, 360f*3), "time", 1f, "easetype", iTween.EaseType.linear));
+		iTween.RotateAdd(getLabel, iTween.Hash("amount", new Vector3(0f, 0f, 360f*3), "time", 1f, "easetype", iTween.EaseType.linear));
 		iTween.ScaleFrom(getLabel, iTween.Hash("scale", new Vector3(0f, 0f, 0f), "time", 1f, "easetype", iTween.EaseType.linear));
 
 		// Four full turns with ease in and out, so the item speeds up and then settles.
-		iTween.RotateTo(itemObject, iTween.Hash("rotation", new Vector3(0f, 0f, 360f*4), "time", 1f, "easetype", iTween.EaseType.easeInOutCirc));	
+		iTween.RotateAdd(itemObject, iTween.Hash("amount", new Vector3(0f, 0f, 360f*4), "time", 1f, "easetype", iTween.EaseType.easeInOutCirc));	
 
 	}
 }

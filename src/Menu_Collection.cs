@@ -44,7 +44,7 @@ public class Menu_Collection : EX2D_GUIController {
         if(animationName.Equals("Default")) {
             // Shifting by the offset before tweening to the resting position makes the button
             // start 150 units left of it, at -355 on x.
-            ButtonBack.transform.localPosition += ButtonBackOffset;
+            ButtonBack.transform.localPosition = ButtonBackPos + ButtonBackOffset;
             iTween.MoveTo(ButtonBack, iTween.Hash(
                 "position", ButtonBackPos,
                 "islocal", true,

@@ -57,7 +57,7 @@ public class Menu_Help : EX2D_GUIController {
         if (animationName.Equals("Default")){
             // Starts the back button 150 units left of its rest position so the tween slides it in
             // from off-screen.
-            ButtonBack.transform.localPosition = ButtonBack.transform.localPosition + ButtonBackOffset;
+            ButtonBack.transform.localPosition = ButtonBackPos + ButtonBackOffset;
             iTween.MoveTo(ButtonBack, iTween.Hash(
                                                 "position", ButtonBackPos,
                                                 "islocal", true,

@@ -143,12 +143,13 @@ public class Menu_NextStage : EX2D_GUIController {
     private void displayPopupWindowOrRestartGame() {
         // Not enough energy opens the continue popup in mode 2; which message it shows depends on
         // whether the player owns at least one energy can. Only with enough energy does the stage
-        // restart straight away.
-        if (!hasEnoughEnergy(GameData.currentStageData) && hasEnergyCan()) {
+        // restart straight away. Next checks the energy of the stage that it starts.
+        StageData stageData = retryOrNextStage == IS_NEXTSTAGE ? EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id) : GameData.currentStageData;
+        if (!hasEnoughEnergy(stageData) && hasEnergyCan()) {
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
             GUIManager.OpenPopup("Popup_Continue", "Default");
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughtEnergyTank();
-        } else if (!hasEnoughEnergy(GameData.currentStageData) && !hasEnergyCan()) {
+        } else if (!hasEnoughEnergy(stageData) && !hasEnergyCan()) {
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
             GUIManager.OpenPopup("Popup_Continue", "Default");
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughEnergyBottle();
@@ -204,7 +205,7 @@ public class Menu_NextStage : EX2D_GUIController {
         }
         energyResText.text = rest.ToString();
         nextStageIdText.text = EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id).getStageName();
-        nextStageReqEnergyText.text = GameData.currentStageData.requiredEnergy.ToString();
+        nextStageReqEnergyText.text = EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id).requiredEnergy.ToString();
     }
 
     private void DisplayPersonaFader(string middleMethodName, GameObject finishMethodObject, string finishMethodName) {

@@ -197,6 +197,8 @@ public class Menu_Opening : EX2D_GUIController {
     }
 
     public override void OnClosed() {
+        // Released here too, for a skip that came before the cloud fade's midpoint.
+        DynamicTextureLoader.UnloadTexture("OpeningEnding");
         base.OnClosed();
     }
 

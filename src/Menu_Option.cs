@@ -68,10 +68,8 @@ public class Menu_Option : EX2D_GUIController
 
         if ( animationName.Equals( "Default" ) )
         {
-   		   	// Pushes the button off to the left from wherever it sits, so this assumes it starts
-   		   	// at ButtonBackPos; a second open before the close tween finishes would start it
-   		   	// further out.
-   		   	ButtonBack.transform.localPosition			= ButtonBack.transform.localPosition + ButtonBackOffset;
+   		   	// Puts the button 150 units left of ButtonBackPos, wherever the close left it.
+   		   	ButtonBack.transform.localPosition			= ButtonBackPos + ButtonBackOffset;
 		    // Completion of this tween is what calls OnOpened, so with any animation other than
 		    // "Default" OnOpened is not reached from here.
 		    iTween.MoveTo( ButtonBack, iTween.Hash( "position", ButtonBackPos, "islocal", true, "time", 0.4f, "looptype", iTween.LoopType.none, "easetype", iTween.EaseType.easeOutCubic, "oncompletetarget", gameObject, "oncomplete", "OnOpened" ) );

@@ -92,7 +92,7 @@ public class Menu_Shop : EX2D_GUIController
 
         if ( animationName.Equals( "Default" ) )
         {
-	        ButtonBack.transform.localPosition			= ButtonBack.transform.localPosition + ButtonBackOffset;
+	        ButtonBack.transform.localPosition			= ButtonBackPos + ButtonBackOffset;
             // Only the back button tween calls OnOpened; the longer icon tween runs on after the
             // menu already counts as open.
             iTween.MoveTo( ButtonBack, iTween.Hash( "position", ButtonBackPos, "islocal", true, "time", 0.4f,  "looptype", iTween.LoopType.none, "easetype", iTween.EaseType.easeOutCubic, "oncompletetarget", gameObject, "oncomplete", "OnOpened" ) );

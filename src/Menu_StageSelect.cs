@@ -45,7 +45,7 @@ public class Menu_StageSelect : EX2D_GUIController
 
         if ( animationName.Equals( "Default" ) )
         {
-            ButtonBack.transform.localPosition			= ButtonBack.transform.localPosition + ButtonBackOffset;
+            ButtonBack.transform.localPosition			= ButtonBackPos + ButtonBackOffset;
 		    iTween.MoveTo( ButtonBack, iTween.Hash( "position", ButtonBackPos, "islocal", true, "time", 0.4f, "looptype", iTween.LoopType.none, "easetype", iTween.EaseType.easeOutCubic, "oncompletetarget", gameObject, "oncomplete", "OnOpened" ) );
         }
     }

@@ -124,6 +124,7 @@ public class RingController : EX2D_GUIController
 	private bool				isSwipeExecuted = false;
 	private Vector3				detectBeganPos;
 	private	Vector3				inertialBasePos;
+	private string				loadedCharaTexture;
 	
 	/// <summary>
 	/// Inertia state: inertialThreshold accumulates touch-move time, so a flick counts only when it
@@ -156,9 +157,9 @@ public class RingController : EX2D_GUIController
 			TutorialManager.RequestLesson();
 		}
 		
-		// Loaded per world here and unloaded in UnloadContents under the same name, so the
-		// selected world must not change between the two.
-		DynamicTextureLoader.LoadTexture("Chara_M" + string.Format("{0:D2}", selectedWorld));
+		// Loaded per world here and unloaded in UnloadContents under the name kept here.
+		loadedCharaTexture = "Chara_M" + string.Format("{0:D2}", selectedWorld);
+		DynamicTextureLoader.LoadTexture(loadedCharaTexture);
 		
 		/// オレンジリング位置
 		orangeRing.transform.localPosition = orangeRingDefault;
@@ -333,7 +334,7 @@ public class RingController : EX2D_GUIController
 		ringList.Clear();
 		
 		/// テクスチャアンロード
-		DynamicTextureLoader.UnloadTexture("Chara_M" + string.Format("{0:D2}", GUIManager.GetSelectedWorldID()));
+		DynamicTextureLoader.UnloadTexture(loadedCharaTexture);
 		// Runs after the Destroy calls so the assets of the destroyed icons can be released once
 		// the objects are gone.
 		Resources.UnloadUnusedAssets();
@@ -567,9 +568,9 @@ public class RingController : EX2D_GUIController
 		Vector3 diff = this.inertialBasePos - currentPos;
 		
 		
-		// A flick is a release more than 125 pixels from the press within 0.15 seconds of move
-		// time; its start speed grows with both, for example 200 px after 0.1 s gives 400.
-		if(diff.magnitude > 125.0f && inertialThreshold < 0.15f)
+		// A flick is a ring touch released more than 125 pixels from the press within 0.15 seconds
+		// of move time; its start speed grows with both, for example 200 px after 0.1 s gives 400.
+		if(this.isSwipeDetectorBegan && diff.magnitude > 125.0f && inertialThreshold < 0.15f)
 		{
 			if(this.isInertialScroll == false)
 			{

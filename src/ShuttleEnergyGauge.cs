@@ -40,7 +40,7 @@ public class ShuttleEnergyGauge : MonoBehaviour
         cumulative += Time.deltaTime;
         if (cumulative > 1.0f)
         {
-            currVal = EnergyTankStates.GetInstance().loadCurrentEnergyTankStates();
+            currVal = Mathf.Min(EnergyTankStates.GetInstance().loadCurrentEnergyTankStates(), maxValue);
             UpdateGauge();
             cumulative = 0.0f;
         }

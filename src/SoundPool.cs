@@ -152,8 +152,7 @@ public class SoundPool : EL_ObjectPool<SoundPool>
 
     public static GameObject PlayBGMFromResource(string iID)
     {
-        // This is gated by the sound effect setting, not the BGM setting.
-        if(GameSaveController.GetUseSE() == false){
+        if(GameSaveController.GetUseBGM() == false){
             return null;
         }
 

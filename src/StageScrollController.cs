@@ -166,6 +166,7 @@ public class StageScrollController : MonoBehaviour
 					scrollStartPos = touchPos;
 					
 					scrollVelociry = touchPos;
+					prevInputPosition = touchPos;
 				}
 			}
 			

@@ -130,7 +130,7 @@ public class StartEventController : EL_Singleton<StartEventController> {
 	protected void OnReadyAnimEnd() {
 		iTween.MoveTo(
 			gameObject,
-			iTween.Hash("time", 1.5f, "oncompletetarget", gameObject, "oncomplete", "OnStartLogoAnim"));
+			iTween.Hash("time", 1.5f, "name", "StartLogo", "oncompletetarget", gameObject, "oncomplete", "OnStartLogoAnim"));
 	}
 
 	protected void OnStartLogoAnim() {
@@ -186,7 +186,10 @@ public class StartEventController : EL_Singleton<StartEventController> {
 		iTween.Stop(GameData.currentCharacterWrapper.gameObject);
 		GameData.currentCharacterWrapper.transform.position = new Vector3(-0.5f, 0.05f, 0);	
 	
-		if (!isSkipped) {
+		// The start logo shows now, its pending timer stopped, while the walk goes on or the ready
+		// logo still plays; once both are over, that timer shows it instead.
+		if (!isSkipped || readyObject != null) {
+			iTween.StopByName(gameObject, "StartLogo");
 			OnStartLogoAnim();
 		}
 		OnCharacterMoveEnd();

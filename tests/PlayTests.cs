@@ -114,6 +114,24 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void NextAsksForTheEnergyOfTheStageThatItStarts()
+	{
+		Game.Start();
+		Game.Play("Struct000", "Stage001");
+		// 1-2 costs a unit, and here the 1-3 after it two.
+		StageDataList.GetInstance().getData("Stage002").requiredEnergy = 2;
+		Game.ReachGoal();
+		Scene.Wait(12);
+		EnergyTankStates.GetInstance().saveCurrentEnergyTankState(1);
+		Game.LeaveResult();
+		Assert.Contains("1-3 | Energy needed | 2", Scene.State());
+		Scene.Tap("Menu_NextStage", "ButtonNext");
+		Scene.Wait(1);
+		Assert.Equal(Opened.Opened, Game.State<Popup_Continue>());
+		Assert.Equal(1, EnergyTankStates.GetInstance().loadCurrentEnergyTankStates());
+	}
+
+	[Fact]
 	public void TheLastStageOfAStructureCollectsItsAnimal()
 	{
 		Game.Start();

@@ -9,27 +9,24 @@ public class StageSelectTests
 	private static readonly System.Reflection.FieldInfo contentId =
 		typeof(RingController).GetField("currentContentID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
-	/// <summary>From the world menu into the first world's ring, its first structure in front.</summary>
+	/// <summary>From the world menu into the first world's ring.</summary>
 	private static RingController toRing()
 	{
 		Game.ToWorldMenu();
 		Scene.Tap("Menu_Common", "SwipeDetector");
 		Scene.Wait(8);
-		RingController ring = Game.Screen<Menu_StageSelect>().ringController;
-		// Six pixels of drag turn the ring a degree; 14 structures stand 360/14 degrees apart.
-		float turn = (int)contentId.GetValue(ring) * 360f / 14f * 6f;
-		Scene.Swipe("ringController", "SwipeDetector", 0f, -turn);
-		Scene.Wait(1);
-		return ring;
+		return Game.Screen<Menu_StageSelect>().ringController;
 	}
 
 	[Fact]
 	public void TheRingTurnsByDragAndShowsWhatIsLocked()
 	{
 		Game.Start();
+		// The tap that opened it, away from the ring, leaves the first structure in front.
 		RingController ring = toRing();
 		Assert.Equal(0, (int)contentId.GetValue(ring));
 		Assert.NotEqual("????", ring.animalNameLabel.text);
+		// Six pixels of drag turn the ring a degree; 14 structures stand 360/14 degrees apart.
 		Scene.Swipe("ringController", "SwipeDetector", 0f, 360f / 14f * 6f);
 		Scene.Wait(1);
 		Assert.Equal(1, (int)contentId.GetValue(ring));
