@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// The in-stage effects. Each effect is an object shown where it plays and removed when it ends;
@@ -18,11 +17,6 @@ public class EffectController : EL_Singleton<EffectController>
 	/// True while the goal door's effect plays.
 	/// </summary>
 	public bool openGoalDoor = false;
-
-	/// <summary>
-	/// The items' shadows, by item, so that an item that vanishes takes its shadow with it.
-	/// </summary>
-	private Hashtable itemShadows = new Hashtable();
 
 	protected override void Initialize()
 	{
@@ -118,7 +112,8 @@ public class EffectController : EL_Singleton<EffectController>
 	{
 		GameObject shadow = play("ItemShadow", item.transform.position, 0f);
 		item.GetComponent<ItemAbstractObject>().setShadow(shadow);
-		itemShadows[item] = shadow;
+		// Held under its item, so that an item that vanishes takes its shadow with it.
+		shadow.transform.parent = item.transform;
 	}
 
 	public void generateShadowOnCharacter()
@@ -144,8 +139,6 @@ public class EffectController : EL_Singleton<EffectController>
 	public void destroyItem(GameObject item)
 	{
 		play("ItemVanish", item.transform.position, SHORTEFFECT_TIME);
-		Destroy((GameObject)itemShadows[item]);
-		itemShadows.Remove(item);
 		Destroy(item);
 	}
 
