@@ -3,7 +3,7 @@ using UnityEngine;
 public class CharacterMoveOnPanel : MonoBehaviour {
 	
 	private const int ANIMATIONTYPE_STARTEND = 0;
-	private const int ANIMATIONTYPE_MUTIPLE = 1;
+	private const int ANIMATIONTYPE_MULTIPLE = 1;
 	
 	private GameObject character;
 	private float time;
@@ -88,7 +88,7 @@ public class CharacterMoveOnPanel : MonoBehaviour {
 		
 		//the total time is split evenly over the segments between the points
 		deltaTime = time / (posList.Length - 1);
-		animationType = ANIMATIONTYPE_MUTIPLE;
+		animationType = ANIMATIONTYPE_MULTIPLE;
 		
 		// Segment 0 runs from posList[0] to posList[1], so crntPos always points at the segment's
 		// end point.
@@ -127,7 +127,7 @@ public class CharacterMoveOnPanel : MonoBehaviour {
 		if( animationEnded == false ) {
 			animationEnded = true;
 			
-			if(animationType == ANIMATIONTYPE_MUTIPLE) {
+			if(animationType == ANIMATIONTYPE_MULTIPLE) {
 				updateNextPos();
 				
 			}else if(endMethod != null && endMethod != "") {
@@ -152,7 +152,7 @@ public class CharacterMoveOnPanel : MonoBehaviour {
 	public void updateTime(float time) {
 		this.time = time;
 		deltaTime = time;
-		if(animationType == ANIMATIONTYPE_MUTIPLE) {
+		if(animationType == ANIMATIONTYPE_MULTIPLE) {
 			//the total time is split evenly over the segments between the points
 			deltaTime = time / (posList.Length - 1);
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CharacterRotateOnPanel : MonoBehaviour {
 	
 	private const int ANIMATIONTYPE_STARTEND = 0;
-	private const int ANIMATIONTYPE_MUTIPLE = 1;
+	private const int ANIMATIONTYPE_MULTIPLE = 1;
 	
 	private GameObject character;
 	private float time;
@@ -14,9 +14,9 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 	
 	private int animationType;
 	
-	//start & end position
-	private Vector3 startPos;
-	private Vector3 endPos;
+	//start & end angles
+	private Vector3 startAngles;
+	private Vector3 endAngles;
 	
 	//multiple positions
 	private Transform[] posList;
@@ -27,8 +27,8 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 			float time, GameObject endMethodObject, string endMethod) {
 		
 		this.character 		 = character;
-		this.startPos 		 = startPos.localRotation.eulerAngles;
-		this.endPos 		 = endPos.localRotation.eulerAngles;
+		this.startAngles 	 = startPos.localRotation.eulerAngles;
+		this.endAngles 		 = endPos.localRotation.eulerAngles;
 		this.time 		     = time;
 		this.cumulativeTime	 = 0;
 		this.endMethodObject = endMethodObject;
@@ -36,12 +36,12 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 		animationEnded 		 = false;
 		animationType 		 = ANIMATIONTYPE_STARTEND;
 	}
-	public void startRotateFromTo(GameObject character, Vector3 startPos, Vector3 endPos, 
+	public void startRotateFromTo(GameObject character, Vector3 startAngles, Vector3 endAngles, 
 			float time, GameObject endMethodObject, string endMethod) {
 		
 		this.character 		 = character;
-		this.startPos 		 = startPos;
-		this.endPos 		 = endPos;
+		this.startAngles 	 = startAngles;
+		this.endAngles 		 = endAngles;
 		this.time 		     = time;
 		this.cumulativeTime	 = 0;
 		this.endMethodObject = endMethodObject;
@@ -60,7 +60,7 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 				this.cumulativeTime += Time.deltaTime * fSpeed;
 				// The Euler angles are lerped component-wise, not as a shortest-arc rotation, so 0
 				// to 360 turns a full circle instead of staying put.
-				Vector3 euler = Vector3.Lerp( startPos, endPos, cumulativeTime );
+				Vector3 euler = Vector3.Lerp( startAngles, endAngles, cumulativeTime );
 				character.transform.localRotation = Quaternion.Euler(euler);
 			} else {
 				this.updateRotateFromToEnd();
@@ -85,18 +85,18 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 		
 		//the total time is split evenly over the segments between the points
 		deltaTime = time / (posList.Length - 1);
-		animationType = ANIMATIONTYPE_MUTIPLE;
+		animationType = ANIMATIONTYPE_MULTIPLE;
 		
 		crntPos = 1;
 		
 		updateRotateFromTo( character, posList[0].localRotation.eulerAngles, posList[crntPos].localRotation.eulerAngles, deltaTime, animationType );
 	}
-	private void updateRotateFromTo(GameObject character, Vector3 startPos, Vector3 endPos, 
+	private void updateRotateFromTo(GameObject character, Vector3 startAngles, Vector3 endAngles, 
 			float time, int animationType) {
 		
 		this.character 		 	= character;
-		this.startPos 		 	= startPos;
-		this.endPos 		 	= endPos;
+		this.startAngles 	 	= startAngles;
+		this.endAngles 		 	= endAngles;
 		this.time 			 	= time;
 		this.cumulativeTime	 	= 0;
 		this.animationEnded  	= false;
@@ -119,7 +119,7 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 		if( animationEnded == false ) {
 			animationEnded = true;
 			
-			if(animationType == ANIMATIONTYPE_MUTIPLE) {
+			if(animationType == ANIMATIONTYPE_MULTIPLE) {
 				updateNextPos();
 				
 			}else if(endMethod != null && endMethod != "") {
@@ -142,7 +142,7 @@ public class CharacterRotateOnPanel : MonoBehaviour {
 	/// </summary>
 	public void updateTime(float time) {
 		this.time = time;
-		if(animationType == ANIMATIONTYPE_MUTIPLE) {
+		if(animationType == ANIMATIONTYPE_MULTIPLE) {
 			//the total time is split evenly over the segments between the points
 			deltaTime = time / (posList.Length - 1);
 			this.time = deltaTime;

@@ -23,9 +23,9 @@ public class CoinState : EL_Singleton<CoinState>
 	protected override void Initialize ()
 	{	
 		
-		string  COINUPDATE = GetCoinUpDate();
-		if(COINUPDATE != null && COINUPDATE != string.Empty){ 
-			lastUpdatedDate = DateTime.Parse(COINUPDATE, CultureInfo.InvariantCulture);
+		string  coinUpDate = GetCoinUpDate();
+		if(coinUpDate != null && coinUpDate != string.Empty){ 
+			lastUpdatedDate = DateTime.Parse(coinUpDate, CultureInfo.InvariantCulture);
 		}else{
 			lastUpdatedDate = DateTime.Now;
 			SetCoinUpDate(lastUpdatedDate.ToString(CultureInfo.InvariantCulture));

@@ -25,7 +25,7 @@ public class CollectionCompleteState : EL_Singleton<CollectionCompleteState>, Co
 	#region user method
 	public bool isCollectionCompleted(string animType)
 	{
-		int total = getCollectionCompeteTotal(animType);
+		int total = getCollectionCompleteTotal(animType);
 		// Uses equality, so a sum above 7 never counts as complete.
 		if (total == MAX_COLLECTION_TOTAL)
 		{
@@ -41,7 +41,7 @@ public class CollectionCompleteState : EL_Singleton<CollectionCompleteState>, Co
 	/// Adds the two character states and every furniture state of the type; each collected item
 	/// counts 1.
 	/// </summary>
-	public int getCollectionCompeteTotal(string animType)
+	public int getCollectionCompleteTotal(string animType)
 	{
 		int total = 0;
 		

@@ -8,7 +8,7 @@ public static class DailyPresent {
 	const string DAILY_PRESENT_FIRST = "DailyPresentFirst";
 
 	static bool sIsDailyPresentSlot = false;
-	static bool	sIsDairyPresentEnable = false;
+	static bool	sIsDailyPresentEnable = false;
 
 	public static void LoadDailyPresentStatus () {
 		sIsDailyPresentSlot = PlayerPrefs.GetInt (DAILY_PRESENT_SLOT, (int)1) == 1;
@@ -16,14 +16,14 @@ public static class DailyPresent {
 		var time = Native.GetApplicationBootTime ();
 		if (time == DateTime.MinValue) {
 			if (Native.IsNativeTimeReceived ()) {
-				sIsDairyPresentEnable = true;
+				sIsDailyPresentEnable = true;
 			} else {
-				sIsDairyPresentEnable = false;
+				sIsDailyPresentEnable = false;
 			}
 		} else {
 			var serverTime = PlayerPrefs.GetString (BOOT_SERVER_TIME, string.Empty);
 			if (serverTime.Equals (string.Empty)) {
-				sIsDairyPresentEnable = true;
+				sIsDailyPresentEnable = true;
 				PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString (CultureInfo.InvariantCulture));
 				PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
 				sIsDailyPresentSlot = true;
@@ -32,7 +32,7 @@ public static class DailyPresent {
 				if (time.Day > bootDate.Day ||
 				    time.Month > bootDate.Month ||
 					time.Year > bootDate.Year) {
-					sIsDairyPresentEnable = true;
+					sIsDailyPresentEnable = true;
 					PlayerPrefs.SetString (BOOT_SERVER_TIME, time.ToString (CultureInfo.InvariantCulture));
 					PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, 1);
 					sIsDailyPresentSlot = true;
@@ -47,8 +47,8 @@ public static class DailyPresent {
 		return sIsDailyPresentSlot;
 	}
 
-	public static bool GetIsDairyPresentEnable () {
-		return sIsDairyPresentEnable;
+	public static bool GetIsDailyPresentEnable () {
+		return sIsDailyPresentEnable;
 	}
 
 	public static void SetDailyPresentFlag (bool flag) {

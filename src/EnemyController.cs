@@ -114,8 +114,8 @@ public class EnemyController : EL_Singleton<EnemyController> {
 
 		for(int idx =0;idx<10;idx++){
 			// An empty list makes Range(0,0) return 0, and the indexing then throws.
-			int count = Random.Range(0, availablePanelIdList.Count);
-			int id = (int)availablePanelIdList[count];
+			int index = Random.Range(0, availablePanelIdList.Count);
+			int id = (int)availablePanelIdList[index];
 			
 			panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(id).GetComponent( typeof(PanelAbstractObject) ) as PanelAbstractObject;
 			

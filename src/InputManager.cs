@@ -18,12 +18,12 @@ public class InputManager : EL_Singleton<InputManager>
     /// Minimum drag distance, in ray-origin units, before a release actually shifts panels by one
     /// cell.
     /// </summary>
-    public const float MOVEMENT_THRESHHOLD = 0.01f;
+    public const float MOVEMENT_THRESHOLD = 0.01f;
     /// <summary>
     /// Once the touched panel has moved more than this from where it started, the drag is committed
     /// as a move even before the finger lifts.
     /// </summary>
-    public const float PANELMOVEMENT_THRESHHOLD = 0.3f;
+    public const float PANELMOVEMENT_THRESHOLD = 0.3f;
     /// <summary>
     /// Scales the small ray-origin difference into world units so the panels follow the finger
     /// while dragging.
@@ -278,7 +278,7 @@ public class InputManager : EL_Singleton<InputManager>
 
                     // A panel already on the edge is left where it is, and it is still rewritten
                     // into its current cell.
-                    if (panelData.xPos < MazeLogicInterface.MAX_X - 1 && Mathf.Abs(deltaX) > MOVEMENT_THRESHHOLD)
+                    if (panelData.xPos < MazeLogicInterface.MAX_X - 1 && Mathf.Abs(deltaX) > MOVEMENT_THRESHOLD)
                     {
                         panelData.xPos++;
                         bUpdateCrntMap |= true;
@@ -289,7 +289,7 @@ public class InputManager : EL_Singleton<InputManager>
                     break;
                 case MOVE_LEFT:
 
-                    if (0 < panelData.xPos && Mathf.Abs(deltaX) > MOVEMENT_THRESHHOLD)
+                    if (0 < panelData.xPos && Mathf.Abs(deltaX) > MOVEMENT_THRESHOLD)
                     {
                         panelData.xPos--;
                         bUpdateCrntMap |= true;
@@ -446,7 +446,7 @@ public class InputManager : EL_Singleton<InputManager>
             {
                 case MOVE_DOWN:
 
-                    if (panelData.yPos < MazeLogicInterface.MAX_Y - 1 && Mathf.Abs(deltaY) > MOVEMENT_THRESHHOLD)
+                    if (panelData.yPos < MazeLogicInterface.MAX_Y - 1 && Mathf.Abs(deltaY) > MOVEMENT_THRESHOLD)
                     {
                         panelData.yPos++;
                         bUpdateCrntMap |= true;
@@ -457,7 +457,7 @@ public class InputManager : EL_Singleton<InputManager>
                     break;
                 case MOVE_UP:
 
-                    if (0 < panelData.yPos && Mathf.Abs(deltaY) > MOVEMENT_THRESHHOLD)
+                    if (0 < panelData.yPos && Mathf.Abs(deltaY) > MOVEMENT_THRESHOLD)
                     {
                         panelData.yPos--;
                         bUpdateCrntMap |= true;
@@ -537,16 +537,16 @@ public class InputManager : EL_Singleton<InputManager>
         float xDiff = currentRay.origin.x - touchBeginRayPoint.x;
         float yDiff = currentRay.origin.y - touchBeginRayPoint.y;
 
-        int pannelMove = 0;
+        int panelMove = 0;
 
         // The larger axis wins, and a tie counts as horizontal. Screen-up (positive yDiff) maps to
         // getPanelsUp, which walks toward y = 0.
         if (Mathf.Abs(yDiff) > Mathf.Abs(xDiff))
         {
-            pannelMove = 1;
+            panelMove = 1;
         }
 
-        if (pannelMove == 0)
+        if (panelMove == 0)
         {
             if (xDiff > 0)
             {
@@ -614,7 +614,7 @@ public class InputManager : EL_Singleton<InputManager>
             }
         }
 
-        if (Mathf.Abs(rayxDiff) > PANELMOVEMENT_THRESHHOLD || Mathf.Abs(rayzDiff) > PANELMOVEMENT_THRESHHOLD)
+        if (Mathf.Abs(rayxDiff) > PANELMOVEMENT_THRESHOLD || Mathf.Abs(rayzDiff) > PANELMOVEMENT_THRESHOLD)
         {
             if (isTouchEnded == false)
             {
@@ -663,12 +663,10 @@ public class InputManager : EL_Singleton<InputManager>
     /// </summary>
     private float getDraggedPanelPos(float originalPos, float nextPos)
     {
-        float tmpUpperLimit = originalPos - 1;
-        float tmpLowerLimit = originalPos + 1;
+        float lowerLimit = originalPos - 1;
+        float upperLimit = originalPos + 1;
 
-        float posiiton = Mathf.Clamp(nextPos, (int)tmpUpperLimit, (int)tmpLowerLimit);
-
-        return posiiton;
+        return Mathf.Clamp(nextPos, (int)lowerLimit, (int)upperLimit);
     }
 
 
@@ -687,14 +685,14 @@ public class InputManager : EL_Singleton<InputManager>
         float xDiff = currentRay.origin.x - touchBeginRayPoint.x;
         float yDiff = currentRay.origin.y - touchBeginRayPoint.y;
 
-        int pannelMove = 0;
+        int panelMove = 0;
 
         if (Mathf.Abs(yDiff) > Mathf.Abs(xDiff))
         {
-            pannelMove = 1;
+            panelMove = 1;
         }
 
-        if (pannelMove == 0)
+        if (panelMove == 0)
         {
             if (xDiff > 0)
             {

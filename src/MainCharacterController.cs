@@ -62,7 +62,7 @@ public class MainCharacterController : EL_Singleton<MainCharacterController> {
 		kDetector.setCommonTexture(characterWrapper.textureCommon);
 		
 		// Snakes and whales keep scale 1, and all other types use 1.5.
-		characterModel.transform.localScale = Vector3.one * getSCaleByAnimalType(data.animType);
+		characterModel.transform.localScale = Vector3.one * getScaleByAnimalType(data.animType);
 		
 		//アニメーションはスクリプトからアタッチ
 		characterModel.AddComponent( typeof(AnimationController) );
@@ -130,7 +130,7 @@ public class MainCharacterController : EL_Singleton<MainCharacterController> {
 		return defaultClipName;
 	}
 	
-	private float getSCaleByAnimalType(string type){
+	private float getScaleByAnimalType(string type){
 		if(type == CharacterData.ANIMALTYPE_HEBI){
 			return 1f;
 		}

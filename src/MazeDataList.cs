@@ -9,7 +9,7 @@ public class MazeDataList : EL_Singleton<MazeDataList> {
 	public MazeData[] dataArray;
 	
 	// World Id Look up 
-	public Hashtable worldIdStrucutreList = new Hashtable();
+	public Hashtable worldIdStructureList = new Hashtable();
 
 
     protected override void Initialize() 

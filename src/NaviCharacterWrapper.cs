@@ -13,7 +13,7 @@ public class NaviCharacterWrapper : MonoBehaviour ,CharacterInterface {
 	private const string JIJI_TOSS = "jiji_toss";
 	private const string JIJI_TOUCH = "jiji_touch";
 	
-	private const float MOTIONSPEED = 20f;
+	private const float MOTIONTIME = 20f;
 	
 	private const int MOTION_RIGHT = 0;
 	private const int MOTION_LEFT = 1;
@@ -77,11 +77,11 @@ public class NaviCharacterWrapper : MonoBehaviour ,CharacterInterface {
 		// A new 20 s sweep starts only after OnMotionFinished clears isAnimating, so tweens never
 		// stack.
 		if(crntMotion == MOTION_RIGHT && !isAnimating){
-			iTween.MoveTo(gameObject, iTween.Hash("position", getMovingPosition(), "time", MOTIONSPEED, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnMotionFinished"));
+			iTween.MoveTo(gameObject, iTween.Hash("position", getMovingPosition(), "time", MOTIONTIME, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnMotionFinished"));
 		
 			isAnimating = true;
 		}else if(crntMotion == MOTION_LEFT && !isAnimating){			
-			iTween.MoveTo(gameObject, iTween.Hash("position", getMovingPosition(), "time", MOTIONSPEED, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnMotionFinished"));
+			iTween.MoveTo(gameObject, iTween.Hash("position", getMovingPosition(), "time", MOTIONTIME, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "OnMotionFinished"));
 			
 			isAnimating = true;
 		}

@@ -181,10 +181,10 @@ public abstract class PanelAbstractObject : MonoBehaviour {
 	/// Sets the heading for the entry side, then for curved routes starts a turn that lasts as long
 	/// as the walk, so the turn ends as the panel exit is reached.
 	/// </summary>
-	public void setCharacterInitialRotation(GameObject character, int enteringRuteType) {
+	public void setCharacterInitialRotation(GameObject character, int enteringRouteType) {
 			
 		CharacterRotateOnPanel characterRotateOnPanel = EL_Singleton<MainCharacterController>.GetInstance().gameObject.GetComponent<CharacterRotateOnPanel>();
-		switch( enteringRuteType ) {
+		switch( enteringRouteType ) {
 			case(RouteObject.ROUTETYPE_LEFTRIGHT):
 				character.transform.rotation = Quaternion.Euler(new Vector3(0, -90, 0));
 				break;
@@ -330,14 +330,14 @@ public abstract class PanelAbstractObject : MonoBehaviour {
 				this.panelOnFrame.SetActiveRecursively(false);
 				nextPanel.setCharacterOnPanel(character, nextPanelDirection);
 				
-			} else if(detectGaol( endedRouteType ) && EL_Singleton<KeyController>.GetInstance().checkAllCollected() ) {					
+			} else if(detectGoal( endedRouteType ) && EL_Singleton<KeyController>.GetInstance().checkAllCollected() ) {					
 				goalReached(endedRouteType);
 				
 			} else {
 				hittingWall(endedRouteType);
 			}
 			
-		} else if(detectGaol( endedRouteType ) && EL_Singleton<KeyController>.GetInstance().checkAllCollected() ) {			
+		} else if(detectGoal( endedRouteType ) && EL_Singleton<KeyController>.GetInstance().checkAllCollected() ) {			
 			goalReached(endedRouteType);
 			
 		} else {			
@@ -399,7 +399,7 @@ public abstract class PanelAbstractObject : MonoBehaviour {
 	/// <summary>
 	/// The goal is only the right side of the bottom-right cell.
 	/// </summary>
-	protected bool detectGaol(int endedRouteType) {
+	protected bool detectGoal(int endedRouteType) {
 		if(xPos == MazeLogicInterface.MAX_X - 1 && yPos == MazeLogicInterface.MAX_Y - 1) {
 			if(endedRouteType == RouteObject.ROUTETYPE_LEFTRIGHT || 
 					endedRouteType == RouteObject.ROUTETYPE_UPRIGHT || 

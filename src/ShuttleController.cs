@@ -44,7 +44,7 @@ public class ShuttleController : MonoBehaviour {
 		for( var i=0 ; i<20 ; ++i )
 		{
 			string key = string.Format("T{0:D3}",i);
-			int cnt = EL_Singleton<CollectionCompleteState>.GetInstance().getCollectionCompeteTotal(key);
+			int cnt = EL_Singleton<CollectionCompleteState>.GetInstance().getCollectionCompleteTotal(key);
 			
 			// A door opens and its button works once its collection was finished at least once.
 			if( cnt > 0 )
@@ -73,7 +73,7 @@ public class ShuttleController : MonoBehaviour {
 			for( var i=0 ; i<20 ; ++i )
 			{
 				string key = string.Format("T{0:D3}",i);
-				int cnt = EL_Singleton<CollectionCompleteState>.GetInstance().getCollectionCompeteTotal(key);
+				int cnt = EL_Singleton<CollectionCompleteState>.GetInstance().getCollectionCompleteTotal(key);
 				
 				if( cnt > 0 )
 				{

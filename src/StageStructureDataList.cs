@@ -10,7 +10,7 @@ public class StageStructureDataList : EL_Singleton<StageStructureDataList> {
 	public StageStructureData[] dataArray;
 	
 	// World Id Look up 
-	public Hashtable worldIdStrucutreList = new Hashtable();
+	public Hashtable worldIdStructureList = new Hashtable();
 	public Hashtable stageIdStructIdTable = new Hashtable();
 
 
@@ -55,31 +55,28 @@ public class StageStructureDataList : EL_Singleton<StageStructureDataList> {
 	public ArrayList loadWorldStructure (string worldId)
 	{
 		// Returns null for a world with no structures.
-		return (ArrayList)worldIdStrucutreList[worldId];
+		return (ArrayList)worldIdStructureList[worldId];
 	}
 	
 	private void constructWorldStructure (string worldId, StageStructureData structData)
 	{
-		if (worldIdStrucutreList[worldId]==null)
+		if (worldIdStructureList[worldId]==null)
 		{
 			ArrayList list = new ArrayList();
 			list.Add (structData);
-			worldIdStrucutreList.Add (worldId, list);
+			worldIdStructureList.Add (worldId, list);
 		}
 		else
 		{
-			((ArrayList)(worldIdStrucutreList[worldId])).Add(structData);
+			((ArrayList)(worldIdStructureList[worldId])).Add(structData);
 		}
 	}
 	
-	/// <summary>
-	/// The second parameter receives a structure id, despite its name.
-	/// </summary>
-	private void constructStageIdStructIdTable(string stageId, string worldId)
+	private void constructStageIdStructIdTable(string stageId, string structId)
 	{
 		if(!stageIdStructIdTable.ContainsKey(stageId))
 		{
-			stageIdStructIdTable[stageId] = worldId;
+			stageIdStructIdTable[stageId] = structId;
 		}
 	}
 	
