@@ -255,11 +255,11 @@ public class BackgroundController : EL_Singleton<BackgroundController>
 		Animation goalAnim = goalGateObject.GetComponent<GoalGateWrapper>().model.GetComponent<Animation>();
 		// Plays the open clip backwards so the goal door starts shown closed; openGoalGate
 		// restores speed 1 before opening.
-		goalAnim["goaldoor_open"].speed = -1; //閉じた状態にしておく
-		goalAnim.Play("goaldoor_open");
+		goalAnim[GoalGateWrapper.ANIMATIONTYPE_OPENGOALGATE].speed = -1; //閉じた状態にしておく
+		goalAnim.Play(GoalGateWrapper.ANIMATIONTYPE_OPENGOALGATE);
 		
 		Animation startAnim = startGateObject.GetComponent<StartGateWrapper>().model.GetComponent<Animation>();
-		startAnim.Play("startgate_close"); // スタートゲートは閉じた状態にしておく
+		startAnim.Play(StartGateWrapper.ANIMATIONTYPE_CLOSESTARTGATE); // スタートゲートは閉じた状態にしておく
 	}
 	
 	/**
@@ -269,7 +269,7 @@ public class BackgroundController : EL_Singleton<BackgroundController>
 	{
 		Animation goalAnim = goalGateObject.GetComponent<GoalGateWrapper>().model.GetComponent<Animation>();
 		// Must run before openGate, or the open animation would still play in reverse.
-		goalAnim["goaldoor_open"].speed = 1; //元の再生速度に戻す
+		goalAnim[GoalGateWrapper.ANIMATIONTYPE_OPENGOALGATE].speed = 1; //元の再生速度に戻す
 		goalGateObject.GetComponent<GoalGateWrapper>().openGate();
 	}
 	

@@ -139,7 +139,7 @@ public class CapsulController : EL_Singleton<CapsulController>
             // collection (state 0); the state is saved as 1 every time.
             if (id.Contains("Room"))
             {
-                if (FurnitureCollectionState.GetInstance().loadCollectionState(id) == 0)
+                if (FurnitureCollectionState.GetInstance().loadCollectionState(id) == CollectionStateConstant.COLLECTIONSTATE_NONE)
                 {
                     FurnitureCollectionState.GetInstance().incrementCollectedFurnitureNum();
 
@@ -153,22 +153,22 @@ public class CapsulController : EL_Singleton<CapsulController>
                     }
                 }
 
-                FurnitureCollectionState.GetInstance().saveCollectionState(id, 1);
+                FurnitureCollectionState.GetInstance().saveCollectionState(id, CollectionStateConstant.COLLECTIONSTATE_GET);
 
             }
-            else if (id == "Item00")
+            else if (id == CapsulObject.DROPITEM_ID_HEALING)
             {
                 UsableItemStates.GetInstance().incrementHealingBig();
             }
-            else if (id == "Item01")
+            else if (id == CapsulObject.DROPITEM_ID_DESTROYER)
             {
                 UsableItemStates.GetInstance().incrementDestroyer();
             }
-            else if (id == "Item02")
+            else if (id == CapsulObject.DROPITEM_ID_VACCUME)
             {
                 UsableItemStates.GetInstance().incrementVaccume();
             }
-            else if (id == "Item03")
+            else if (id == CapsulObject.DROPITEM_ID_POINT)
             {
                 UsableItemStates.GetInstance().loadPoint();
                 // Point capsules add the stage's givenPoint to the stored total, which loadPoint
@@ -181,7 +181,7 @@ public class CapsulController : EL_Singleton<CapsulController>
         // The stage is marked as collected when any capsule was picked up.
         if (GameData.recievedCapsulIdList.Count > 0)
         {
-            ItemCollectedState.GetInstance().saveCollectionState(GameData.currentStageData.id, 1);
+            ItemCollectedState.GetInstance().saveCollectionState(GameData.currentStageData.id, CollectionStateConstant.COLLECTIONSTATE_GET);
         }
 
     }

@@ -18,7 +18,7 @@ public class CharacterCollectionState : EL_Singleton<CharacterCollectionState>, 
 	#region override & implement
     protected override void Initialize() 
 	{
-        prefix = "CHARCOLLECTION_";
+        prefix = GameSaveController.CHARCOLLECTIONSTATE_PREFIX;
     }
 	#endregion
 
@@ -49,12 +49,12 @@ public class CharacterCollectionState : EL_Singleton<CharacterCollectionState>, 
 	public int loadCollectedCharacterNum()
 	{
 		// The key becomes "CHARCOLLECTION_CHARCOLLECTION_TOTAL" because the prefix is added again.
-		return loadCollectionState("CHARCOLLECTION_TOTAL");
+		return loadCollectionState(GameSaveController.CHARCOLLECTION_TOTAL);
 	}
 	
 	public void saveCollectedCharacterNum(int total)
 	{
-		saveCollectionState("CHARCOLLECTION_TOTAL", total);
+		saveCollectionState(GameSaveController.CHARCOLLECTION_TOTAL, total);
 	}
 	
 	public void incrementCollectedCharacterNum()

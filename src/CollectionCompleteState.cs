@@ -18,7 +18,7 @@ public class CollectionCompleteState : EL_Singleton<CollectionCompleteState>, Co
 	#region override & implement
     protected override void Initialize() 
 	{
-        prefix = "COLLECTIONCOMPLETE_";
+        prefix = GameSaveController.COLLECTIONCOMPLETESTATE_PREFIX;
     }
 	#endregion
 

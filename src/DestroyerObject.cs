@@ -5,9 +5,9 @@ public class DestroyerObject : ItemAbstractObject {
 
     public void destroyEnemy()
     {
-        // Statuses 2 and 3 are skipped, so enemyDown is not called on them.
-        if( GameData.currentEnemyCharacterWrapper.status != 2
-            && GameData.currentEnemyCharacterWrapper.status != 3
+        // A hidden or beaten enemy is skipped, so enemyDown is not called on it.
+        if( GameData.currentEnemyCharacterWrapper.status != EnemyCharacterWrapper.ENEMYSTATUS_DISAPPEAR
+            && GameData.currentEnemyCharacterWrapper.status != EnemyCharacterWrapper.ENEMYSTATUS_DOWN
             )
         {
             GameData.currentEnemyCharacterWrapper.enemyDown();

@@ -29,7 +29,7 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 
 	public int loadEnergyTankMax () 
 	{
-		crntMaxCapacity = loadNum("ENERGYTANK_MAX");
+		crntMaxCapacity = loadNum(GameSaveController.ENERGYTANK_MAX);
 		// A saved maximum of 0 is treated as unset and replaced with TANKCAPACITY_MIN, which is
 		// then saved.
 		if(crntMaxCapacity == 0)
@@ -45,7 +45,7 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	{
 		// Clamped to 0..99; for example 97 plus 5 is saved as 99.
 		int modifiedMaxVal = Mathf.Clamp (maxVal, 0, TANKCAPACITY_MAX);
-		saveNum("ENERGYTANK_MAX", modifiedMaxVal);
+		saveNum(GameSaveController.ENERGYTANK_MAX, modifiedMaxVal);
 		crntMaxCapacity = modifiedMaxVal;
 	}
 
@@ -85,7 +85,7 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	public int loadCurrentEnergyTankStates()
 	{
 		// The default of -1 tells "never saved" apart from an empty tank of 0.
-		int num = loadNum("ENERGYTANK_CURRENT", -1);
+		int num = loadNum(GameSaveController.ENERGYTANK_CURRENT, -1);
 		if (num < 0)
 		{
 			// A first run starts with TANKCAPACITY_MIN energy.
@@ -100,7 +100,7 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	{
 		// Clamped to 0 through the cached maximum, so the maximum must be loaded first.
 		int modifiedNum = Mathf.Clamp (num, 0, crntMaxCapacity);
-		saveNum("ENERGYTANK_CURRENT", modifiedNum);
+		saveNum(GameSaveController.ENERGYTANK_CURRENT, modifiedNum);
 	}
 	
 	public void fillCurrentEnergyTank()

@@ -13,7 +13,7 @@ public class FurnitureCollectionState : EL_Singleton<FurnitureCollectionState>, 
 	#region override & implement
     protected override void Initialize() 
 	{
-        prefix = "FURNCOLLECTION_";
+        prefix = GameSaveController.FURNCOLLECTIONSTATE_PREFIX;
     }
 	#endregion
 	
@@ -36,12 +36,12 @@ public class FurnitureCollectionState : EL_Singleton<FurnitureCollectionState>, 
 	public int loadCollectedFurnitureNum()
 	{
 		// The key becomes "FURNCOLLECTION_FURNCOLLECTION_TOTAL" because the prefix is added again.
-		return loadCollectionState("FURNCOLLECTION_TOTAL");
+		return loadCollectionState(GameSaveController.FURNCOLLECTION_TOTAL);
 	}
 	
 	public void saveCollectedFurnitureNum(int total)
 	{
-		saveCollectionState("FURNCOLLECTION_TOTAL", total);
+		saveCollectionState(GameSaveController.FURNCOLLECTION_TOTAL, total);
 	}
 	
 

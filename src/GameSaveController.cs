@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameSaveController : EL_Singleton<GameSaveController>
 {
-	public const string COLLECTIONSTATE_PREFIX = "CHARCOLLECTION_";
+	public const string CHARCOLLECTIONSTATE_PREFIX = "CHARCOLLECTION_";
 
 	public const string FURNCOLLECTIONSTATE_PREFIX = "FURNCOLLECTION_";
 

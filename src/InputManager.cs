@@ -820,8 +820,8 @@ public class InputManager : EL_Singleton<InputManager>
         {
             PanelAbstractObject panelObject = selectedPanels[i].GetComponent<PanelAbstractObject>();
 
-            // Panel type 6 cannot slide; a line containing one does not move.
-            if (panelObject.type == 6)
+            // A wall panel cannot slide; a line containing one does not move.
+            if (panelObject.type == MazeLogicInterface.PANELTYPE_WALL)
             {
                 containsWall = true;
                 break;

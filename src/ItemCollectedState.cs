@@ -12,7 +12,7 @@ public class ItemCollectedState : EL_Singleton<ItemCollectedState>, CollectionSt
 
     protected override void Initialize() 
 	{
-		prefix = "ITEMCOLLECTEDSTATE_PREFIX";
+		prefix = GameSaveController.ITEMCOLLECTEDSTATE_PREFIX;
     }
 	
 	

@@ -66,31 +66,31 @@ public class KeyController : EL_Singleton<KeyController>
     /// </param>
     private void generateKeyInfoAndObject(int keyId)
     {
-        // The prefab order differs from the type values: heart uses index 0, diamond 1, clover 2,
-        // spade 3. Any other id, including 4 or more, gives a clover key.
+        // The prefabs are indexed by key type. Any other id, including 4 or more, gives a clover
+        // key.
         switch (keyId)
         {
             case KeyObject.KEYTYPE_SPADE:
                 {
-                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[3]) as GameObject;
+                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[KeyObject.KEYTYPE_SPADE]) as GameObject;
                     this.lastlyGeneratedKeyObject.GetComponent<KeyObject>().type = KeyObject.KEYTYPE_SPADE;
                 }
                 break;
             case KeyObject.KEYTYPE_HEART:
                 {
-                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[0]) as GameObject;
+                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[KeyObject.KEYTYPE_HEART]) as GameObject;
                     this.lastlyGeneratedKeyObject.GetComponent<KeyObject>().type = KeyObject.KEYTYPE_HEART;
                 }
                 break;
             case KeyObject.KEYTYPE_DIAMOND:
                 {
-                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[1]) as GameObject;
+                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[KeyObject.KEYTYPE_DIAMOND]) as GameObject;
                     this.lastlyGeneratedKeyObject.GetComponent<KeyObject>().type = KeyObject.KEYTYPE_DIAMOND;
                 }
                 break;
             default:
                 {
-                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[2]) as GameObject;
+                    this.lastlyGeneratedKeyObject = GameObject.Instantiate(keyObjectPrefabs[KeyObject.KEYTYPE_CLOVER]) as GameObject;
                     this.lastlyGeneratedKeyObject.GetComponent<KeyObject>().type = KeyObject.KEYTYPE_CLOVER;
                 }
                 break;

@@ -81,9 +81,9 @@ public class StageClearLogic
 		
 		switch ( rank )
 		{
-		case 1:		return (int)Mathf.Ceil( totalScore * 1.2f );
-		case 2:		return (int)Mathf.Ceil( totalScore * 1.5f );
-		case 3:		return (int)Mathf.Ceil( totalScore * 2.0f );
+		case StageRankScores.RANK_B:	return (int)Mathf.Ceil( totalScore * 1.2f );
+		case StageRankScores.RANK_A:	return (int)Mathf.Ceil( totalScore * 1.5f );
+		case StageRankScores.RANK_S:	return (int)Mathf.Ceil( totalScore * 2.0f );
 		default:	return totalScore;
 		}
 	}

@@ -17,7 +17,7 @@ public class StageCollectionState : EL_Singleton<StageCollectionState>, Collecti
 	
     protected override void Initialize() 
 	{
-        prefix = "STGCOLLECTION_";
+        prefix = GameSaveController.STGCOLLECTIONSTATE_PREFIX;
     }
 	
 	#region CollectionStateInterface

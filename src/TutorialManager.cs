@@ -548,14 +548,14 @@ public class TutorialManager : EL_Singleton<TutorialManager>
             case Lesson.L81_MessFinish:
             SetNext();
             SetMessageText(GameString.GetString("TUTORIAL_MSG16"));
-            DynamicTextureLoader.LoadTexture("GameEffect");
+            DynamicTextureLoader.LoadTexture(EffectController.EFFECTTEXTURE);
             RequestLesson();
             break;
 
             case Lesson.L82_MessBonus:
             HideMessage();
             HideFingerCursor();
-            DynamicTextureLoader.UnloadTexture("GameEffect");
+            DynamicTextureLoader.UnloadTexture(EffectController.EFFECTTEXTURE);
             // The starter items are saved before FinishTutorial destroys this object.
             UsableItemStates.GetInstance().saveHealingBig(3);
             UsableItemStates.GetInstance().saveEnergyCan (2);

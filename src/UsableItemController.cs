@@ -52,7 +52,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         /* Making Paramit Within 0 - 99 */
         GameData.usableHealingNum = (int) Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
-        EL_Singleton<GameSaveController>.GetInstance().saveInt("USABLEITEM_HEALING", GameData.usableHealingNum);
+        EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_HEALING, GameData.usableHealingNum);
 
         // Tracks the raw argument before the clamp, so the tracked number can differ from the
         // saved one.
@@ -67,7 +67,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     /// </returns>
     public int loadUsableHealingNum()
     {
-        GameData.usableHealingNum = EL_Singleton<GameSaveController>.GetInstance().loadInt("USABLEITEM_HEALING");
+        GameData.usableHealingNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_HEALING);
 
         /* Making Within 0 - 99 */
         GameData.usableHealingNum = (int)Mathf.Clamp(GameData.usableHealingNum, 0, 99);
@@ -123,7 +123,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         /* Making Paramit Within 0 - 99 */
         GameData.usableDestroyerNum = (int)Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
-        EL_Singleton<GameSaveController>.GetInstance().saveInt("USABLEITEM_DESTROY", GameData.usableDestroyerNum);
+        EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_DESTROY, GameData.usableDestroyerNum);
 
         // Tracks the raw argument before the clamp.
         Native.TrackPageView("SklSpryNm" + num);
@@ -137,7 +137,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     /// </returns>
     public int loadUsableDestroyNum()
     {
-        GameData.usableDestroyerNum = EL_Singleton<GameSaveController>.GetInstance().loadInt("USABLEITEM_DESTROY");
+        GameData.usableDestroyerNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_DESTROY);
 
         /* Making Paramit Within 0 - 99 */
         GameData.usableDestroyerNum = (int)Mathf.Clamp(GameData.usableDestroyerNum, 0, 99);
@@ -179,7 +179,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         // Unlike healing and destroy counts, this count is neither clamped when saved nor when
         // loaded.
         GameData.usableVaccumeNum = num;
-        EL_Singleton<GameSaveController>.GetInstance().saveInt("USABLEITEM_VACCUME", num);
+        EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_VACCUME, num);
 
         Native.TrackPageView("SklVcmNm" + num);
     }
@@ -192,7 +192,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     /// </returns>
     public int loadUsableVaccumeNum()
     {
-        GameData.usableVaccumeNum = EL_Singleton<GameSaveController>.GetInstance().loadInt("USABLEITEM_VACCUME");
+        GameData.usableVaccumeNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_VACCUME);
         return GameData.usableVaccumeNum;
     }
 
