@@ -36,7 +36,7 @@ public class CapsulController : EL_Singleton<CapsulController>
         CapsulInfo info = new CapsulInfo();
         info.id = itemId;
 
-        capsulObjectList.Add(newCapsul.gameObject);
+        capsulObjectList.Add(newCapsul);
         capsulInfoList.Add(info);
 
         EL_Singleton<ItemController>.GetInstance().addItem( newCapsul.GetComponent<ItemAbstractObject>() );

@@ -395,12 +395,10 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
         // on X. Other angles keep the last facing.
         if(angle > 30 && angle < 150)
 		{
-			exSprite sprite = sweatObject.GetComponent<exSprite>();
-			sprite.scale = new Vector2(0.01f, 0.01f);
+			sweatObject.GetComponent<exSprite>().scale = new Vector2(0.01f, 0.01f);
         }else if(angle > 210 && angle < 330)
 		{
-			exSprite sprite2 = sweatObject.GetComponent<exSprite>();
-			sprite2.scale = new Vector2(-0.01f, 0.01f);
+			sweatObject.GetComponent<exSprite>().scale = new Vector2(-0.01f, 0.01f);
         }
     }
 

@@ -11,7 +11,7 @@ public static class DailyPresent {
 	static bool	sIsDailyPresentEnable = false;
 
 	public static void LoadDailyPresentStatus () {
-		sIsDailyPresentSlot = PlayerPrefs.GetInt (DAILY_PRESENT_SLOT, (int)1) == 1;
+		sIsDailyPresentSlot = PlayerPrefs.GetInt (DAILY_PRESENT_SLOT, 1) == 1;
 
 		var time = Native.GetApplicationBootTime ();
 		if (time == DateTime.MinValue) {
@@ -53,7 +53,7 @@ public static class DailyPresent {
 
 	public static void SetDailyPresentFlag (bool flag) {
 		sIsDailyPresentSlot = flag;
-		PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, sIsDailyPresentSlot ? (int)1 : (int)0);
+		PlayerPrefs.SetInt (DAILY_PRESENT_SLOT, sIsDailyPresentSlot ? 1 : 0);
 		PlayerPrefs.Save ();
 	}
 }

@@ -59,7 +59,7 @@ public class EnemyCharacterWrapper : MonoBehaviour, CharacterInterface {
 	}
 	
 	void OnCollisionEnter(Collision collision){
-		CharacterWrapper character = collision.gameObject.GetComponent( typeof(CharacterWrapper) ) as CharacterWrapper;
+		CharacterWrapper character = collision.gameObject.GetComponent<CharacterWrapper>();
 		//キャラクターに衝突すると、スタン
 		if(character != null){
 			EL_Singleton<EnemyController>.GetInstance().OnEnemyHitsCharacter(character);
@@ -79,7 +79,7 @@ public class EnemyCharacterWrapper : MonoBehaviour, CharacterInterface {
 		
 		// Any item on the destination panel is destroyed, so an item and the enemy never share a
 		// panel.
-		PanelAbstractObject panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId).GetComponent(typeof(PanelAbstractObject)) as PanelAbstractObject;
+		PanelAbstractObject panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId).GetComponent<PanelAbstractObject>();
 		if(panelObject != null && panelObject.containingItem != null){
 			EL_Singleton<EffectController>.GetInstance().destroyItem(panelObject.containingItem.gameObject);
 			EL_Singleton<ItemController>.GetInstance().removeItem(panelObject.containingItem);
@@ -186,9 +186,7 @@ public class EnemyCharacterWrapper : MonoBehaviour, CharacterInterface {
 			return;
 		}
 		
-		GameObject originalPanel = null;
-		
-		originalPanel = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId);
+		GameObject originalPanel = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId);
 		originalPanel.GetComponent<PanelAbstractObject>().hasEnemy = false;
 		//次のパネルに移動する
 		EL_Singleton<EnemyController>.GetInstance().reposition(false);

@@ -47,7 +47,7 @@ public class EnemyController : EL_Singleton<EnemyController> {
 		}
 		
 		//一見ランダムに見えるように、パネルをずらす
-		PanelAbstractObject panelObject = checkedPanel(isInitialPos) as PanelAbstractObject;
+		PanelAbstractObject panelObject = checkedPanel(isInitialPos);
 		if(panelObject == null){
 			//現れるパネルがない場合は表示しない
 			return;
@@ -117,19 +117,19 @@ public class EnemyController : EL_Singleton<EnemyController> {
 			int index = Random.Range(0, availablePanelIdList.Count);
 			int id = (int)availablePanelIdList[index];
 			
-			panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(id).GetComponent( typeof(PanelAbstractObject) ) as PanelAbstractObject;
+			panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(id).GetComponent<PanelAbstractObject>();
 			
 			bool hasKeyOnPanel = false;
-			if(panelObject.containingItem != null && panelObject.containingItem.GetComponent( typeof(KeyObject) ) != null){
+			if(panelObject.containingItem != null && panelObject.containingItem.GetComponent<KeyObject>() != null){
 				hasKeyOnPanel = true;
 			}
 
-			if(!panelObject.GetComponent( typeof(PanelAbstractObject) ).GetComponent<PanelAbstractObject>().hasCharacter
-				&& !panelObject.GetComponent( typeof(PanelAbstractObject) ).GetComponent<PanelAbstractObject>().hasEnemy
+			if(!panelObject.hasCharacter
+				&& !panelObject.hasEnemy
 				&& !hasKeyOnPanel
 			){
 				// On the first placement, panels holding any item are skipped as well.
-				if(isInitialAppear && panelObject.GetComponent( typeof(PanelAbstractObject) ).GetComponent<PanelAbstractObject>().containingItem != null){
+				if(isInitialAppear && panelObject.containingItem != null){
 					continue;
 				}
 				
@@ -146,7 +146,7 @@ public class EnemyController : EL_Singleton<EnemyController> {
 	}
 	
 	public void OnEnemyHitsCharacter(CharacterWrapper character){
-		character.GetComponent<CharacterWrapper>().down();
+		character.down();
 		
 		EL_Singleton<EffectController>.GetInstance().collide();
 		

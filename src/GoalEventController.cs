@@ -60,7 +60,7 @@ public class GoalEventController : EL_Singleton<GoalEventController> {
 		float z = -MazeLogicInterface.MAX_Y + 1.0f;
 		GameData.currentCharacterWrapper.transform.position = new Vector3(startX, 0.05f, z);
 		GameData.currentCharacterWrapper.transform.localRotation = Quaternion.Euler(new Vector3(0f, -90f, 0f));
-		GameData.currentCharacterWrapper.GetComponent<CharacterWrapper>().walk(false);
+		GameData.currentCharacterWrapper.walk(false);
 
 		// The walk and the camera flight both take 2 seconds, so the turn and the logo start at
 		// about the same moment.

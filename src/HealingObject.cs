@@ -7,9 +7,6 @@ public class HealingObject : ItemAbstractObject {
     public float calculateHealingValue()
     {
         // healItemStrength is a percentage of max stamina. Example: 30 with a max of 200 gives 60.
-        float healingPercentage = (float)GameData.currentNaviData.healItemStrength / 100 * GameData.currentStaminaMax;
-
-
-        return healingPercentage;
+        return (float)GameData.currentNaviData.healItemStrength / 100 * GameData.currentStaminaMax;
     }
 }

@@ -281,7 +281,7 @@ public class InputManager : EL_Singleton<InputManager>
                     if (panelData.xPos < MazeLogicInterface.MAX_X - 1 && Mathf.Abs(deltaX) > MOVEMENT_THRESHOLD)
                     {
                         panelData.xPos++;
-                        bUpdateCrntMap |= true;
+                        bUpdateCrntMap = true;
                     }
 
                     movedPos = panelData.getXByXId();
@@ -292,7 +292,7 @@ public class InputManager : EL_Singleton<InputManager>
                     if (0 < panelData.xPos && Mathf.Abs(deltaX) > MOVEMENT_THRESHOLD)
                     {
                         panelData.xPos--;
-                        bUpdateCrntMap |= true;
+                        bUpdateCrntMap = true;
                     }
 
                     movedPos = panelData.getXByXId();
@@ -311,10 +311,7 @@ public class InputManager : EL_Singleton<InputManager>
 					"oncompletetarget", this.gameObject, "oncomplete", "OnPanelAnimationEnded"
                 ));
 
-            int nextXId = panelData.xPos;
-            int nextYId = panelData.yPos;
-
-            updateCrntMap(nextXId, nextYId, panelData.gameObject);
+            updateCrntMap(panelData.xPos, panelData.yPos, panelData.gameObject);
         }
 
         if (bUpdateCrntMap == true)
@@ -449,7 +446,7 @@ public class InputManager : EL_Singleton<InputManager>
                     if (panelData.yPos < MazeLogicInterface.MAX_Y - 1 && Mathf.Abs(deltaY) > MOVEMENT_THRESHOLD)
                     {
                         panelData.yPos++;
-                        bUpdateCrntMap |= true;
+                        bUpdateCrntMap = true;
                     }
 
                     movedPos = panelData.getYByYId();
@@ -460,7 +457,7 @@ public class InputManager : EL_Singleton<InputManager>
                     if (0 < panelData.yPos && Mathf.Abs(deltaY) > MOVEMENT_THRESHOLD)
                     {
                         panelData.yPos--;
-                        bUpdateCrntMap |= true;
+                        bUpdateCrntMap = true;
                     }
 
                     movedPos = panelData.getYByYId();
@@ -478,10 +475,7 @@ public class InputManager : EL_Singleton<InputManager>
 					"oncompletetarget", this.gameObject, "oncomplete", "OnPanelAnimationEnded"
                 ));
 
-            int nextXId = panelData.xPos;
-            int nextYId = panelData.yPos;
-
-            updateCrntMap(nextXId, nextYId, panelData.gameObject);
+            updateCrntMap(panelData.xPos, panelData.yPos, panelData.gameObject);
         }
 
         if (bUpdateCrntMap == true)

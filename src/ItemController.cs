@@ -171,12 +171,11 @@ public class ItemController : EL_Singleton<ItemController>
         {
             // The int overload of Random.Range excludes the maximum, so the index is always in
             // range.
-            int panelIndex = (int)UnityEngine.Random.Range(0, tossablePanelArrayList.Count);
+            int panelIndex = UnityEngine.Random.Range(0, tossablePanelArrayList.Count);
 
             int panelId = (int)tossablePanelArrayList[panelIndex];
-            PanelAbstractObject panel = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId).
+            return EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(panelId).
                 GetComponent<PanelAbstractObject>();
-            return panel;
         }
         else
         {

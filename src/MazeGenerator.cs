@@ -23,10 +23,10 @@ public class MazeGenerator : MazeLogicInterface
         while (panelId < PANEL_TYPE_NUM && panelCnt < MAX_X * MAX_Y)
         {
             //panel x position
-            int panelXPos = (int)UnityEngine.Random.Range(0, MAX_X);
+            int panelXPos = UnityEngine.Random.Range(0, MAX_X);
 
             //panel y position
-            int panelYPos = (int)UnityEngine.Random.Range(0, MAX_Y);
+            int panelYPos = UnityEngine.Random.Range(0, MAX_Y);
 
             // Retries on an occupied cell; panelCnt counts only placed panels.
             if (map[panelXPos, panelYPos] != 0)
@@ -48,7 +48,7 @@ public class MazeGenerator : MazeLogicInterface
                 {
                     // Fills the remaining cells with random types 1 to 10; the upper bound is
                     // exclusive.
-                    panelId = (int)UnityEngine.Random.Range(1, PANEL_TYPE_NUM);
+                    panelId = UnityEngine.Random.Range(1, PANEL_TYPE_NUM);
                     map[x, y] = panelId;
                 }
             }

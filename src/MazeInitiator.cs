@@ -347,8 +347,7 @@ public class MazeInitiator : EL_Singleton<MazeInitiator>
     {
         // Row-major: on a 4-wide grid, x 1, y 2 gives id 9. This uses the MAX_X in effect at the
         // time of the call.
-        int id = y * MazeLogicInterface.MAX_X + x;
-        return id;
+        return y * MazeLogicInterface.MAX_X + x;
     }
 
     /// <summary>

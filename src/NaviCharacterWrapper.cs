@@ -161,7 +161,7 @@ public class NaviCharacterWrapper : MonoBehaviour ,CharacterInterface {
 	}
 	
 	private bool isTossedTutorialItem(){
-		PanelAbstractObject panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(4).GetComponent(typeof(PanelAbstractObject)) as PanelAbstractObject;
+		PanelAbstractObject panelObject = EL_Singleton<MazeInitiator>.GetInstance().getOriginalPanelById(4).GetComponent<PanelAbstractObject>();
 		if(panelObject.containingItem == null){
 			return false;
 		}

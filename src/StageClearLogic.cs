@@ -10,7 +10,7 @@ public class StageClearLogic
 	/// </summary>
 	public static int getStaminaScore()
 	{
-		float ratio = (float)GameData.currentCharacterData.stamina / (float)GameData.currentCharacterData.staminaOriginal;
+		float ratio = (float)GameData.currentCharacterData.stamina / GameData.currentCharacterData.staminaOriginal;
 		int score = (int)(ratio * 100.0f);
 		if ( score < 0 )
 			return 0;
@@ -48,8 +48,7 @@ public class StageClearLogic
 
 	public static int getStageClearBonus()
 	{
-		int sceneBonusScore = GameData.currentStageData.clearBonus;
-		return sceneBonusScore;
+		return GameData.currentStageData.clearBonus;
 	}
 
 	public static int getSubTotalScore()

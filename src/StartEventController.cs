@@ -44,7 +44,7 @@ public class StartEventController : EL_Singleton<StartEventController> {
 		GameManager.GetInstance().initCharacterStatus();
 		GameData.currentCharacterWrapper.transform.position = new Vector3(-2, 0.05f, 0);	
 		GameData.currentCharacterWrapper.transform.localRotation = Quaternion.Euler(new Vector3(0f, -90, 0f));
-		GameData.currentCharacterWrapper.GetComponent<CharacterWrapper>().walk();
+		GameData.currentCharacterWrapper.walk();
 
 		iTween.MoveTo(
 			GameData.currentCharacterWrapper.gameObject,
@@ -148,7 +148,7 @@ public class StartEventController : EL_Singleton<StartEventController> {
 	protected void OnStartCameraMoveEnd() {
 		GameData.isPanelMoveEnabled = true;
 
-		PanelContainerController.GetInstance().setCharacterOnFirstPanel((GameData.currentCharacterWrapper.gameObject));
+		PanelContainerController.GetInstance().setCharacterOnFirstPanel(GameData.currentCharacterWrapper.gameObject);
 		iTween.MoveTo(gameObject,
 		              iTween.Hash("time", 1.5f, "oncompletetarget", gameObject, "oncomplete", "OnCloseStartGate"));
 		EnemyController.GetInstance().setInitialPosition();

@@ -50,7 +50,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     public void saveUsableHealingNum(int num)
     {
         /* Making Paramit Within 0 - 99 */
-        GameData.usableHealingNum = (int) Mathf.Clamp(num, 0, 99);
+        GameData.usableHealingNum = Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
         EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_HEALING, GameData.usableHealingNum);
 
@@ -70,7 +70,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         GameData.usableHealingNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_HEALING);
 
         /* Making Within 0 - 99 */
-        GameData.usableHealingNum = (int)Mathf.Clamp(GameData.usableHealingNum, 0, 99);
+        GameData.usableHealingNum = Mathf.Clamp(GameData.usableHealingNum, 0, 99);
 
         return GameData.usableHealingNum;
     }
@@ -121,7 +121,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     public void saveUsableDestroyNum(int num)
     {
         /* Making Paramit Within 0 - 99 */
-        GameData.usableDestroyerNum = (int)Mathf.Clamp(num, 0, 99);
+        GameData.usableDestroyerNum = Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
         EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_DESTROY, GameData.usableDestroyerNum);
 
@@ -140,7 +140,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
         GameData.usableDestroyerNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_DESTROY);
 
         /* Making Paramit Within 0 - 99 */
-        GameData.usableDestroyerNum = (int)Mathf.Clamp(GameData.usableDestroyerNum, 0, 99);
+        GameData.usableDestroyerNum = Mathf.Clamp(GameData.usableDestroyerNum, 0, 99);
         
         return GameData.usableDestroyerNum;
     }

@@ -7,15 +7,14 @@ public static class Util
 {
 	public static GameObject getImage(float z,string name)
 	{
-		GUITexture comp = new GUITexture();
 		GameObject obj = new GameObject();
 		obj.transform.position = new Vector3(0f,0f,z);
 		obj.transform.localScale = Vector3.zero;
-		obj.gameObject.AddComponent(comp.GetType());
+		obj.AddComponent(typeof(GUITexture));
 		obj.guiTexture.texture = (Resources.Load(name)) as Texture2D;
 		// A zero scale plus an inset at 10000 px keeps the image off screen until it is
 		// repositioned.
-		obj.gameObject.guiTexture.pixelInset = new Rect(10000f,10000f,128f,128f);
+		obj.guiTexture.pixelInset = new Rect(10000f,10000f,128f,128f);
 		return obj;
 	}
 	
@@ -43,7 +42,7 @@ public static class Util
 		{
 			sum +=data[i];
 		}
-		int tmp = (int)((double)UnityEngine.Random.Range(0.0f,1.0f)*(double)sum);
+		int tmp = (int)((double)UnityEngine.Random.Range(0.0f,1.0f)*sum);
 		sum =0;
 		int gate = -1;
 		for(int i=0;i<data.Length;i++) 
