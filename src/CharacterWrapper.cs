@@ -28,7 +28,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
     // Displayed model
     private GameObject model;
 
-    // Texture,and material corresponding to costume change
+    // Textures and materials of the model
     public Texture     texture;
     public Material    material;
 	public Texture     textureCommon;
@@ -195,7 +195,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
 		}
     }
 
-	// Down processing
+	// Fall processing
     public void fall(){
 		// Setting this first stops stamina drain and the sweat updates in Update.
 		GameData.isGameOver = true;
@@ -205,7 +205,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
 			sweatObject.SetActiveRecursively(false);
 		}
 		
-        // Play down animation.
+        // Play fall animation.
         model.GetComponent<AnimationController>().animate(fallAnimName, "OnFallAnimationEnd");
         charAnimState = CHARANIMSTATE_FALL;
 		
@@ -232,7 +232,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
 		SoundPool.PlaySE( "SE18_HITWALL" );
 	}
 
-	// Loss of character play animation
+	// Plays the knocked-down animation
     public void down(){
 		GameData.isGameOver = true;
 		
@@ -313,14 +313,14 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
 		down();
     }
 
-    // End processing of the downward animation
+    // End processing of the fall animation
     protected void OnFallAnimationEnd(){
         // Transition to the next scene by notifying the controller
         EL_Singleton<PanelContainerController>.GetInstance().OnCharacterGameOver(this.gameObject);
 		EL_Singleton<FallEventController>.GetInstance().resetIsFalling();
     }
 
-    // End processing of counterclockwise animation
+    // End processing of the hit-wall animation
     protected void OnHitWallAnimationEnd(){
         walk();
 		// The rotation helper is taken from the main character controller's object, and the turn
@@ -368,7 +368,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
     // @result : in the if else statement, updates the sweat objects rotation, either left or right
     private void updateSweatRotation()
 	{
-        // Extend only in cycling the ride-facing
+        // Sweat is shown only while the character walks, runs or turns
         if(charAnimState == CHARANIMSTATE_DOWN ||
            charAnimState == CHARANIMSTATE_FALL ||
            charAnimState == CHARANIMSTATE_HAPPY){
@@ -377,7 +377,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
         }
 
         // Display the sweat
-        // Whether a stamina whether less than 20.0f%
+        // Whether stamina is at or below 20%
         if(GameData.currentCharacterData.stamina >
 		   GameData.currentCharacterData.staminaOriginal * (SWEAT_STARTAT * 0.01f)){
             // Nondisplay
@@ -387,7 +387,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
             sweatObject.SetActiveRecursively(true);
         }
         
-        // The character of Y- axis in the viewpoint relative rotation
+        // The character's rotation about the Y axis
         float angle = transform.rotation.eulerAngles.y;
         sweatObject.transform.localPosition = new Vector3(-0.3f, 1.3f, 0.3f);
 				
@@ -403,8 +403,7 @@ public class CharacterWrapper : MonoBehaviour, CharacterInterface
     }
 
 
-    // Public method for getting character animation state. <br/>
-    // For is sweats the effect hidden setting or the method in the late stage switch processing of character model extension orientation.
+    // The character's animation state; the sweat and the pause controller read it.
     public int getCharacterAnimationState(){
         return this.charAnimState;
     }

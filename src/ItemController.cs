@@ -215,7 +215,7 @@ public class ItemController : EL_Singleton<ItemController>
     }
 
     /// <summary>
-    /// Gets the all itmes.
+    /// Gets all the items.
     /// </summary>
     /// <returns>
     /// A <see cref="ArrayList"/>

@@ -101,7 +101,7 @@ public class KeyController : EL_Singleton<KeyController>
     }
 
     /// <summary>
-    /// Attachs the key object to enemy.
+    /// Attaches the key object to the enemy.
     /// </summary>
     /// <param name='enemy'>
     /// EnemyCharacter.

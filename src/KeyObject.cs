@@ -61,7 +61,7 @@ public class KeyObject : ItemAbstractObject
 	}
 
     /// <summary>
-    /// Call when hitted with character.
+    /// Called when the character hits the key.
     /// </summary>
     protected override void OnHitWithCharacter()
     {

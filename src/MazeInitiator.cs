@@ -75,7 +75,7 @@ public class MazeInitiator : EL_Singleton<MazeInitiator>
 	}
 
     /// <summary>
-    /// For Memory Saving. Loadings the resources.
+    /// For Memory Saving. Loads the resources.
     /// </summary>
     private void loadResources()
     {

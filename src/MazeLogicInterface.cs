@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Maze logic interface.
-/// Common Deleg-Methods for These Classes Below
+/// Common methods of the classes below:
 /// * MazeGenerator
 /// * MazeGeneratorFromDataList
 /// </summary>

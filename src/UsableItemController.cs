@@ -19,7 +19,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     
 
     /// <summary>
-    /// This Controll has usingItem authority.
+    /// True while an item is in use; healing and the vacuum share it.
     /// </summary>
     private bool usingItem;
 
@@ -49,7 +49,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     /// </param>
     public void saveUsableHealingNum(int num)
     {
-        /* Making Paramit Within 0 - 99 */
+        /* Keeps the count within 0 - 99 */
         GameData.usableHealingNum = Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
         EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_HEALING, GameData.usableHealingNum);
@@ -60,7 +60,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     }
 
     /// <summary>
-    /// Loadings the usable healing number.
+    /// Loads the usable healing number.
     /// </summary>
     /// <returns>
     /// The usable healing number.
@@ -69,7 +69,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     {
         GameData.usableHealingNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_HEALING);
 
-        /* Making Within 0 - 99 */
+        /* Keeps the count within 0 - 99 */
         GameData.usableHealingNum = Mathf.Clamp(GameData.usableHealingNum, 0, 99);
 
         return GameData.usableHealingNum;
@@ -120,7 +120,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     /// </param>
     public void saveUsableDestroyNum(int num)
     {
-        /* Making Paramit Within 0 - 99 */
+        /* Keeps the count within 0 - 99 */
         GameData.usableDestroyerNum = Mathf.Clamp(num, 0, 99);
         // The value saved is the clamped one.
         EL_Singleton<GameSaveController>.GetInstance().saveInt(GameSaveController.USABLEITEM_DESTROY, GameData.usableDestroyerNum);
@@ -130,7 +130,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     }
 
     /// <summary>
-    /// Loadings the usable destroy number.
+    /// Loads the usable destroy number.
     /// </summary>
     /// <returns>
     /// The usable destroy number.
@@ -139,7 +139,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     {
         GameData.usableDestroyerNum = EL_Singleton<GameSaveController>.GetInstance().loadInt(GameSaveController.USABLEITEM_DESTROY);
 
-        /* Making Paramit Within 0 - 99 */
+        /* Keeps the count within 0 - 99 */
         GameData.usableDestroyerNum = Mathf.Clamp(GameData.usableDestroyerNum, 0, 99);
         
         return GameData.usableDestroyerNum;
@@ -185,7 +185,7 @@ public class UsableItemController : EL_Singleton<UsableItemController>
     }
 
     /// <summary>
-    /// Loadings the usable vaccume number.
+    /// Loads the usable vaccume number.
     /// </summary>
     /// <returns>
     /// The usable vaccume number.
