@@ -14,7 +14,7 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	// S-Key : ENERGYTANK_MAX / S-Value : number of Maximum Energy Tank Capacity
 	private int crntMaxCapacity;
 	
-	private Hashtable usingItemHashTable = new Hashtable();
+	private Hashtable savedNumHashTable = new Hashtable();
 	
     protected override void Initialize() 
 	{
@@ -111,14 +111,14 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	
 	private int loadNum (string key)
 	{
-		if (usingItemHashTable[key]==null)
+		if (savedNumHashTable[key]==null)
 		{
 			int value = EL_Singleton<GameSaveController>.GetInstance().loadInt(key);
-			usingItemHashTable.Add (key, value);
+			savedNumHashTable.Add (key, value);
 			return value;
 		}
 		
-		return (int)usingItemHashTable[key];
+		return (int)savedNumHashTable[key];
 	}
 	
 	/// <summary>
@@ -126,14 +126,14 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	/// </summary>
 	private int loadNum (string key, int defaultVal)
 	{
-		if (usingItemHashTable[key]==null)
+		if (savedNumHashTable[key]==null)
 		{
 			int value = EL_Singleton<GameSaveController>.GetInstance().loadInt(key, defaultVal);
-			usingItemHashTable.Add (key, value);
+			savedNumHashTable.Add (key, value);
 			return value;
 		}
 		
-		return (int)usingItemHashTable[key];
+		return (int)savedNumHashTable[key];
 	}
 	
 	
@@ -141,10 +141,10 @@ public class EnergyTankStates : EL_Singleton<EnergyTankStates>
 	{
 		EL_Singleton<GameSaveController>.GetInstance().saveInt(key, num);
 		
-		if (usingItemHashTable[key]==null)
-		{	usingItemHashTable.Add(key, num);		}
+		if (savedNumHashTable[key]==null)
+		{	savedNumHashTable.Add(key, num);		}
 		else
-		{	usingItemHashTable[key] = num;			}
+		{	savedNumHashTable[key] = num;			}
 	}
 	
 	

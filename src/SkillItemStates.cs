@@ -21,7 +21,7 @@ public class SkillItemStates : EL_Singleton<SkillItemStates>
 	public static int STAMINASKILL_MAX;
 	public static int DASHSKILL_MAX;
 	
-	private Hashtable usingItemHashTable = new Hashtable();
+	private Hashtable savedNumHashTable = new Hashtable();
 
     protected override void Initialize() 
 	{
@@ -181,24 +181,24 @@ public class SkillItemStates : EL_Singleton<SkillItemStates>
 	
 	private int loadNum (string key)
 	{
-		if (usingItemHashTable[key]==null)
+		if (savedNumHashTable[key]==null)
 		{
 			// A skill that was never saved reads as DEFAULTSKILL_LEVEL, which is 1.
 			int value = EL_Singleton<GameSaveController>.GetInstance().loadInt(key, DEFAULTSKILL_LEVEL);
-			usingItemHashTable.Add (key, value);
+			savedNumHashTable.Add (key, value);
 			return value;
 		}
 		
-		return (int)usingItemHashTable[key];
+		return (int)savedNumHashTable[key];
 	}
 	
 	private void saveNum (string key, int num)
 	{
 		EL_Singleton<GameSaveController>.GetInstance().saveInt(key, num);
 		
-		if (usingItemHashTable[key]==null)
-		{	usingItemHashTable.Add(key, num);		}
+		if (savedNumHashTable[key]==null)
+		{	savedNumHashTable.Add(key, num);		}
 		else
-		{	usingItemHashTable[key] = num;			}
+		{	savedNumHashTable[key] = num;			}
 	}
 }
