@@ -32,8 +32,7 @@ public class CloudFader : MonoBehaviour
 	{
 	    for( int pi = 0; pi < 24 ; pi++ ){
 	        // The saved editor positions are the targets the clouds fly back to.
-	        Vector3 p = Cloud[pi].transform.localPosition;
-	        CloudPos[pi] = new Vector3(p.x, p.y, p.z);
+	        CloudPos[pi] = Cloud[pi].transform.localPosition;
 
 		    Cloud[pi].transform.localScale = new Vector3( 0f, 0f, 1f );
 	        Cloud[pi].transform.localPosition = SpawnLocator. transform.localPosition;

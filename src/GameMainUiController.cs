@@ -99,8 +99,8 @@ public class GameMainUiController : EX2D_GUIController
 		charaIcon.transform.parent = charaIconPos;
 		charaIcon.transform.localPosition = Vector3.zero;
 		
-		IconPositionAdjuster iApp = charaIcon.GetComponent<IconPositionAdjuster>();
-		if(iApp != null) iApp.AdjustPosition("GAME");
+		IconPositionAdjuster adjuster = charaIcon.GetComponent<IconPositionAdjuster>();
+		if(adjuster != null) adjuster.AdjustPosition("GAME");
 
 		// Initialize Item Controller
 		EL_Singleton<UsableItemController>.GetInstance().loadUsableVaccumeNum();

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class KazariDetector : MonoBehaviour {
 	
-	public GameObject[] femalekazariList;
+	public GameObject[] femaleKazariList;
 	public GameObject[] maleKazariList;
 	
 	public GameObject[] mainMaterialHolderList;
@@ -18,14 +18,14 @@ public class KazariDetector : MonoBehaviour {
 		// Gender 0 shows the male list and any other value shows the female list, in line with the
 		// CharacterData gender field.
 		if(gender == 0){
-			foreach(GameObject go in femalekazariList){
+			foreach(GameObject go in femaleKazariList){
 				go.SetActiveRecursively(false);
 			}
 			foreach(GameObject go in maleKazariList){
 				go.SetActiveRecursively(true);
 			}
 		}else{
-			foreach(GameObject go in femalekazariList){
+			foreach(GameObject go in femaleKazariList){
 				go.SetActiveRecursively(true);
 			}
 			foreach(GameObject go in maleKazariList){

@@ -262,7 +262,7 @@ public class Menu_Common : EX2D_GUIController
 	/// the structure named by i, as in "M01" for index 1.
 	/// </summary>
 	private void UpdateMapState() {
-		ArrayList arrMap2;
+		ArrayList worldStructures;
 		StageStructureData structData;
 		int collectionState;
 
@@ -270,12 +270,12 @@ public class Menu_Common : EX2D_GUIController
 		MapStates[0] = true;
 	
 		//  2 map is enabled?
-		arrMap2 = EL_Singleton<StageStructureDataList>.GetInstance().loadWorldStructure(
+		worldStructures = EL_Singleton<StageStructureDataList>.GetInstance().loadWorldStructure(
 			string.Format("M{0:D2}", 1)
 		);
-		structData = arrMap2[0] as StageStructureData;
+		structData = worldStructures[0] as StageStructureData;
 		collectionState = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(structData.stageIds[0] );
-		if (collectionState >= 1 ) {
+		if (collectionState >= StageCollectionState.IS_OPEN ) {
 			// open 2 map select
 			MapIcons[1].color = Color.white;
 			MapLockIcons[1].enabled = false;
@@ -287,12 +287,12 @@ public class Menu_Common : EX2D_GUIController
 			MapStates[1] = false;
 		}
 		
-		arrMap2 = EL_Singleton<StageStructureDataList>.GetInstance().loadWorldStructure(
+		worldStructures = EL_Singleton<StageStructureDataList>.GetInstance().loadWorldStructure(
 			string.Format("M{0:D2}", 2)
 		);
-		structData = arrMap2[0] as StageStructureData;
+		structData = worldStructures[0] as StageStructureData;
 		collectionState = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(structData.stageIds[0] );
-		if (collectionState >= 1 ) {
+		if (collectionState >= StageCollectionState.IS_OPEN ) {
 			// open 3 map select
 			MapIcons[2].color = Color.white;
 			MapLockIcons[2].enabled = false;
@@ -1149,7 +1149,7 @@ public class Menu_Common : EX2D_GUIController
 	/// flag is set about 61 frames after opening, once cumulative has reached 1.0.
 	/// </summary>
 	private void isAble2Back() {
-		if(cumulative >= 1f) {
+		if(cumulative >= BACKKEYENABLETIME) {
 			isFaderDestroyed = true;
 			cumulative = 0f;
 		}

@@ -59,7 +59,7 @@ public class OpeningController : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        Menu_Opening menu = GUIManager.GetMenu("Menu_Opening").GetComponent<Menu_Opening>() as Menu_Opening;
+        Menu_Opening menu = GUIManager.GetMenu("Menu_Opening").GetComponent<Menu_Opening>();
 
         // Fires once, when playback ends without a skip; isPlaying keeps it from repeating.
         if (this.isPlaying && !this.anim.isPlaying && !menu.checkIsSkipped())       /* Anim is stopped and animation is not skipped */
@@ -89,7 +89,7 @@ public class OpeningController : MonoBehaviour
         for (int i = 0; i < this.materials.Length; i++)
         {
             // texturePath must have at least as many entries as materials, matched by index.
-            materials[i].mainTexture = (Texture)Resources.Load(this.texturePath[i], typeof(Texture));       /* Loading Tetures from Resources */
+            materials[i].mainTexture = (Texture)Resources.Load(this.texturePath[i], typeof(Texture));       /* Loading Textures from Resources */
         }
 
         SoundPool.StopBGM();

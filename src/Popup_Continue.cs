@@ -69,7 +69,7 @@ public class Popup_Continue : EX2D_GUIController {
 		
 		// Fill ratio of the gauge; with maxValue zero the float division gives infinity or NaN
 		// rather than an exception.
-		float t = (float)(currVal)/(float)(maxValue-minValue);
+		float t = (float)currVal/(maxValue-minValue);
 		// Clamped so a current value above the maximum still leaves the gauge at its full
 		// position.
 		if(t >= 1.0f)

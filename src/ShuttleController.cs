@@ -36,8 +36,8 @@ public class ShuttleController : MonoBehaviour {
 		
 		for( var i=0 ; i<MAX_CHARACTERS ; ++i )
 		{
-			var collected = EL_Singleton<CharacterCollectionState>.GetInstance().loadCollectionState( string.Format("C{0:D3}",i) ) == 1;
-			// A character is shown only when its state is exactly 1.
+			var collected = EL_Singleton<CharacterCollectionState>.GetInstance().loadCollectionState( string.Format("C{0:D3}",i) ) == CollectionStateConstant.COLLECTIONSTATE_GET;
+			// A character is shown only when its state is exactly COLLECTIONSTATE_GET.
 			Characters[i].gameObject.active = collected;
 		}
 		
@@ -123,7 +123,7 @@ public class ShuttleController : MonoBehaviour {
 		if( stateIndex != -1 )
 		{
 			// The balloon is placed 20 units in front of the door of the completed collection.
-			var position = Doors[stateIndex].transform.transform.position;
+			var position = Doors[stateIndex].transform.position;
 			position.z += -20f;
 			
 			BonusNotify.transform.position = position;

@@ -4,7 +4,7 @@ public class ShuttleEnergyGauge : MonoBehaviour
 {
     public GameObject gaugeObj;
     public exSpriteFont titleLabel;
-    public exSpriteFont timeLabee;
+    public exSpriteFont timeLabel;
     public exSpriteFont valueLabel;
     public exSpriteFont tankCountLabel;
 
@@ -44,7 +44,7 @@ public class ShuttleEnergyGauge : MonoBehaviour
             UpdateGauge();
             cumulative = 0.0f;
         }
-        timeLabee.text = CoinState.GetTimeRemaining();
+        timeLabel.text = CoinState.GetTimeRemaining();
     }
 
     public void SetMax(int val)
@@ -63,7 +63,7 @@ public class ShuttleEnergyGauge : MonoBehaviour
     {
         // Fraction of the range that is filled, capped at 1 so an over-full tank never pushes the
         // bar past maxPos.
-        float percent = (float)currVal/(float)(maxValue - minValue);
+        float percent = (float)currVal/(maxValue - minValue);
         if (percent >= 1.0f)
         {
             percent = 1.0f;
