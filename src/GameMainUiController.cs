@@ -561,9 +561,9 @@ public class GameMainUiController : EX2D_GUIController
 	public exSpriteFont dashHelpText;
 	private void displayDashHelpInfo()
 	{
-		// The dash help stays up until Stage005's collection state is no longer 0. It sits
+		// The dash help stays up while Stage005 is still closed. It sits
 		// opposite the dash button, at -135 when the button is on the right.
-		if(!TutorialManager.IsTutorial() && EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState("Stage005") == 0)
+		if(!TutorialManager.IsTutorial() && EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState("Stage005") == StageCollectionState.IS_CLOSED)
 		{
 			dashHelpDialog.SetActiveRecursively(true);
 

@@ -33,7 +33,7 @@ public class GameUI_Result : EX2D_GUIController
     private GameObject capsuleLabelInst;
     private GameObject capsuleItemInst;
 	private string capsuleSheetID;
-    private GameObject capsuleTwincles;
+    private GameObject capsuleTwinkles;
 	
 	//ShuttleAnimation
     public GameObject shuttleAnimGroup;
@@ -64,7 +64,7 @@ public class GameUI_Result : EX2D_GUIController
 	{
 		// Clears any "(Clone)" instances left in the capsule groups from an earlier results screen
 		// before a new one is built.
-		this.clearCalsuleIcons();
+		this.clearCapsuleIcons();
 		
 		//update GUI manager 
 		GUIManager.GetGameUI().ControllerEnabled = false;
@@ -195,7 +195,7 @@ public class GameUI_Result : EX2D_GUIController
 	{
 		// Instances made during the screen are destroyed before the textures they use are
 		// unloaded.
-		this.clearCalsuleIcons();
+		this.clearCapsuleIcons();
 		
 		if(this.capsuleObject != null)
 		{
@@ -215,7 +215,7 @@ public class GameUI_Result : EX2D_GUIController
 		//unload before called game ui.
 		DynamicTextureLoader.UnloadTexture("Frame_M00");
 		// GameEffect is loaded only when a capsule opens but is unloaded here every time.
-		DynamicTextureLoader.UnloadTexture("GameEffect");
+		DynamicTextureLoader.UnloadTexture(EffectController.EFFECTTEXTURE);
 		DynamicTextureLoader.UnloadTexture("GUI_Result");
 		DynamicTextureLoader.UnloadTexture("LOGOALL");
 		
@@ -281,11 +281,11 @@ public class GameUI_Result : EX2D_GUIController
 	public void OnCompleteCapsuleAppear ()
 	{
 		
-		DynamicTextureLoader.LoadTexture("GameEffect");
+		DynamicTextureLoader.LoadTexture(EffectController.EFFECTTEXTURE);
 		
-		capsuleTwincles = Instantiate(Resources.Load("Prefabs/Result/Cap/CapsuleTwincles")) as GameObject;
-		capsuleTwincles.transform.parent = capsuleGroup.transform;
-		capsuleTwincles.transform.localPosition = Vector3.zero;
+		capsuleTwinkles = Instantiate(Resources.Load("Prefabs/Result/Cap/CapsuleTwincles")) as GameObject;
+		capsuleTwinkles.transform.parent = capsuleGroup.transform;
+		capsuleTwinkles.transform.localPosition = Vector3.zero;
 		
 		
 		// The falling capsule is swapped for the chest-open model; the field now owns the chest,
@@ -304,10 +304,10 @@ public class GameUI_Result : EX2D_GUIController
 		
 		capsuleItemLocator.SetActiveRecursively(true);
 		// Only the first received capsule id is shown, even when the list holds more than one.
-		string ruid = (string)GameData.recievedCapsulIdList[0];
+		string receivedId = (string)GameData.recievedCapsulIdList[0];
 		bool isInterior = false;
 		
-		if (ruid.StartsWith("Room"))
+		if (receivedId.StartsWith("Room"))
 		{
 			isInterior = true;
 			string animation_type = GameData.currentCharacterData.animType;
@@ -317,7 +317,7 @@ public class GameUI_Result : EX2D_GUIController
 		
 		// The item prefab path comes from the first received id; "{0:D3}" has no effect on a
 		// string argument, so the id is used as it stands.
-		capsuleItemInst = Instantiate(Resources.Load(string.Format("Prefabs/Result/Cap/{0:D3}", ruid))) as GameObject;
+		capsuleItemInst = Instantiate(Resources.Load(string.Format("Prefabs/Result/Cap/{0:D3}", receivedId))) as GameObject;
 		capsuleItemInst.transform.parent = capsuleItemLocator.transform;
 		capsuleItemInst.transform.localPosition = Vector3.zero;
 		
@@ -341,9 +341,9 @@ public class GameUI_Result : EX2D_GUIController
 		));
 		
 		capsuleLabelLocator.SetActiveRecursively(true);
-		capsuleLabelLocator.gameObject.transform.localPosition = new Vector3(650, -100, -250);
+		capsuleLabelLocator.transform.localPosition = new Vector3(650, -100, -250);
 		
-		iTween.MoveTo(capsuleLabelLocator.gameObject, iTween.Hash(
+		iTween.MoveTo(capsuleLabelLocator, iTween.Hash(
 		"position", new Vector3(0, -100, -250),
 		"islocal", true,
 		"time", 0.5f,
@@ -512,7 +512,7 @@ public class GameUI_Result : EX2D_GUIController
         missionCompleteLogo = Instantiate(Resources.Load("Models/Logos/MIcomp")) as GameObject;
         missionCompleteLogo.transform.parent = shuttleAnimLocator.transform;
 		missionCompleteLogo.transform.localScale = new Vector3(3000f, 3000f, 1f);
-		Util.setLayerRecursively(missionCompleteLogo.gameObject, 8);
+		Util.setLayerRecursively(missionCompleteLogo, 8);
         missionCompleteLogo.transform.localPosition = new Vector3(0.0f, -20.0f, 0.0f);
         SoundPool.PlayBGMFromResource("BGM29");
         
@@ -545,24 +545,24 @@ public class GameUI_Result : EX2D_GUIController
 
         if (naviObject != null)
         {
-            Destroy(naviObject.gameObject);
+            Destroy(naviObject);
             naviObject = null;
         }
 		
 		if (this.shuttleAnimBg != null)
 		{
-			Destroy(this.shuttleAnimBg.gameObject);
+			Destroy(this.shuttleAnimBg);
 			this.shuttleAnimBg = null;
 		}
 
         if (missionCompleteLogo != null)
         {
-            Destroy(missionCompleteLogo.gameObject);
+            Destroy(missionCompleteLogo);
             missionCompleteLogo = null;
         }
     }
 
-    private Boolean playShuttleAnimation()
+    private bool playShuttleAnimation()
     {
 
         if (GameData.displayShuttleAnimation && !GameData.isGameOver)
@@ -599,16 +599,16 @@ public class GameUI_Result : EX2D_GUIController
         // run, and the lines below use it.
         switch (scrRank)
         {
-            case 3:
+            case StageRankScores.RANK_S:
                 rankBadge = Instantiate(Resources.Load("Prefabs/Result/Rank_S")) as GameObject;
                 break;
-            case 2:
+            case StageRankScores.RANK_A:
                 rankBadge = Instantiate(Resources.Load("Prefabs/Result/Rank_A")) as GameObject;
                 break;
-            case 1:
+            case StageRankScores.RANK_B:
                 rankBadge = Instantiate(Resources.Load("Prefabs/Result/Rank_B")) as GameObject;
                 break;
-            case 0:
+            case StageRankScores.RANK_C:
                 rankBadge = Instantiate(Resources.Load("Prefabs/Result/Rank_C")) as GameObject;
                 break;
         }
@@ -705,12 +705,12 @@ public class GameUI_Result : EX2D_GUIController
 			"time", 0.25f,
 			"looptype", iTween.LoopType.none,
 			"easetype", iTween.EaseType.easeOutCubic,
-			"oncomplete", "OnCompleteBagde",
+			"oncomplete", "OnCompleteBadge",
 			"oncompletetarget", this.gameObject
 		));
     }
 
-    public void OnCompleteBagde()
+    public void OnCompleteBadge()
     {
         this.StartTotalDrum();
     }
@@ -821,12 +821,12 @@ public class GameUI_Result : EX2D_GUIController
         }
 		
 		// Writes the final values straight away, matching what the drums show at progress 100.
-		this.stageClearBonusValueText.text = Mathf.FloorToInt(this.scrClear).ToString();
-        this.staminaBonusValueText.text = Mathf.FloorToInt(this.scrStamina).ToString();
-        this.capsulGetBonusValueText.text = Mathf.FloorToInt(this.scrCapsule).ToString();
-        this.interiorFoundBonusValueText.text = Mathf.FloorToInt(this.scrInterior).ToString();
-        this.subTotalValueText.text = Mathf.FloorToInt(this.scrSubTotal).ToString();
-        this.totalValueText.text = Mathf.FloorToInt(this.scrTotal).ToString();
+		this.stageClearBonusValueText.text = this.scrClear.ToString();
+        this.staminaBonusValueText.text = this.scrStamina.ToString();
+        this.capsulGetBonusValueText.text = this.scrCapsule.ToString();
+        this.interiorFoundBonusValueText.text = this.scrInterior.ToString();
+        this.subTotalValueText.text = this.scrSubTotal.ToString();
+        this.totalValueText.text = this.scrTotal.ToString();
 		
 		this.rankBadge.transform.localScale = new Vector3(1f, 1f, 1f);
 		this.rankBadge.SetActiveRecursively(true);
@@ -989,10 +989,10 @@ public class GameUI_Result : EX2D_GUIController
 			DynamicTextureLoader.UnloadTexture(this.capsuleSheetID);
 		}
         
-        if (this.capsuleTwincles != null)
+        if (this.capsuleTwinkles != null)
         {
-            Destroy(this.capsuleTwincles);
-            this.capsuleTwincles = null;
+            Destroy(this.capsuleTwinkles);
+            this.capsuleTwinkles = null;
         }
 		
 		if (capsuleLabelInst != null)
@@ -1016,7 +1016,7 @@ public class GameUI_Result : EX2D_GUIController
 		}
     }
 
-	private void clearCalsuleIcons()
+	private void clearCapsuleIcons()
 	{
 		Transform[] childTransform;
 		// Only objects whose names contain "Clone" are removed, so the locators and other authored

@@ -113,9 +113,8 @@ public class Popup_DragPanel : EX2D_GUIController {
 		// データがなければプレイしていない
 		if (nextStageData == null) return false;
 
-		// Shown only right after DRAGPANEL_STAGEID while the next stage's collection state is
-		// still 0.
-		if (currentStageData.id == DRAGPANEL_STAGEID && EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(nextStageData.id) == 0 ) {
+		// Shown only right after DRAGPANEL_STAGEID while the next stage is still closed.
+		if (currentStageData.id == DRAGPANEL_STAGEID && EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(nextStageData.id) == StageCollectionState.IS_CLOSED ) {
 			return true;
 		}
 

@@ -85,7 +85,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 			
 			int availableState = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(ss.stageIds[i]);
 			
-			if( availableState >= 1 )
+			if( availableState >= StageCollectionState.IS_OPEN )
 			{
 				isAvailable = true;
 			}
@@ -117,9 +117,9 @@ public class Popup_StageSelect : EX2D_GUIController {
 				// Clear Rank
 				int rank = EL_Singleton<StageRankScores>.GetInstance().detectRank(ss.stageIds[i]);
 
-				// Rank -1 means no clear yet: a NEW tag goes on the character icon and no rank
+				// RANK_NONE means no clear yet: a NEW tag goes on the character icon and no rank
 				// icon is made.
-				if( rank == -1 )
+				if( rank == StageRankScores.RANK_NONE )
 				{
 					GameObject newIcon = Instantiate(Resources.Load("Prefabs/Icons/NewIcon")) as GameObject;
 					newIcon.transform.parent = charaIcon.transform;
@@ -129,8 +129,8 @@ public class Popup_StageSelect : EX2D_GUIController {
 				}
 				else
 				{
-					// 3 is S, 2 is A, 1 is B; any other value shows C.
-					string rankName = rank == 3 ? "S" : rank == 2 ? "A" : rank == 1 ? "B" : "C";
+					// Any rank other than S, A or B shows C.
+					string rankName = rank == StageRankScores.RANK_S ? "S" : rank == StageRankScores.RANK_A ? "A" : rank == StageRankScores.RANK_B ? "B" : "C";
 					
 					GameObject rankIcon = Instantiate(Resources.Load("Prefabs/Icons/Rank/"+rankName)) as GameObject;
 					rankIcon.transform.parent = stageElems[i].rankIconLocator;
@@ -145,7 +145,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 					string furnID = sd.dropFurnId;
 					int col_state = EL_Singleton<FurnitureCollectionState>.GetInstance().loadCollectionState( furnID );
 					
-					if( col_state == 1 )
+					if( col_state == CollectionStateConstant.COLLECTIONSTATE_GET )
 					{
 						var furnitureData = EL_Singleton<FurnitureDataList>.GetInstance().getData( furnID );
 						
@@ -178,7 +178,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 				{
 					int col_state = EL_Singleton<ItemCollectedState>.GetInstance().loadCollectionState( ss.stageIds[i] );
 					
-					if( col_state == 1 )
+					if( col_state == CollectionStateConstant.COLLECTIONSTATE_GET )
 					{
 						GameObject furnIcon = Instantiate(Resources.Load("Prefabs/Icons/TreasureItems")) as GameObject;
 						furnIcon.transform.parent = stageElems[i].itemIconLocator;

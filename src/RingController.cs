@@ -227,10 +227,10 @@ public class RingController : EX2D_GUIController
 			bool isUnclear = true;
 			
 			/// アンロック状態
-			int isUnlocked = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(sStruct.stageIds[0]);
+			int stageState = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(sStruct.stageIds[0]);
 			// The lock icon and black silhouette depend only on the first sub-stage id of the
 			// stage.
-			if(isUnlocked >= 1)
+			if(stageState >= StageCollectionState.IS_OPEN)
 			{
 				/// アンロック済み
 				sRingElement.LockIcon.enabled = false;
@@ -377,8 +377,8 @@ public class RingController : EX2D_GUIController
 			bool isLit = true;
 			
 			// アンロック状態
-			int isUnlocked = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(sStructure.stageIds[j]);
-			if(isUnlocked >= 1)
+			int stageState = EL_Singleton<StageCollectionState>.GetInstance().loadCollectionState(sStructure.stageIds[j]);
+			if(stageState >= StageCollectionState.IS_OPEN)
 			{
 				/// アンロック済み
 				isLit = true;
@@ -394,7 +394,7 @@ public class RingController : EX2D_GUIController
 			/// ランク
 			int rank = EL_Singleton<StageRankScores>.GetInstance().detectRank(sStructure.stageIds[j]);
 			
-			// Locked sub-stages show no rank sprite at all; a rank outside 0..3 also shows none.
+			// Locked sub-stages show no rank sprite at all; RANK_NONE also shows none.
 			if(!isLit)
 			{
 				clearStatusC[j].enabled = false;
@@ -404,10 +404,10 @@ public class RingController : EX2D_GUIController
 			}
 			else
 			{
-				clearStatusC[j].enabled = rank == 0;
-				clearStatusB[j].enabled = rank == 1;
-				clearStatusA[j].enabled = rank == 2;
-				clearStatusS[j].enabled = rank == 3;
+				clearStatusC[j].enabled = rank == StageRankScores.RANK_C;
+				clearStatusB[j].enabled = rank == StageRankScores.RANK_B;
+				clearStatusA[j].enabled = rank == StageRankScores.RANK_A;
+				clearStatusS[j].enabled = rank == StageRankScores.RANK_S;
 			}
 			
 			/// ステージ番号
