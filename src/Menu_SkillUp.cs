@@ -52,9 +52,9 @@ public class Menu_SkillUp : EX2D_GUIController
 	/// Fixed point prices for the consumables, while skill level prices come from the current
 	/// level's data.
 	/// </summary>
-	const int	drinkPointCost		= 300;
-	const int	splayPointCost		= 1500;
-	const int	vaccumePointCost	= 5000;
+	public const int	drinkPointCost		= 300;
+	public const int	splayPointCost		= 1500;
+	public const int	vaccumePointCost	= 5000;
 	
     public override void Open ( string animationName )
     {

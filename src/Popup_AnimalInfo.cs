@@ -88,8 +88,8 @@ public class Popup_AnimalInfo : EX2D_GUIController {
 
         int openedFurnitureCount = 0;
         for (int index = 0; index < 5; index++) {
-            // A state of 1 means unlocked; any other value counts as locked.
-            bool stateOpened = ((int)stateArray[index] == 1) ? true : false;
+            // COLLECTIONSTATE_GET means unlocked; any other value counts as locked.
+            bool stateOpened = (int)stateArray[index] == CollectionStateConstant.COLLECTIONSTATE_GET;
             this.Furnitures[index].enabled = stateOpened;
             set.SetState((FurnitureSet.Type)index, stateOpened);
             if (stateOpened) openedFurnitureCount ++;
@@ -99,8 +99,8 @@ public class Popup_AnimalInfo : EX2D_GUIController {
 
         // Gender 0 is male and 1 is female; the size label needs the male, food the female, and
         // the spec label both.
-        bool statMale = EL_Singleton<CharacterCollectionState>.GetInstance().getCharacterStateByAnimTypeAndGender(animalTypeID, 0) == 1;
-        bool statFemale = EL_Singleton<CharacterCollectionState>.GetInstance().getCharacterStateByAnimTypeAndGender(animalTypeID, 1) == 1;
+        bool statMale = EL_Singleton<CharacterCollectionState>.GetInstance().getCharacterStateByAnimTypeAndGender(animalTypeID, 0) == CollectionStateConstant.COLLECTIONSTATE_GET;
+        bool statFemale = EL_Singleton<CharacterCollectionState>.GetInstance().getCharacterStateByAnimTypeAndGender(animalTypeID, 1) == CollectionStateConstant.COLLECTIONSTATE_GET;
 
         this.SizeLabel.enabled = statMale;
         this.lockIcons[0].enabled = !statMale;
@@ -297,7 +297,7 @@ public class Popup_AnimalInfo : EX2D_GUIController {
     private Vector3 swipeStartPos;
     private bool isRotateStarted = false;
     private bool isDetectorTouched = false;
-    private bool isRotateTagetMale = false;
+    private bool isRotateTargetMale = false;
 
     protected override bool OnTouchBegan()
     {
@@ -305,7 +305,7 @@ public class Popup_AnimalInfo : EX2D_GUIController {
             this.isDetectorStarted = true;
             this.swipeStartPos = this.mBeginInputPosition;
 
-            this.isRotateTagetMale = this.mBeginInputButton.Equals("SwipeDetectorM");
+            this.isRotateTargetMale = this.mBeginInputButton.Equals("SwipeDetectorM");
         }
 
         this.isDetectorTouched = false;
@@ -324,7 +324,7 @@ public class Popup_AnimalInfo : EX2D_GUIController {
         if (Mathf.Abs(moved) >= 3.0f && this.isDetectorStarted) {
             this.isRotateStarted = true;
 
-            if (this.isRotateTagetMale && this.maleWrapper != null) {
+            if (this.isRotateTargetMale && this.maleWrapper != null) {
                 Vector3 rotation = this.maleWrapper.gameObject.transform.localEulerAngles;
 
                 // Dragging left turns positive about Y, dragging right negative.
@@ -334,7 +334,7 @@ public class Popup_AnimalInfo : EX2D_GUIController {
                 this.maleWrapper.gameObject.transform.localRotation = Quaternion.Euler(rotation);
             }
 
-            if (!this.isRotateTagetMale && this.femaleWrapper != null) {
+            if (!this.isRotateTargetMale && this.femaleWrapper != null) {
                 Vector3 rotation = this.femaleWrapper.gameObject.transform.localEulerAngles;
 
                 if (moved < 0) rotation.y += 15;

@@ -17,7 +17,7 @@ public class Popup_CollectedBonus : EX2D_GUIController {
 	
 	public override void Open(string animationName){
 		DynamicTextureLoader.LoadTexture("GUI_PopupBases");
-		DynamicTextureLoader.LoadTexture("GameEffect");
+		DynamicTextureLoader.LoadTexture(EffectController.EFFECTTEXTURE);
 		resultMenu.ControllerEnabled=false;
 		// The old maximum is read before incrementTankCapacity so the labels can show before and
 		// after.

@@ -202,7 +202,7 @@ public class Popup_Continue : EX2D_GUIController {
 	private void StartEnergyCanEffect(){
 		ControllerEnabled = false;
 		isEffectStarted = true;
-		DynamicTextureLoader.LoadTexture("GameEffect");
+		DynamicTextureLoader.LoadTexture(EffectController.EFFECTTEXTURE);
 		KiraKiraEffect.SetActiveRecursively(true);
 		EL_Singleton<UsableItemStates>.GetInstance().decrementEnergyCan();
 		EL_Singleton<EnergyTankStates>.GetInstance().fillCurrentEnergyTank();

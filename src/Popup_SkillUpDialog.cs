@@ -97,16 +97,16 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 		}
 		
 		typeLabel.text = GameString.GetString(typeKeys[type]);
-		// Types 4 and above are exchanges, not level-ups, so they get the exchange wording.
-		confirmLabel.text = GameString.GetString(type >= 4 ? "SKILL_EXCHANGE" : "SKILL_CONFIRM");
+		// Types from DRINK on are exchanges, not level-ups, so they get the exchange wording.
+		confirmLabel.text = GameString.GetString(type >= (int)Menu_SkillUp.SkillType.DRINK ? "SKILL_EXCHANGE" : "SKILL_CONFIRM");
 		skillDescriptionLabel.text = GameString.GetString(descKeys[type]);
 		
 		requirePointLabel.text = GameString.GetString("SKILL_REQUIRE_POINT");
 		
-		// Type 0 has no case, so its point and value labels keep whatever text they last showed.
-		switch(type)
+		// ENERGYTANK has no case, so its point and value labels keep whatever text they last showed.
+		switch(info.type)
 		{
-			case 1:
+			case Menu_SkillUp.SkillType.NAVI:
 			{
 				var lv = EL_Singleton<SkillItemStates>.GetInstance().loadNaviSkillLevel();
 				var naviData = EL_Singleton<SkillItemStates>.GetInstance().loadCurrentNaviSkillValue();
@@ -117,7 +117,7 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 				nextValue.text = skillMenu.navi.lvFormat + (lv+1).ToString();
 				break;
 			}
-			case 2:
+			case Menu_SkillUp.SkillType.STAMINA:
 			{
 				var staminaSkillData = EL_Singleton<SkillItemStates>.GetInstance().loadCurrentStaminaSkillValue();
 				var nextStaminaSkillData = EL_Singleton<SkillItemStates>.GetInstance().loadNextStaminaSkillValue();
@@ -129,7 +129,7 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 				break;
 			}
 			
-			case 3:
+			case Menu_SkillUp.SkillType.DASH:
 			{
 				var dashSkillData = EL_Singleton<SkillItemStates>.GetInstance().loadCurrentDashSkillValue();
 				var nextDashSkillData = EL_Singleton<SkillItemStates>.GetInstance().loadNextDashSkillValue();
@@ -140,11 +140,11 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 				break;
 			}
 			
-			case 4: // Drink
+			case Menu_SkillUp.SkillType.DRINK:
 			{
-				// Exchange prices are fixed here and must agree with whatever ExchangeDrink,
-				// ExchangeSplay and ExchangeVacuum charge.
-				requirePointValue.text = 300.ToString();
+				// Exchange prices are the ones that ExchangeDrink, ExchangeSplay and ExchangeVacuum
+				// charge.
+				requirePointValue.text = Menu_SkillUp.drinkPointCost.ToString();
 				
 				currentValue.text = EL_Singleton<UsableItemController>.GetInstance().loadUsableHealingNum().ToString();
 				nextValue.text = (EL_Singleton<UsableItemController>.GetInstance().loadUsableHealingNum()+1).ToString();
@@ -152,9 +152,9 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 				break;
 			}
 
-			case 5: // Spray
+			case Menu_SkillUp.SkillType.SPLAY:
 			{
-				requirePointValue.text = 1500.ToString();
+				requirePointValue.text = Menu_SkillUp.splayPointCost.ToString();
 				
 				currentValue.text = EL_Singleton<UsableItemController>.GetInstance().loadUsableDestroyNum().ToString();
 				nextValue.text = (EL_Singleton<UsableItemController>.GetInstance().loadUsableDestroyNum()+1).ToString();
@@ -162,9 +162,9 @@ public class Popup_SkillUpDialog : EX2D_GUIController {
 				break;
 			}
 
-			case 6: //Vacuum
+			case Menu_SkillUp.SkillType.VACUUM:
 			{
-				requirePointValue.text = 5000.ToString();
+				requirePointValue.text = Menu_SkillUp.vaccumePointCost.ToString();
 				
 				currentValue.text = EL_Singleton<UsableItemController>.GetInstance().loadUsableVaccumeNum().ToString();
 				nextValue.text = (EL_Singleton<UsableItemController>.GetInstance().loadUsableVaccumeNum()+1).ToString();

@@ -54,7 +54,7 @@ public class StageScrollController : MonoBehaviour
 	/// Holds the touch-down position; on release the flick speed is measured from it to the last
 	/// moved position.
 	/// </summary>
-	private Vector3			scrollVelociry;
+	private Vector3			flickStartPos;
 
 	/// 選択されたステージ情報
 	private string			selectedStruct = string.Empty;
@@ -165,7 +165,7 @@ public class StageScrollController : MonoBehaviour
 					// frame, so each frame applies only the new movement.
 					scrollStartPos = touchPos;
 					
-					scrollVelociry = touchPos;
+					flickStartPos = touchPos;
 					prevInputPosition = touchPos;
 				}
 			}
@@ -246,7 +246,7 @@ public class StageScrollController : MonoBehaviour
 			
 			// Flick distance runs from the touch-down point to the last moved point, so it covers
 			// the whole gesture, not only its end.
-			Vector3 inertialMagnitude = scrollVelociry - this.prevInputPosition;
+			Vector3 inertialMagnitude = flickStartPos - this.prevInputPosition;
 			
 			// Needs more than 10 pixels in under 0.15 seconds of movement to start inertia.
 			if(inertialMagnitude.magnitude > 10.0f && inertialThreshold < 0.15f)
