@@ -209,7 +209,7 @@ public static class Scene
 		play.healPopupText.transform.parent = play.healPopupObject.transform;
 		play.dashHelpText.transform.parent = play.dashHelpDialog.transform;
 		Popup_Continue popupContinue = (Popup_Continue)scripts[typeof(Popup_Continue)];
-		popupContinue.notEnoughEnergyText.transform.parent = popupContinue.notEnoughtEnergyTankWindow.transform;
+		popupContinue.notEnoughEnergyText.transform.parent = popupContinue.notEnoughEnergyTankWindow.transform;
 		popupContinue.notEnoughEnergyBottleText.transform.parent = popupContinue.notEnoughEnergyCanWindow.transform;
 		popupContinue.buyEnergyBottleText.transform.parent = popupContinue.notEnoughEnergyCanWindow.transform;
 		// The character and the enemy stand on their panels; the enemy's body is kinematic until

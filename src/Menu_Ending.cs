@@ -262,14 +262,14 @@ public class Menu_Ending : EX2D_GUIController
 	
 	public void DisplayCloudFader( string middleMethod, string finishMethod )
 	{
-		GameObject finderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/CloudFader")) as GameObject;
-		finderObj.transform.parent = gameObject.transform;
-		finderObj.transform.localPosition = new Vector3( 0, 0, -280 );
+		GameObject faderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/CloudFader")) as GameObject;
+		faderObj.transform.parent = gameObject.transform;
+		faderObj.transform.localPosition = new Vector3( 0, 0, -280 );
         // Kept so OnEndingEnd can move it and OnDestroyFader can destroy it; opening a second
         // fader replaces the reference.
-        p4Fader = finderObj;
+        p4Fader = faderObj;
 		
-		CloudFader fader = finderObj.GetComponent<CloudFader>();
+		CloudFader fader = faderObj.GetComponent<CloudFader>();
 		fader.MiddleCallBackClass = this.gameObject;
 		fader.MiddleCallBackMethod = middleMethod;
         // The finish callback goes to the title menu because this menu has closed by the time the
@@ -281,12 +281,12 @@ public class Menu_Ending : EX2D_GUIController
 	
 	public void DisplayPersonaFader( string middleMethod, string finishMethod )
 	{
-		GameObject finderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/PersonaFader")) as GameObject;
-		finderObj.transform.parent = gameObject.transform;
-		finderObj.transform.localPosition = new Vector3( 0, 0, -280 );
-        p4Fader = finderObj;
+		GameObject faderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/PersonaFader")) as GameObject;
+		faderObj.transform.parent = gameObject.transform;
+		faderObj.transform.localPosition = new Vector3( 0, 0, -280 );
+        p4Fader = faderObj;
 		
-		PersonaFader fader = finderObj.GetComponent<PersonaFader>();
+		PersonaFader fader = faderObj.GetComponent<PersonaFader>();
 		fader.MiddleCallBackClass = this.gameObject;
 		fader.MiddleCallBackMethod = middleMethod;
         fader.FinishCallBackClass = GUIManager.GetTitleMenu().gameObject;

@@ -34,7 +34,7 @@ public class Menu_GameOver : EX2D_GUIController
 		// Resets the continue popup to mode 0 each time game over appears.
 		GUIManager.GetPopup( "Popup_Continue" ).GetComponent<Popup_Continue>().mode = 0;
 		EL_Singleton<PauseEventController>.GetInstance().pauseModelAnimations( true );
-		loadEneryStatus();
+		loadEnergyStatus();
 		Popup_DragPanel.disableInputOnGameOver();
 	}
 	
@@ -147,7 +147,7 @@ public class Menu_GameOver : EX2D_GUIController
 		if( !hasEnoughEnergy( GameData.currentStageData ) && hasEnergyCan() )
 		{
 			GUIManager.OpenPopup( "Popup_Continue", "Default" );
-			GUIManager.GetPopup( "Popup_Continue" ).GetComponent<Popup_Continue>().displayNotEnoughtEnergyTank();
+			GUIManager.GetPopup( "Popup_Continue" ).GetComponent<Popup_Continue>().displayNotEnoughEnergyTank();
 		}
 		else if( !hasEnoughEnergy( GameData.currentStageData ) && !hasEnergyCan() )
 		{
@@ -185,7 +185,7 @@ public class Menu_GameOver : EX2D_GUIController
 		EL_Singleton<GameManager>.GetInstance().loadInitialStage( GameData.currentStageStructure.id, GameData.currentStageData.id );
 	}
 	
-	private void loadEneryStatus()
+	private void loadEnergyStatus()
 	{
 		int crntEnergy = EL_Singleton<EnergyTankStates>.GetInstance().loadCurrentEnergyTankStates();
 		// Shows the balance after a retry, floored at 0 and drawn in red when the player is short,
@@ -234,12 +234,12 @@ public class Menu_GameOver : EX2D_GUIController
 	
 	private void DisplayPersonaFader( string middleMethodName, GameObject finishMethodObject, string finishMethodName )
 	{
-		GameObject finderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/PersonaFader")) as GameObject;
-		finderObj.transform.parent = gameObject.transform;
-		finderObj.transform.localPosition = new Vector3( 0, 0, -280 );
-        p4Fader = finderObj;
+		GameObject faderObj = Instantiate(Resources.Load("Prefabs/GUI/Menu/PersonaFader")) as GameObject;
+		faderObj.transform.parent = gameObject.transform;
+		faderObj.transform.localPosition = new Vector3( 0, 0, -280 );
+        p4Fader = faderObj;
 
-		PersonaFader fader = finderObj.GetComponent<PersonaFader>();
+		PersonaFader fader = faderObj.GetComponent<PersonaFader>();
 		fader.MiddleCallBackClass = gameObject;
 		fader.MiddleCallBackMethod = middleMethodName;
 		fader.FinishCallBackClass = finishMethodObject;

@@ -117,17 +117,17 @@ public class Menu_Help : EX2D_GUIController {
         }
 
         GameObject currentGO = Instantiate(Resources.Load("Prefabs/Help/Help" + current)) as GameObject;
-        currentGO.transform.parent = ContentLocator[1].gameObject.transform;
+        currentGO.transform.parent = ContentLocator[1].transform;
         currentGO.transform.localPosition = new Vector3(0,0,0);
         scrollElements.Add (currentGO);
 
         GameObject nextGO = Instantiate(Resources.Load("Prefabs/Help/Help" + next)) as GameObject;
-        nextGO.transform.parent = ContentLocator[2].gameObject.transform;
+        nextGO.transform.parent = ContentLocator[2].transform;
         nextGO.transform.localPosition = new Vector3(0,0,0);
         scrollElements.Add (nextGO);
 
         GameObject prevGO = Instantiate(Resources.Load("Prefabs/Help/Help" + prev)) as GameObject;
-        prevGO.transform.parent = ContentLocator[0].gameObject.transform;
+        prevGO.transform.parent = ContentLocator[0].transform;
         prevGO.transform.localPosition = new Vector3(0,0,0);
         scrollElements.Add (prevGO);
 

@@ -36,7 +36,7 @@ public class Menu_NextStage : EX2D_GUIController {
         EL_Singleton<PauseEventController>.GetInstance().pauseModelAnimations(true);
         // Fills the energy texts at every open because the stage and energy may have changed since
         // the last open.
-        loadEneryStatus();
+        loadEnergyStatus();
         ControllerEnabled = true;
     }
 
@@ -148,7 +148,7 @@ public class Menu_NextStage : EX2D_GUIController {
         if (!hasEnoughEnergy(stageData) && hasEnergyCan()) {
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
             GUIManager.OpenPopup("Popup_Continue", "Default");
-            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughtEnergyTank();
+            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughEnergyTank();
         } else if (!hasEnoughEnergy(stageData) && !hasEnergyCan()) {
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
             GUIManager.OpenPopup("Popup_Continue", "Default");
@@ -190,7 +190,7 @@ public class Menu_NextStage : EX2D_GUIController {
         EL_Singleton<GameManager>.GetInstance().loadInitialStage(GameData.currentStageStructure.id, GameData.currentStageData.id);
     }
 
-    private void loadEneryStatus() {
+    private void loadEnergyStatus() {
         int current = EL_Singleton<EnergyTankStates>.GetInstance().loadCurrentEnergyTankStates();
         // Shows what would remain after paying; a negative result is shown as 0 in red.
         int rest = current - GameData.currentStageData.requiredEnergy;

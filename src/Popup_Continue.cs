@@ -15,7 +15,7 @@ public class Popup_Continue : EX2D_GUIController {
 	private const int WINDOWTYPE_NOTENOUGHENERGYTANK = 1;
 	
 	public GameObject notEnoughEnergyCanWindow;
-	public GameObject notEnoughtEnergyTankWindow;
+	public GameObject notEnoughEnergyTankWindow;
 	
 	public exSpriteFont notEnoughEnergyText;
 	public exSpriteFont notEnoughEnergyBottleText;
@@ -57,7 +57,7 @@ public class Popup_Continue : EX2D_GUIController {
 		base.Open(animationName);
 		// Both sub-windows start hidden; a display method is expected to choose one after Open.
 		notEnoughEnergyCanWindow.SetActiveRecursively(false);
-		notEnoughtEnergyTankWindow.SetActiveRecursively(false);
+		notEnoughEnergyTankWindow.SetActiveRecursively(false);
 		
 		GUIManager.GetMenu("Menu_GameOver").GetComponent<Menu_GameOver>().ControllerEnabled = false;
 		GUIManager.GetMenu("Menu_NextStage").GetComponent<Menu_NextStage>().ControllerEnabled = false;
@@ -243,16 +243,16 @@ public class Popup_Continue : EX2D_GUIController {
 	/// <summary>
 	/// Shows the window for using a bottle; the sparkle effect stays hidden until a bottle is used.
 	/// </summary>
-	public void displayNotEnoughtEnergyTank(){
+	public void displayNotEnoughEnergyTank(){
 		this.windowType = WINDOWTYPE_NOTENOUGHENERGYTANK;
 		notEnoughEnergyCanWindow.SetActiveRecursively(false);
-		notEnoughtEnergyTankWindow.SetActiveRecursively(true);
+		notEnoughEnergyTankWindow.SetActiveRecursively(true);
 		KiraKiraEffect.SetActiveRecursively(false);
 	}
 	
 	public void displayNotEnoughEnergyBottle(){
 		this.windowType = WINDOWTYPE_NOTENOUGHENERGYCAN;
 		notEnoughEnergyCanWindow.SetActiveRecursively(true);
-		notEnoughtEnergyTankWindow.SetActiveRecursively(false);
+		notEnoughEnergyTankWindow.SetActiveRecursively(false);
 	}
 }

@@ -471,7 +471,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 		// Player lacks energy: offer an energy can if owned, else the bottle message.
 		if (!gameOverMenu.hasEnoughEnergy( currentStage ) && gameOverMenu.hasEnergyCan() ){
 			GUIManager.OpenPopup("Popup_Continue", "Default");
-			GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughtEnergyTank();
+			GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughEnergyTank();
 			
 		}
 		else if(!gameOverMenu.hasEnoughEnergy( currentStage ) && !gameOverMenu.hasEnergyCan() ){

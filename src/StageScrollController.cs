@@ -193,10 +193,10 @@ public class StageScrollController : MonoBehaviour
 				{
 					Vector3 diff = this.scrollStartPos - touchPos;
 					
-					float moveVelociry = diff.y;
+					float moveVelocity = diff.y;
 					
 					/// 閾値以上移動していたら
-					if(Mathf.Abs(moveVelociry) > 5.0f
+					if(Mathf.Abs(moveVelocity) > 5.0f
 						&& isScrollStarted == false)
 					{
 						isScrollStarted = true;
@@ -210,20 +210,20 @@ public class StageScrollController : MonoBehaviour
 					Vector3 topPos = sElemTop.gameObject.transform.localPosition;
 					Vector3 bottomPos = sElemBottom.gameObject.transform.localPosition;
 					
-					float resultTop = topPos.y - moveVelociry;
-					float resultBottom = bottomPos.y - moveVelociry;
+					float resultTop = topPos.y - moveVelocity;
+					float resultBottom = bottomPos.y - moveVelocity;
 					
 					// The move is dropped whenever it would push the top entry below 260 or the
 					// bottom entry above -40, so the list cannot be dragged past either end.
 					if(resultTop < 260.0f || resultBottom > -40.0f)
 					{
-						moveVelociry = 0;
+						moveVelocity = 0;
 					}
 					
 					foreach (StageElement e in this.scrollElements)
 					{
 						Vector3 pos = e.gameObject.transform.localPosition;
-						pos.y -= moveVelociry;
+						pos.y -= moveVelocity;
 						
 						e.transform.localPosition = pos;
 					}
