@@ -28,7 +28,7 @@ public class CapsulDropLogic
     {
         StageData currentStage = GameData.currentStageData;
 
-        if (currentStage.hasFuriniture())
+        if (currentStage.hasFurniture())
         {
             return currentStage.dropFurnId;
         }

@@ -241,8 +241,8 @@ public class Menu_SkillUp : EX2D_GUIController
                 break;
 
             case "SkillVacuum":
-				int vacuumeNum	= EL_Singleton<UsableItemController>.GetInstance().loadUsableVaccumeNum();
-				if ( vacuumeNum >= 2 )
+				int vacuumNum	= EL_Singleton<UsableItemController>.GetInstance().loadUsableVaccumeNum();
+				if ( vacuumNum >= 2 )
 					levelupOrExceedLimit	= true;
 				type	= SkillType.VACUUM;
 				cost	= vaccumePointCost;

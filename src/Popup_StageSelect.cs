@@ -140,7 +140,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 				}
 				
 				// Treasure Item Icon
-				if( sd.hasFuriniture() )
+				if( sd.hasFurniture() )
 				{
 					string furnID = sd.dropFurnId;
 					int col_state = EL_Singleton<FurnitureCollectionState>.GetInstance().loadCollectionState( furnID );

@@ -34,7 +34,7 @@ public class StageData {
 	public int noneItemRatio;
 	public bool isLastOfStageStructure;
 
-	public bool hasFuriniture(){
+	public bool hasFurniture(){
 		return !string.IsNullOrEmpty(dropFurnId);
 	}
 
