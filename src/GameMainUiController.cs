@@ -409,16 +409,16 @@ public class GameMainUiController : EX2D_GUIController
 		if(GameData.currentCharacterData != null && GameData.currentCharacterData.stamina >= 0)
 		{	
 			// Stamina 30 of 120 gives floor(25.0) = 25%, so the gauge takes the hp050 color.
-			int perc = Mathf.FloorToInt((float)GameData.currentCharacterData.stamina / (float)GameData.currentCharacterData.staminaOriginal * 100.0f);
+			int perc = Mathf.FloorToInt((float)GameData.currentCharacterData.stamina / GameData.currentCharacterData.staminaOriginal * 100.0f);
 			
 			// The gauge turns up to 165° as stamina drains. At 25% that is 123.75°, giving z = 35
 			// - 123.75 = -88.75. A full bar stays at 35°.
-			float scale = 165.0f * (1f - (float)GameData.currentCharacterData.stamina / (float)GameData.currentCharacterData.staminaOriginal);
+			float angle = 165.0f * (1f - (float)GameData.currentCharacterData.stamina / GameData.currentCharacterData.staminaOriginal);
 			// Stamina above staminaOriginal would turn the gauge backwards, so 100% and over clamp
 			// to no turn.
 			if(perc >= 100)
-				scale = 0f;
-			healthGaugeRotate.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 35f-scale));
+				angle = 0f;
+			healthGaugeRotate.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 35f-angle));
 			
 			staminaLabel.text = perc + "%";
 			
@@ -544,7 +544,7 @@ public class GameMainUiController : EX2D_GUIController
 	public exSpriteFont healPopupText;
 	private void displayHealingInfo()
 	{
-		float stam = (float)GameData.currentCharacterData.stamina/(float)GameData.currentCharacterData.staminaOriginal;
+		float stam = (float)GameData.currentCharacterData.stamina/GameData.currentCharacterData.staminaOriginal;
 		bool isTutorial = TutorialManager.IsTutorial();
 		string stageID = GameData.currentStageStructure.id;
 

@@ -32,7 +32,7 @@ public class Menu_GameOver : EX2D_GUIController
 		// Close restores the first two.
 		EL_Singleton<GUIManager>.GetInstance().GameMain.GetComponent<GameMainUiController>().ControllerEnabled = false;
 		// Resets the continue popup to mode 0 each time game over appears.
-		GUIManager.GetPopup( "Popup_Continue" ).GetComponent<Popup_Continue>().mode = 0;
+		GUIManager.GetPopup( "Popup_Continue" ).GetComponent<Popup_Continue>().mode = Popup_Continue.MODE_GAMEOVER;
 		EL_Singleton<PauseEventController>.GetInstance().pauseModelAnimations( true );
 		loadEnergyStatus();
 		Popup_DragPanel.disableInputOnGameOver();

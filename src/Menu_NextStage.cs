@@ -32,7 +32,7 @@ public class Menu_NextStage : EX2D_GUIController {
         base.Open(animationName);
         // Disables the result screen's input while this menu is open; Close turns it back on.
         GUIManager.GetPopup("GameUI_Result").GetComponent<GameUI_Result>().ControllerEnabled = false;
-        GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 0;
+        GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = Popup_Continue.MODE_GAMEOVER;
         EL_Singleton<PauseEventController>.GetInstance().pauseModelAnimations(true);
         // Fills the energy texts at every open because the stage and energy may have changed since
         // the last open.
@@ -146,11 +146,11 @@ public class Menu_NextStage : EX2D_GUIController {
         // restart straight away. Next checks the energy of the stage that it starts.
         StageData stageData = retryOrNextStage == IS_NEXTSTAGE ? EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id) : GameData.currentStageData;
         if (!hasEnoughEnergy(stageData) && hasEnergyCan()) {
-            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
+            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = Popup_Continue.MODE_NEXTSTAGE;
             GUIManager.OpenPopup("Popup_Continue", "Default");
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughEnergyTank();
         } else if (!hasEnoughEnergy(stageData) && !hasEnergyCan()) {
-            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 2;
+            GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = Popup_Continue.MODE_NEXTSTAGE;
             GUIManager.OpenPopup("Popup_Continue", "Default");
             GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().displayNotEnoughEnergyBottle();
         } else {

@@ -27,7 +27,7 @@ public class Popup_Continue : EX2D_GUIController {
 	/// <summary>
 	/// Also takes MODE_NEXTSTAGE (2), which picks the menu restarted in OnFinishEffect.
 	/// </summary>
-	public int mode = 0; //0:gameover, 1:stageselect
+	public int mode = MODE_GAMEOVER;
 	public RingController disablingRingController;
 	
 	public exSpriteFont stageSelectEnergyTankText;

@@ -45,7 +45,7 @@ public class Popup_StageSelect : EX2D_GUIController {
 		base.Open(animationName);
 		
 		// Makes the continue popup use its stage-select mode if the player lacks energy.
-		GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = 1;
+		GUIManager.GetPopup("Popup_Continue").GetComponent<Popup_Continue>().mode = Popup_Continue.MODE_STAGESELECT;
 		
 		SoundPool.PlaySE("SE00_OK");
 		
