@@ -21,14 +21,14 @@ public class Popup_CompleteBonus : EX2D_GUIController {
 		
 		// Both labels come from the maximum before it is saved, e.g. 10 shows as 10 then 13.
 		int prevValue = EL_Singleton<EnergyTankStates>.GetInstance().loadEnergyTankMax();
-		int crntValue = EL_Singleton<EnergyTankStates>.GetInstance().loadEnergyTankMax() + 3;
+		int crntValue = EL_Singleton<EnergyTankStates>.GetInstance().loadEnergyTankMax() + EnergyTankStates.COLLECTCOMPLETE_TANKCAPACITYREWARD;
 		currentValue.text = prevValue.ToString();
 		nextValue.text = crntValue.ToString();
 		
 		base.Open(animationName);
 		// Must run after the labels are filled, or the preview would show the already raised value
 		// plus 3.
-		increseTankCapacity();
+		increaseTankCapacity();
 		
 		//シャトルゲージ更新
 		GUIManager.GetCommonMenu().EnergyGroup.GetComponent<ShuttleEnergyGauge>().UpdateCurrentGauge();
@@ -98,9 +98,9 @@ public class Popup_CompleteBonus : EX2D_GUIController {
 		}
 	}
 	
-	private void increseTankCapacity() {
+	private void increaseTankCapacity() {
 		// Adds 3 to whatever is stored now; each call raises the maximum again.
-		int crntValue = EL_Singleton<EnergyTankStates>.GetInstance().loadEnergyTankMax()+3;
+		int crntValue = EL_Singleton<EnergyTankStates>.GetInstance().loadEnergyTankMax()+EnergyTankStates.COLLECTCOMPLETE_TANKCAPACITYREWARD;
 		EL_Singleton<EnergyTankStates>.GetInstance().saveEnergyTankMax(crntValue);
 	}
 }
