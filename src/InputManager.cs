@@ -531,16 +531,16 @@ public class InputManager : EL_Singleton<InputManager>
         float xDiff = currentRay.origin.x - touchBeginRayPoint.x;
         float yDiff = currentRay.origin.y - touchBeginRayPoint.y;
 
-        int panelMove = 0;
+        int panelMove = HORIZONTAL_MOVEMENT;
 
         // The larger axis wins, and a tie counts as horizontal. Screen-up (positive yDiff) maps to
         // getPanelsUp, which walks toward y = 0.
         if (Mathf.Abs(yDiff) > Mathf.Abs(xDiff))
         {
-            panelMove = 1;
+            panelMove = VERTICAL_MOVEMENT;
         }
 
-        if (panelMove == 0)
+        if (panelMove == HORIZONTAL_MOVEMENT)
         {
             if (xDiff > 0)
             {
@@ -679,14 +679,14 @@ public class InputManager : EL_Singleton<InputManager>
         float xDiff = currentRay.origin.x - touchBeginRayPoint.x;
         float yDiff = currentRay.origin.y - touchBeginRayPoint.y;
 
-        int panelMove = 0;
+        int panelMove = HORIZONTAL_MOVEMENT;
 
         if (Mathf.Abs(yDiff) > Mathf.Abs(xDiff))
         {
-            panelMove = 1;
+            panelMove = VERTICAL_MOVEMENT;
         }
 
-        if (panelMove == 0)
+        if (panelMove == HORIZONTAL_MOVEMENT)
         {
             if (xDiff > 0)
             {
