@@ -204,8 +204,9 @@ public class Menu_NextStage : EX2D_GUIController {
             energyResText.botColor = new Color(0.45882353f, 0.29803923f, 0.13725491f, 1f);
         }
         energyResText.text = rest.ToString();
-        nextStageIdText.text = EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id).getStageName();
-        nextStageReqEnergyText.text = EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id).requiredEnergy.ToString();
+        StageData nextStage = EL_Singleton<StageDataList>.GetInstance().getNextStage(GameData.currentStageData.id);
+        nextStageIdText.text = nextStage.getStageName();
+        nextStageReqEnergyText.text = nextStage.requiredEnergy.ToString();
     }
 
     private void DisplayPersonaFader(string middleMethodName, GameObject finishMethodObject, string finishMethodName) {
