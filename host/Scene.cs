@@ -330,6 +330,8 @@ public static class Scene
 	}
 
 	private static int taps;
+	private static GameObject pressedTarget;
+	private static Camera pressedCamera;
 
 	/// <summary>
 	/// Presses and releases a screen's button through the touch path: the mouse goes down and up
@@ -396,9 +398,14 @@ public static class Scene
 	/// <summary>
 	/// Puts a collider of the GUI layer before the camera, nearer than anything pressed before,
 	/// and presses the mouse, or a finger, where the camera sees it. Returns that screen point.
+	/// The target placed before goes behind its camera: on a phone each button has its own place.
 	/// </summary>
 	private static Vector3 pressBefore(Camera cam, GameObject target, bool finger = false)
 	{
+		if (pressedTarget != null && pressedTarget != target)
+			pressedTarget.transform.position = pressedCamera.transform.position - pressedCamera.transform.rotation * Vector3.forward * 10f;
+		pressedTarget = target;
+		pressedCamera = cam;
 		target.layer = LayerMask.NameToLayer("GUI");
 		target.transform.position = cam.transform.position + cam.transform.rotation * Vector3.forward * (10f - 0.001f * ++taps);
 		Vector3 at = cam.WorldToScreenPoint(target.transform.position);

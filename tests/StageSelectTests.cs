@@ -31,6 +31,13 @@ public class StageSelectTests
 		Scene.Wait(1);
 		Assert.Equal(1, (int)contentId.GetValue(ring));
 		Assert.Equal("????", ring.animalNameLabel.text);
+		// Left by Back, the ring opens again from the world and stays open.
+		Scene.Tap("Menu_StageSelect", "ButtonBack");
+		Scene.Wait(3);
+		Assert.Equal(Opened.Closed, Game.State<Menu_StageSelect>());
+		Scene.Tap("Menu_Common", "SwipeDetector");
+		Scene.Wait(6);
+		Assert.Equal(Opened.Opened, Game.State<Menu_StageSelect>());
 	}
 
 	[Fact]
